@@ -1,0 +1,16 @@
+using ReadyShipper.Model.Filters;
+using ReadyShipper.Model.Packagings;
+using ReadyShipper.Services.ReadyCloud;
+
+namespace ReadyShipper.Model.Folders
+{
+	/// <summary>
+	/// Packaging folder paged as a compact folder with the standard cloud filter.
+	/// </summary>
+	public abstract class CompactPackagingFolder : CompactFolder<Packaging, NativeFilter<Packaging>, ReadyCloudFilter>
+	{
+		protected CompactPackagingFolder()
+		{
+		}
+	}
+}

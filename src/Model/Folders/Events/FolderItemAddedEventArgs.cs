@@ -1,0 +1,9 @@
+namespace ReadyShipper.Model.Folders.Events
+{
+    /// <summary>
+    /// Constraints mirror CompactFolder's, so both filter types need a parameterless constructor.
+    /// </summary>
+    public delegate void FolderItemAddedEventHandler<T, NativeFilterT, RCFilterT>(CompactFolder<T, NativeFilterT, RCFilterT> sender, FolderItemAddedEventArgs args)
+        where NativeFilterT : Filters.NativeFilter<T>, new()
+        where RCFilterT : Filters.ReadyCloudFilter, new();
+}

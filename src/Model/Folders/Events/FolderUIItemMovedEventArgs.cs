@@ -1,0 +1,9 @@
+namespace ReadyShipper.Model.Folders.Events
+{
+    /// <summary>
+    /// UI-side move notice, kept separate from the content item move handler.
+    /// </summary>
+    public delegate void FolderUIItemMovedEventHandler<T, NativeFilterT, RCFilterT>(CompactFolder<T, NativeFilterT, RCFilterT> sender, FolderUIItemMovedEventArgs args)
+        where NativeFilterT : Filters.NativeFilter<T>, new()
+        where RCFilterT : Filters.ReadyCloudFilter, new();
+}

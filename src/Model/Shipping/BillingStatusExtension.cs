@@ -1,0 +1,14 @@
+namespace ReadyShipper.Model.Shipping
+{
+    /// <summary>
+    /// Extension helpers for BillingStatus.
+    /// </summary>
+    public static class BillingStatusExtension
+    {
+        public static bool IsPublic(this BillingStatus status)
+        {
+            // Any status other than Unknown counts as public.
+            return status != BillingStatus.Unknown;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using ReadyShipper.Model;
+
+namespace ReadyShipper.UserControls.Primitives
+{
+    public interface IHasGenieIssues
+    {
+        /// <summary>
+        /// Looks up the issue attached to the named field of this item.
+        /// </summary>
+        NativeOrderIssue GetIssue(string fieldName);
+    }
+}

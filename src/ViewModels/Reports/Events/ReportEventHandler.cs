@@ -1,0 +1,4 @@
+namespace ReadyShipper.ViewModels.Reports.Events
+{
+    public delegate void ReportEventHandler(ReportViewModel report);
+}

@@ -1,0 +1,9 @@
+using ReadyShipper.Enumerators;
+
+namespace ReadyShipper.ViewModels.Tables
+{
+    public interface IRowViewModelStatus
+    {
+        RowViewModelStatus ContentStatus { get; set; }
+    }
+}
