@@ -261,7 +261,7 @@ namespace ReadyShipper
         /// <summary>
         /// Returns a (likely) nullable NativeType. Guaranteed to match hardcoded types only.
         /// </summary>
-        public static T ToNativeType<T>(DBType value)
+        public static T ToNativeType<T>(this DBType value)
         {
             // The dynamic cast lets the boxed object result be unboxed or converted to T. A T not
             // listed in NativeTypeConverters throws KeyNotFoundException.
@@ -271,7 +271,7 @@ namespace ReadyShipper
         /// <summary>
         /// Returns a (likely) nullable DBType. Guaranteed to match hardcoded types only.
         /// </summary>
-        public static DBType ToCordageType<T>(T value)
+        public static DBType ToCordageType<T>(this T value)
         {
             // A T not listed in DbTypeConverters throws KeyNotFoundException. The lookup uses the
             // static type T, not the runtime type of value.

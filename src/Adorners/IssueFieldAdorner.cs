@@ -1,5 +1,4 @@
 using ReadyShipper.Model;
-using ReadyShipper.UI;
 using System;
 using System.Windows;
 using System.Windows.Documents;

@@ -1,6 +1,5 @@
 using ReadyShipper.Cordage;
 using ReadyShipper.Cordage.Settings;
-using ReadyShipper.UI;
 using ReadyShipper.Utils.Python;
 using System;
 using System.Reflection;

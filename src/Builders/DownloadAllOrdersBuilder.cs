@@ -139,7 +139,7 @@ namespace ReadyShipper.Builders
                 // downloaded.
                 for (int i = 0; i < index; ++i)
                 {
-                    Folder.PutLockedItem(0, i);
+                    Folder.PutLockedItem(i);
                 }
 
                 while (index < itemsCount.Value)

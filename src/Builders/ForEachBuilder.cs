@@ -85,7 +85,7 @@ namespace ReadyShipper.Builders
             Folder.ItemsCountChanged += Folder_ItemsCountChanged;
         }
 
-        private void Folder_ItemsCountChanged(CompactFolder<Order, NativeFilter<Order>, DorsaLorOrderFilter> sender, FolderItemsCountChangedEventArgs args)
+        private void Folder_ItemsCountChanged(CompactFolder<Order, NativeFilter<Order>, ReadyCloudOrderFilter> sender, FolderItemsCountChangedEventArgs args)
         {
             _folderSizeChangedAction?.Invoke(args.ItemsCount);
         }

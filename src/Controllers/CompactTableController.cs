@@ -7,7 +7,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using ReadyShipper.ReadyCloud;
-using ReadyShipper.Utils.Compatibility;
 using ReadyShipper.Utils.PropertyNotifiers;
 using ReadyShipper.Utils.UI;
 

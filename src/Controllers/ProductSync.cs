@@ -221,12 +221,17 @@ namespace ReadyShipper.Controllers
                     lock (Locker)
                     {
                         Log.Trace("Sync to RC, SKU: {0}, url: {1}", product.PartNumber, product.CordageProduct.getUrl());
-                        product = ProductController.Instance.SaveAsync(product, null).Result;
+                        var saved = ProductController.Instance.SaveAsync(product, null).Result;
 
-                        if (product == null)
+                        if (saved == null)
                         {
-                            break;
+                            // A failed save frees its SKU, so a later edit can queue it again,
+                            // and the loop goes on with the next product.
+                            _queueSet.Remove(product.PartNumber);
+                            continue;
                         }
+
+                        product = saved;
 
                         // The SKU leaves the set only after a successful save, so it can't be
                         // queued twice while one save is in flight.

@@ -4,7 +4,6 @@ using com.nortetor.cordage.util.dbtypes;
 using ReadyShipper.Cordage;
 using ReadyShipper.Cordage.Notifications;
 using ReadyShipper.Enumerators;
-using ReadyShipper.l10n;
 using ReadyShipper.Utils.PropertyNotifiers;
 using OrderAddress = com.nortetor.orders.OrderAddress;
 

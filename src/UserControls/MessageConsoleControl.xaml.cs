@@ -1,13 +1,9 @@
 using HTMLConverter;
 using ReadyShipper.Annotations;
 using ReadyShipper.Enumerators;
-using ReadyShipper.LocalPackaging.Models;
 using ReadyShipper.LogsManager;
-using ReadyShipper.Managers;
 using ReadyShipper.Model;
 using ReadyShipper.UserControls.Main.MessageConsole;
-using ReadyShipper.Util;
-using ReadyShipper.Windows.ConfirmOrder;
 using ReadyShipper.Windows.Import;
 using ReadyShipper.Windows.Settings;
 using System;

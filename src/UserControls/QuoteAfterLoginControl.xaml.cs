@@ -13,7 +13,7 @@ namespace ReadyShipper.UserControls
 
             // The first name comes from the organization name. When it is blank, the header keeps
             // its default text.
-            var appendUsername = Util.UtilsHelper.ExtractFirstName(Session.CurrentSession.OrganizationName);
+            var appendUsername = UtilsHelper.ExtractFirstName(Session.CurrentSession.OrganizationName);
 
             if (!String.IsNullOrWhiteSpace(appendUsername))
             {

@@ -9,7 +9,7 @@ namespace ReadyShipper.Utils
          /// memberName is filled in by the compiler with the caller's name. The message is passed
          /// as the exception's paramName.
          /// </summary>
-         public static T CheckNotNull<T>(T value, string message = null, [CallerMemberName] string memberName = null)
+         public static T CheckNotNull<T>(this T value, string message = null, [CallerMemberName] string memberName = null)
          {
              if (value == null)
              {

@@ -17,7 +17,6 @@ using ReadyShipper.Model;
 using ReadyShipper.Model.Addresses;
 using ReadyShipper.Model.Buffers;
 using ReadyShipper.ReadyCloud;
-using ReadyShipper.ReadyCloud.Impl;
 using ReadyShipper.Utils;
 using ReadyShipper.ViewModels.MakeLabel;
 using ReadyShipper.Windows.Dialogs.ContactsDialog;

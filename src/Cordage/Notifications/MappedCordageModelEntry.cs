@@ -8,7 +8,6 @@ using ReadyShipper.Model.FieldDescriptions;
 using ReadyShipper.ReadyCloud;
 using ReadyShipper.Utils;
 using ReadyShipper.Utils.Extensions;
-using ReadyShipper.Utils.Extensions.Logging;
 using ReadyShipper.Utils.PropertyNotifiers;
 
 namespace ReadyShipper.Cordage.Notifications

@@ -4,6 +4,8 @@ using com.nortetor.cordage.orders;
 using com.nortetor.orders;
 
 namespace ReadyShipper.Model.FieldDescriptions {
+    using Order = com.nortetor.cordage.orders.Order;
+
     /// <summary>
     /// Provides static objects that store FieldDescription objects.  This class pertains specifically to the FedEx
     /// carrier.

@@ -1,6 +1,5 @@
 using ReadyShipper.Model.Addresses;
 using ReadyShipper.Model.Filters;
-using ReadyShipper.Services.ReadyCloud;
 
 namespace ReadyShipper.Model.Folders
 {

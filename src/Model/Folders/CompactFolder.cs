@@ -3,7 +3,6 @@ namespace ReadyShipper.Model.Folders
     using ReadyShipper.Model.Filters;
     using ReadyShipper.Model.Folders.Events;
     using ReadyShipper.Utils;
-    using ReadyShipper.Utils.Extentions;
     using System;
     using System.Collections.Concurrent;
     using System.Collections.Generic;
@@ -242,7 +241,7 @@ namespace ReadyShipper.Model.Folders
             RealItemsCount = value;
             // For example, a server count of 12000 is stored in RealItemsCount as 12000, but the
             // folder uses 10000.
-            value = value?.Min(MaxAllowedItemsCount);
+            value = value.HasValue ? Math.Min(value.Value, MaxAllowedItemsCount) : value;
             if (ItemsCount == value)
             {
                 // An unchanged count still counts as a fresh size load, which keeps IsUpToDate
@@ -731,8 +730,6 @@ namespace ReadyShipper.Model.Folders
             // written while its old occupant is still present.
             foreach (var p in itemsToMove)
             {
-                // Moved items are not re-subscribed to CompactFolderItem_PropertyChanged after the
-                // shift.
                 p.Item.PropertyChanged -= CompactFolderItem_PropertyChanged;
                 _data.TryRemove(p.Index, out _);
             }
@@ -740,6 +737,7 @@ namespace ReadyShipper.Model.Folders
             foreach (var p in itemsToMove)
             {
                 _data.TryAdd(p.Index + 1, p.Item);
+                p.Item.PropertyChanged += CompactFolderItem_PropertyChanged;
                 RaiseItemMovedEvent(p.Item.Id, p.Index, p.UIIndex, p.Index + 1, p.UIIndex == -1 ? -1 : p.UIIndex + 1);
             }
 
@@ -842,6 +840,7 @@ namespace ReadyShipper.Model.Folders
                 foreach (var p in items)
                 {
                     _data.TryAdd(p.Index + shift, p.Item);
+                    p.Item.PropertyChanged += CompactFolderItem_PropertyChanged;
                     RaiseItemMovedEvent(p.Item.Id, p.Index, p.UIIndex, p.Index + shift, p.UIIndex == -1 ? -1 : p.UIIndex + shift);
                 }
 

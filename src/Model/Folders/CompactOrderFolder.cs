@@ -1,5 +1,4 @@
 using ReadyShipper.Model.Filters;
-using ReadyShipper.Services.ReadyCloud;
 using System;
 using System.Linq;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using ReadyShipper.Model.Filters;
 using ReadyShipper.Model.Packagings;
-using ReadyShipper.Services.ReadyCloud;
 
 namespace ReadyShipper.Model.Folders
 {

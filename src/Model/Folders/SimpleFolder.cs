@@ -1,5 +1,4 @@
 using ReadyShipper.Model.Filters;
-using ReadyShipper.Services.ReadyCloud;
 
 namespace ReadyShipper.Model.Folders
 {

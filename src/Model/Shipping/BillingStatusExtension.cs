@@ -1,3 +1,5 @@
+using ReadyShipper.Enumerators;
+
 namespace ReadyShipper.Model.Shipping
 {
     /// <summary>
@@ -10,5 +12,9 @@ namespace ReadyShipper.Model.Shipping
             // Any status other than Unknown counts as public.
             return status != BillingStatus.Unknown;
         }
+
+        public static string GetShortName(this BillingStatus status) => EnumHelper.GetShortName(status);
+
+        public static string GetShortName(this ShippingStatus status) => EnumHelper.GetShortName(status);
     }
 }

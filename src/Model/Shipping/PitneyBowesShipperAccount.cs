@@ -13,7 +13,6 @@ using com.nortetor.cordage.pitneybowes.shippingmodule;
 using ReadyShipper.Cordage;
 using com.nortetor.cordage.model;
 using com.nortetor.cordage.util.dbtypes;
-using ReadyShipper.Utils.MVVM;
 
 namespace ReadyShipper.Model.Shipping
 {

@@ -1,8 +1,6 @@
 using ReadyShipper.Cordage;
-using ReadyShipper.Reporting.Events;
 using ReadyShipper.Utils;
 using ReadyShipper.Utils.Images;
-using ReadyShipper.Utils.RegularExpressions;
 using ReadyShipper.Windows.Main;
 using System;
 using System.Collections.Generic;

@@ -11,7 +11,6 @@ using ReadyShipper.Constants;
 using com.nortetor.cordage.util.dbtypes;
 using ReadyShipper.Cordage;
 using com.nortetor.cordage.packages.shipment;
-using ReadyShipper.Utils.MVVM;
 
 namespace ReadyShipper.Model.Shipping
 {

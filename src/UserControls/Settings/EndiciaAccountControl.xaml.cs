@@ -15,7 +15,6 @@ namespace ReadyShipper.UserControls.Settings
     using com.nortetor.cordage.plugins;
     using com.nortetor.cordage.util.dbtypes;
     using Model.Shipping;
-    using Logger;
 
     /// <summary>
     /// Interaction logic for EndiciaAccountControl.xaml

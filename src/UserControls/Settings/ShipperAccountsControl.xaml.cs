@@ -2,7 +2,6 @@ using ReadyShipper.Enumerators;
 using ReadyShipper.Model.Shipping;
 using ReadyShipper.UserControls.Settings.Shipping;
 using ReadyShipper.Utils;
-using ReadyShipper.Utils.XAML;
 using ReadyShipper.ViewModels.Settings;
 using System;
 using System.Reactive.Linq;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ReadyShipper.ViewModels;
-using ReadyShipper.ViewModels.Orders;
 
 namespace ReadyShipper.Utils.Comparers
 {

@@ -8,8 +8,6 @@ using System.Collections.Specialized;
 using System.Reflection;
 using System.Windows;
 
-using minus5.Extensions;
-
 using com.nortetor.cordage.config;
 
 using ReadyShipper.Annotations;
@@ -242,6 +240,11 @@ namespace ReadyShipper.Utils.PropertyNotifiers
       OnPropertyChanged(propertyName);
 
       return true;
+    }
+
+    public bool SetProperty<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+    {
+      return SetField(ref field, value, propertyName);
     }
 
     protected virtual void PropertyChangedEventSubscribed()

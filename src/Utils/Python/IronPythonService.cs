@@ -4,6 +4,7 @@ using System.Text;
 using IronPython.Hosting;
 using com.nortetor.cordage.plugins.scripting.recipes;
 using com.nortetor.cordage.orders;
+using PythonService = com.nortetor.cordage.plugins.scripting.recipes.PythonService;
 
 namespace ReadyShipper.Utils.Python
 {

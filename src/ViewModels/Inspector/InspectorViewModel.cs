@@ -24,13 +24,9 @@ using ReadyShipper.Enumerators;
 using ReadyShipper.Events;
 using ReadyShipper.Model;
 using ReadyShipper.Model.Buffers;
-using ReadyShipper.Model.Contexts;
-using ReadyShipper.Model.Contexts.NorteTor;
-using ReadyShipper.Model.Execution;
 using ReadyShipper.Model.Folders;
 using ReadyShipper.Utils;
 using ReadyShipper.Utils.Collections;
-using ReadyShipper.Utils.Markers.Status;
 using ReadyShipper.Utils.UI;
 using ReadyShipper.UserControls.Inspector.Asendia;
 using ReadyShipper.UserControls.Inspector.CustomControls;
@@ -56,7 +52,7 @@ using com.nortetor.cordage.util;
 
 using java.util;
 
-using ExceptionExtensions = ReadyShipper.Utils.ExceptionExtensions;
+using ExceptionExtensions = ReadyShipper.ExceptionExtensions;
 
 namespace ReadyShipper.ViewModels.Inspector
 {
@@ -948,7 +944,7 @@ namespace ReadyShipper.ViewModels.Inspector
         }
 
         [CallbackTarget]
-        public void WebSocketServiceStateChangedEventHandler(Notification notification)
+        public void WebSocketServiceStateChangedEventHandler(com.nortetor.cordage.notificationcenter.Notification notification)
         {
             try {
                 // The notification carries a boxed Java Boolean. A null payload counts as offline,

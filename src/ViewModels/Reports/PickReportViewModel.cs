@@ -4,7 +4,6 @@ using com.nortetor.cordage.config;
 using com.nortetor.cordage.orders;
 using com.nortetor.cordage.plugins.modules.reports.pickreport;
 using ReadyShipper.Cordage.NativeDBTypes;
-using ReadyShipper.Cordage.Orders;
 using ReadyShipper.Cordage.Settings;
 using ReadyShipper.Model;
 using ReadyShipper.Model.Folders;

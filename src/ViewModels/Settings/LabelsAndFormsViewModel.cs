@@ -2,8 +2,6 @@ using com.nortetor.cordage.config;
 using org.apache.pdfbox.pdmodel;
 using org.apache.pdfbox.rendering;
 using org.json;
-using ReadyShipper.Common;
-using ReadyShipper.Dispatching;
 using ReadyShipper.Model;
 using ReadyShipper.Printing;
 using ReadyShipper.Utils.Extensions;

@@ -28,8 +28,6 @@ using ReadyShipper.Utils.Images;
 using ReadyShipper.Utils.Extensions;
 using System.Windows;
 using ReadyShipper.Utils.PropertyNotifiers;
-using ReadyShipper.Utils.Notify;
-using ReadyShipper.XamlModel.SaveableFields;
 
 namespace ReadyShipper.ViewModels.Settings
 {

@@ -17,7 +17,6 @@ using ReadyShipper.Model.Folders;
 using ReadyShipper.ReadyCloud;
 using ReadyShipper.Utils.PropertyNotifiers;
 using ReadyShipper.Utils.Updater;
-using ReadyShipper.ViewModels.Addresses.Fields;
 using ReadyShipper.ViewModels.Dialogs.ProgressBar;
 
 namespace ReadyShipper.ViewModels.ShuttingDown

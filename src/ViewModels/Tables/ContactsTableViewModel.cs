@@ -3,8 +3,6 @@ using ReadyShipper.Controllers;
 using ReadyShipper.Enumerators;
 using ReadyShipper.Model;
 using ReadyShipper.Model.Addresses;
-using ReadyShipper.Model.Notifications;
-using ReadyShipper.Model.Paging;
 using ReadyShipper.Utils.PropertyNotifiers;
 using ReadyShipper.Utils.UI;
 using ReadyShipper.ViewModels.Dialogs.ContactsDialog;

@@ -21,7 +21,6 @@ using ReadyShipper.Model;
 using ReadyShipper.ReadyCloud;
 using ReadyShipper.Utils;
 using ReadyShipper.Utils.UI;
-using ReadyShipper.Utils.UI.Embedded;
 using ReadyShipper.ViewModels;
 using ReadyShipper.ViewModels.Login;
 using ReadyShipper.Windows.Dialogs.Confirmation;

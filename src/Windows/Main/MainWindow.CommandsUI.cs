@@ -4,7 +4,6 @@ using ReadyShipper.Enumerators;
 using ReadyShipper.Model;
 using ReadyShipper.Model.Buffers;
 using ReadyShipper.Model.Folders;
-using ReadyShipper.Model.KeyedSerialization;
 using ReadyShipper.ReadyCloud;
 using ReadyShipper.Services;
 using ReadyShipper.UserControls.Main;

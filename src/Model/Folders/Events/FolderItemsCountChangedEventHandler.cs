@@ -6,4 +6,16 @@ namespace ReadyShipper.Model.Folders.Events
     public delegate void FolderItemsCountChangedEventHandler<T, NativeFilterT, RCFilterT>(CompactFolder<T, NativeFilterT, RCFilterT> sender, FolderItemsCountChangedEventArgs args)
         where NativeFilterT : Filters.NativeFilter<T>, new()
         where RCFilterT : Filters.ReadyCloudFilter, new();
+
+    public class FolderItemsCountChangedEventArgs : System.EventArgs
+    {
+        public int ItemsCount { get; }
+        public int PagesCount { get; }
+
+        public FolderItemsCountChangedEventArgs(int itemsCount, int pagesCount)
+        {
+            ItemsCount = itemsCount;
+            PagesCount = pagesCount;
+        }
+    }
 }

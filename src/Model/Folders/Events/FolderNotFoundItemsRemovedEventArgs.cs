@@ -6,4 +6,14 @@ namespace ReadyShipper.Model.Folders.Events
     public delegate void FolderNotFoundItemsRemovedEventHandler<T, NativeFilterT, RCFilterT>(CompactFolder<T, NativeFilterT, RCFilterT> sender, FolderNotFoundItemsRemovedEventArgs args)
         where NativeFilterT : Filters.NativeFilter<T>, new()
         where RCFilterT : Filters.ReadyCloudFilter, new();
+
+    public class FolderNotFoundItemsRemovedEventArgs : System.EventArgs
+    {
+        public System.Collections.Generic.List<long> Ids { get; }
+
+        public FolderNotFoundItemsRemovedEventArgs(System.Collections.Generic.List<long> ids)
+        {
+            Ids = ids;
+        }
+    }
 }

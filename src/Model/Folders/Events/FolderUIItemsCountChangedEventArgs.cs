@@ -6,4 +6,14 @@ namespace ReadyShipper.Model.Folders.Events
     public delegate void FolderUIItemsCountChangedEventHandler<T, NativeFilterT, RCFilterT>(CompactFolder<T, NativeFilterT, RCFilterT> sender, FolderUIItemsCountChangedEventArgs args)
         where NativeFilterT : Filters.NativeFilter<T>, new()
         where RCFilterT : Filters.ReadyCloudFilter, new();
+
+    public class FolderUIItemsCountChangedEventArgs : System.EventArgs
+    {
+        public int ItemsCount { get; }
+
+        public FolderUIItemsCountChangedEventArgs(int itemsCount)
+        {
+            ItemsCount = itemsCount;
+        }
+    }
 }

@@ -6,6 +6,8 @@ using ReadyShipper.Windows.Main;
 
 namespace ReadyShipper.UserControls.Inspector.CustomControls
 {
+    using Settings = ReadyShipper.Properties.Settings;
+
     /// <summary>
     /// Expander whose open state persists across sessions in the OpenSections setting, keyed by the
     /// subclass's store key.

@@ -14,7 +14,6 @@ using ReadyShipper.UserControls.Inspector.CustomControls;
 using ReadyShipper.Utils;
 using ReadyShipper.Utils.Collections;
 using ReadyShipper.ViewModels.Inspector.Sections;
-using ReadyShipper.Workflows.Inspector;
 using Exception = System.Exception;
 using String = System.String;
 

@@ -1,4 +1,3 @@
-using ReadyShipper.UserControls.Inspector.FedEx;
 using ReadyShipper.ViewModels.Inspector.Sections;
 using System.Windows.Controls;
 

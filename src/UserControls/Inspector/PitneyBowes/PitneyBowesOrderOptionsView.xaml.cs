@@ -1,4 +1,3 @@
-using ReadyShipper.Controller;
 using ReadyShipper.UserControls.Inspector;
 using ReadyShipper.ViewModels.Inspector;
 using ReadyShipper.ViewModels.Inspector.Sections;

@@ -11,15 +11,6 @@ using ReadyShipper.Windows.Settings;
 
 namespace ReadyShipper.UserControls.Main.MessageConsole
 {
-	public delegate void OrderLinkHandlingEventHandler(LinkHandler sender, long orderId);
-	public delegate void SettingsAddressLinkHandlingEventHandler(LinkHandler sender, AddressType addressType, string fields);
-	public delegate void InspectorAddressLinkHandlingEventHandler(LinkHandler sender, AddressType addressType, long readyCloudId, string fields);
-	public delegate void SettingsAccountLinkHandlingEventHandler(LinkHandler sender);
-	public delegate void SettingsPackagingLinkHandlingEventHandler(LinkHandler sender);
-	public delegate void InsureOrderLinkHandlingEventHandler(LinkHandler sender, long orderId);
-	public delegate void AutoImportLinkHandlingEvenHandler(LinkHandler sender);
-	public delegate void DateRangeLinkHandlingEvenHandler(LinkHandler sender, DateRangeType dateRangeType);
-
 	public class LinkHandler
 	{
 		private readonly ProcessProxy _process;

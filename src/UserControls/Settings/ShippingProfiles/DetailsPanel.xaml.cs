@@ -4,7 +4,6 @@ using System.Windows.Controls;
 
 namespace ReadyShipper.UserControls.Settings.ShippingProfiles
 {
-    using Localizations;
 
     using com.nortetor.cordage.plugins.Label;
     using ViewModels.Settings;

@@ -1,5 +1,4 @@
 using ReadyShipper.Constants;
-using ReadyShipper.Constants.Interactions;
 using System.Windows.Media.Imaging;
 
 namespace ReadyShipper.Utils.Images.Providers

@@ -5,8 +5,6 @@ using System.Windows;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Windows.Threading;
-using ReadyShipper.Helpers;
-using ReadyShipper.Helpers.LogHelpers;
 using ReadyShipper.Utils.Subjects;
 
 namespace ReadyShipper.Utils.UI.MultiSelectorBehaviors

@@ -1,7 +1,6 @@
 using ReadyShipper.Cordage;
 using ReadyShipper.Cordage.NativeDBTypes;
 using ReadyShipper.Model;
-using ReadyShipper.Model.Settings;
 using ReadyShipper.Utils;
 using ReadyShipper.Utils.Collections;
 using ReadyShipper.Utils.PropertyNotifiers;

@@ -1,14 +1,10 @@
 using System;
 using System.ComponentModel;
-using ReadyShipper.DAL;
-using ReadyShipper.DAL.Implementation;
-using ReadyShipper.DAL.Interface;
 using ReadyShipper.Model;
 using ReadyShipper.Utils.Collections;
 using System.Text.RegularExpressions;
 using ReadyShipper.Cordage;
 using ReadyShipper.Cordage.NativeDBTypes;
-using ReadyShipper.Sentry.Interface;
 
 namespace ReadyShipper.ViewModels.Inspector.Sections
 {

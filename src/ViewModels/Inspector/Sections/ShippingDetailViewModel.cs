@@ -16,14 +16,12 @@ using MahApps.Metro.Controls.Dialogs;
 using ReadyShipper.Commands;
 using ReadyShipper.Constants;
 using ReadyShipper.Cordage;
-using ReadyShipper.Cordage.Logging;
 using ReadyShipper.Cordage.NativeDBTypes;
 using static ReadyShipper.Cordage.RatesService;
 using ReadyShipper.Cordage.Settings;
 using ReadyShipper.Model;
 using ReadyShipper.Utils;
 using ReadyShipper.Utils.Collections;
-using ReadyShipper.Views.Settings.Shipping;
 using ReadyShipper.Windows.Main;
 
 namespace ReadyShipper.ViewModels.Inspector.Sections

@@ -9,9 +9,9 @@ using cordage = com.nortetor.cordage.insurance.insureshield;
 using data = com.nortetor.cordage.insurance.insureshield.ws;
 using ExtensionMethods = ikvm.extensions.ExtensionMethods;
 using InsureShieldService = com.nortetor.cordage.insurance.insureshield.InsureShieldService;
-using static ReadyShipper.Cordage.CordageExtensions;
+using static ReadyShipper.CordageExtensions;
 using CoreOrderBoxService = com.nortetor.orders.CoreOrderBoxService;
-using static ReadyShipper.Utils.UtilsHelper;
+using static ReadyShipper.UtilsHelper;
 using StringComparison = System.StringComparison;
 using Task = System.Threading.Tasks.Task;
 

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using ReadyShipper.Utils;
 using ReadyShipper.ViewModels.Automation.Recipes;
 using ReadyShipper.Windows.Main;
-using static ReadyShipper.Constants;
+using ReadyShipper.Constants;
 
 namespace ReadyShipper.Windows.Automation.Recipes;
 

@@ -1,5 +1,4 @@
 using System.Windows;
-using ReadyShipper.Controls;
 using ReadyShipper.ViewModels.Dialogs.Confirmation;
 
 namespace ReadyShipper.Windows.Dialogs.Confirmation

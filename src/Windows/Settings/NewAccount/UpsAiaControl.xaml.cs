@@ -1,7 +1,4 @@
-using ReadyShipper.Legacy.Utils;
-using ReadyShipper.Manager.ModelConvertor;
 using ReadyShipper.Model.Shipping;
-using ReadyShipper.UI.Converter;
 using ReadyShipper.Utils;
 using System;
 using System.Net.Http;

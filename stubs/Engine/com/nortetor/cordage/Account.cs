@@ -1,0 +1,7 @@
+// Stand-in for the shipping engine (com.nortetor.*): a carrier account of any kind, as listed in a ShippingAccountCollection.
+namespace com.nortetor.cordage
+{
+    public interface Account
+    {
+    }
+}

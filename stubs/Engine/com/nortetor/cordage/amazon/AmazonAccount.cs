@@ -1,0 +1,7 @@
+// Stand-in for the shipping engine (com.nortetor.*): an Amazon shipping account.
+namespace com.nortetor.cordage.amazon
+{
+    public class AmazonAccount : Account
+    {
+    }
+}

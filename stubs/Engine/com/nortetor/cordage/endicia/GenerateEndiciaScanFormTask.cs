@@ -1,0 +1,25 @@
+// Stand-in for the shipping engine (com.nortetor.*): makes the Endicia SCAN form (manifest) of the day's shipped orders.
+using com.nortetor.cordage.core;
+using com.nortetor.cordage.shipping;
+
+namespace com.nortetor.cordage.endicia
+{
+    public class GenerateEndiciaScanFormTask
+    {
+        private readonly EndiciaShipModule module;
+        private readonly LocalDailyShippedOrdersProvider shippedOrders;
+
+        public GenerateEndiciaScanFormTask(EndiciaShipModule module, LocalDailyShippedOrdersProvider shippedOrders)
+        {
+            this.module = module;
+            this.shippedOrders = shippedOrders;
+        }
+
+        public BackgroundTask asBackgroundTask() => new BackgroundTask(run);
+
+        // The form is made by Endicia, which the stand-in cannot reach: no form is made.
+        private void run()
+        {
+        }
+    }
+}

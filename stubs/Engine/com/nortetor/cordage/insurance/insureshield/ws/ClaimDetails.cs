@@ -1,0 +1,50 @@
+// Stand-in for the shipping engine (com.nortetor.*): the details of an insurance claim, stored as set.
+using com.nortetor.cordage.util.dbtypes;
+
+namespace com.nortetor.cordage.insurance.insureshield.ws
+{
+    public class ClaimDetails
+    {
+        private DBString _trackingNumber = DBString.UNSET;
+        private DBDate _shipDate = DBDate.UNSET;
+        private DBDate _lossDate = DBDate.UNSET;
+        private LossCause _lossCause;
+        private CommodityType _commodity;
+        private DBString _quantity = DBString.UNSET;
+        private DBMoney _merchandiseAmount = DBMoney.UNSET;
+        private DBMoney _shippingAmount = DBMoney.UNSET;
+        private DBString _damageDescription = DBString.UNSET;
+        private DBBoolean _repairable = DBBoolean.UNSET;
+        private DBString _additionalNotes = DBString.UNSET;
+
+        public DBString getTrackingNumber() => _trackingNumber;
+
+        public DBDate getShipDate() => _shipDate;
+
+        public DBDate getLossDate() => _lossDate;
+        public void setLossDate(DBDate value) => _lossDate = value ?? DBDate.UNSET;
+
+        public LossCause getLossCause() => _lossCause;
+        public void setLossCause(LossCause value) => _lossCause = value;
+
+        public CommodityType getCommodity() => _commodity;
+        public void setCommodity(CommodityType value) => _commodity = value;
+
+        public DBString getQuantity() => _quantity;
+        public void setQuantity(DBString value) => _quantity = value ?? DBString.UNSET;
+
+        public DBMoney getMerchandiseAmount() => _merchandiseAmount;
+        public void setMerchandiseAmount(DBMoney value) => _merchandiseAmount = value ?? DBMoney.UNSET;
+
+        public DBMoney getShippingAmount() => _shippingAmount;
+
+        public DBString getDamageDescription() => _damageDescription;
+        public void setDamageDescription(DBString value) => _damageDescription = value ?? DBString.UNSET;
+
+        public DBBoolean getRepairable() => _repairable;
+        public void setRepairable(DBBoolean value) => _repairable = value ?? DBBoolean.UNSET;
+
+        public DBString getAdditionalNotes() => _additionalNotes;
+        public void setAdditionalNotes(DBString value) => _additionalNotes = value ?? DBString.UNSET;
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the shipping engine (com.nortetor.*): the placeholder account used where no carrier account is chosen.
+using com.nortetor.cordage.noneship;
+
+namespace com.nortetor.cordage.legacyupsonline
+{
+    public sealed class NoUPSAccount : UPSAccount
+    {
+        private static NoUPSAccount instance;
+
+        private readonly NoneShipModule _module;
+
+        private NoUPSAccount(NoneShipModule module)
+        {
+            _module = module;
+        }
+
+        /// <summary>The one placeholder account, made for the first module handed in.</summary>
+        public static NoUPSAccount getInstance(NoneShipModule module) => instance ?? (instance = new NoUPSAccount(module));
+    }
+}

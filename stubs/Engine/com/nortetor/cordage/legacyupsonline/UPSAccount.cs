@@ -1,0 +1,47 @@
+// Stand-in for the shipping engine (com.nortetor.*): a UPS account, with the invoice data UPS asks for to register it.
+using com.nortetor.cordage.legacyupsonline.ws.registration;
+using com.nortetor.cordage.util.dbtypes;
+
+namespace com.nortetor.cordage.legacyupsonline
+{
+    public class UPSAccount : Account
+    {
+        private DBString _invoice = DBString.UNSET;
+        private DBDate _invoiceDate = DBDate.UNSET;
+        private DBMoney _invoiceAmount = DBMoney.UNSET;
+        private DBString _controlId = DBString.UNSET;
+        private bool _authenticated;
+
+        public DBString getInvoice() => _invoice;
+
+        public DBDate getInvoiceDate() => _invoiceDate;
+
+        public DBMoney getInvoiceAmount() => _invoiceAmount;
+
+        public DBString getControlId() => _controlId;
+
+        public void setAuthenticated(bool value) => _authenticated = value;
+
+        /// <summary>
+        /// Registers the account with UPS by a recent invoice. UPS cannot be reached from the
+        /// stand-in, so there is no answer: null, which the caller takes as not authenticated.
+        /// </summary>
+        public RegistrationService.RegisterResult updateAccountWithInvoiceData(InvoiceData invoiceData) => null;
+
+        public class InvoiceData
+        {
+            public readonly string invoice;
+            public readonly string invoiceDate;
+            public readonly string invoiceAmount;
+            public readonly string controlId;
+
+            public InvoiceData(string invoice, string invoiceDate, string invoiceAmount, string controlId)
+            {
+                this.invoice = invoice;
+                this.invoiceDate = invoiceDate;
+                this.invoiceAmount = invoiceAmount;
+                this.controlId = controlId;
+            }
+        }
+    }
+}

@@ -1,0 +1,136 @@
+// Stand-in for the shipping engine (com.nortetor.*): base of every carrier's shipping module.
+using com.nortetor.cordage.orders;
+using com.nortetor.cordage.shipping;
+using com.nortetor.cordage.tracking;
+using com.nortetor.cordage.util.dbtypes;
+using com.nortetor.orders;
+
+namespace com.nortetor.cordage.plugins
+{
+    public class ShippingModule
+    {
+        private readonly System.Collections.Generic.List<object> _accounts = new System.Collections.Generic.List<object>();
+        private DBType _dailyShipTime;
+
+        public virtual object getActiveAccount()
+        {
+            return _accounts.Count > 0 ? _accounts[0] : null;
+        }
+
+        public virtual object createEmptyAccount()
+        {
+            var account = createTemporalAccount();
+            if (account != null)
+            {
+                _accounts.Add(account);
+            }
+            return account;
+        }
+
+        // The base module has no account type of its own; carrier modules make theirs.
+        public virtual object createTemporalAccount()
+        {
+            return null;
+        }
+
+        public virtual void removeAccount(object account)
+        {
+            _accounts.Remove(account);
+        }
+
+        public virtual ShipType[] getAllShipTypes()
+        {
+            return new ShipType[0];
+        }
+
+        public virtual ShipType[] getShipTypes(Order order)
+        {
+            return getAllShipTypes();
+        }
+
+        public virtual ShipType[] getShipTypes(DBType shipVia)
+        {
+            return getAllShipTypes();
+        }
+
+        public virtual string[] getPackageTypes(Order order)
+        {
+            return new string[0];
+        }
+
+        public virtual DBType getDailyShipTime()
+        {
+            return _dailyShipTime;
+        }
+
+        /// <summary>The module's name in logs and internal links.</summary>
+        public virtual string getDebugName()
+        {
+            return GetType().Name;
+        }
+
+        public virtual void setDailyShipTime(DBType time)
+        {
+            _dailyShipTime = time;
+        }
+
+        // Address validation reaches the carrier: no suggestion is made.
+        public virtual OrderAddressValidationResult validateAddress(Order order, OrderAddress address, bool advanced)
+        {
+            return new OrderAddressValidationResult();
+        }
+
+        public virtual ShippingModuleUIProvider getShippingModuleUIProvider()
+        {
+            return null;
+        }
+
+        public virtual ITrackingInformationProvider getTrackingInformationProvider()
+        {
+            return null;
+        }
+
+        public virtual bool hasTrackingWindow()
+        {
+            return false;
+        }
+
+        public virtual bool isEstimatedTransitDaysSupported()
+        {
+            return false;
+        }
+
+        public virtual bool isZplLabelSupported()
+        {
+            return false;
+        }
+
+        public virtual bool hasAnyZplLabel(Order order)
+        {
+            return false;
+        }
+
+        public virtual bool hasZplLabel(OrderBox box)
+        {
+            return false;
+        }
+
+        // Label data comes from the carrier; the stand-in has none.
+        public virtual string makeZplLabel(OrderBox box, bool preview)
+        {
+            return null;
+        }
+
+        // Buying postage reaches the carrier: nothing is bought.
+        public virtual PurchasePostageResult purchasePostage(object account, DBMoney amount)
+        {
+            return new PurchasePostageResult(false);
+        }
+
+        // The balance comes from the carrier: none is known.
+        public virtual DBMoney getPostageBalance(object account)
+        {
+            return null;
+        }
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for the shipping engine (com.nortetor.*): rule filter that keeps the orders of some cloud order views.
+using System;
+using System.Linq;
+
+namespace com.nortetor.cordage.plugins.automation.wizard.filter.order
+{
+    public class ViewRelationOrderFilter : Filter
+    {
+        public static readonly FilterMeta META = new FilterMeta("view_relation");
+
+        private readonly string[] _viewUrls;
+
+        /// <summary>The view urls come as one comma-separated text.</summary>
+        public ViewRelationOrderFilter(string viewUrls)
+        {
+            _viewUrls = (viewUrls ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(url => url.Trim()).ToArray();
+        }
+
+        public java.util.List getViewUrls()
+        {
+            var list = new java.util.ArrayList();
+            foreach (var url in _viewUrls)
+            {
+                list.add(url);
+            }
+            return list;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the shipping engine (com.nortetor.*): observes the cloud service's "authorization required" answers and calls handler.
+namespace com.nortetor.cordage.readycloud.notifications
+{
+    public abstract class AuthorizationRequiredNotificationsManager
+    {
+        private bool _observing;
+
+        public void observe() => _observing = true;
+        public void stopObserving() => _observing = false;
+
+        /// <summary>Called when the cloud service refuses the session; the stand-in reaches no service, so never.</summary>
+        protected abstract void handler();
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for GeckoFX: the XPCOM interface nsIURI, only passed along by the program.
+namespace Gecko
+{
+    public interface nsIURI
+    {
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for GongSolutions.Wpf.DragDrop: the attached properties that mark drag sources and drop
+// targets and name their handlers. They only hold their values; no drag operation is started.
+using System.Windows;
+
+namespace GongSolutions.Wpf.DragDrop
+{
+    public static class DragDrop
+    {
+        public static readonly DependencyProperty IsDragSourceProperty = DependencyProperty.RegisterAttached(
+            "IsDragSource", typeof(bool), typeof(DragDrop), new UIPropertyMetadata(false));
+
+        public static readonly DependencyProperty IsDropTargetProperty = DependencyProperty.RegisterAttached(
+            "IsDropTarget", typeof(bool), typeof(DragDrop), new UIPropertyMetadata(false));
+
+        public static readonly DependencyProperty DropHandlerProperty = DependencyProperty.RegisterAttached(
+            "DropHandler", typeof(IDropTarget), typeof(DragDrop));
+
+        public static bool GetIsDragSource(UIElement target) => (bool) target.GetValue(IsDragSourceProperty);
+
+        public static void SetIsDragSource(UIElement target, bool value) => target.SetValue(IsDragSourceProperty, value);
+
+        public static bool GetIsDropTarget(UIElement target) => (bool) target.GetValue(IsDropTargetProperty);
+
+        public static void SetIsDropTarget(UIElement target, bool value) => target.SetValue(IsDropTargetProperty, value);
+
+        public static IDropTarget GetDropHandler(UIElement target) => (IDropTarget) target.GetValue(DropHandlerProperty);
+
+        public static void SetDropHandler(UIElement target, IDropTarget value) => target.SetValue(DropHandlerProperty, value);
+    }
+}

@@ -1,0 +1,87 @@
+// Stand-in for org.json (org.json): a JSON object read from text, holding its named values.
+using System.Collections.Generic;
+
+namespace org.json
+{
+    public class JSONObject
+    {
+        /// <summary>The JSON null value.</summary>
+        public static readonly object NULL = new JsonNull();
+
+        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+
+        public JSONObject(JSONTokener x)
+        {
+            if (x.nextClean() != '{')
+            {
+                throw x.syntaxError("A JSONObject text must begin with '{'");
+            }
+            while (true)
+            {
+                var c = x.nextClean();
+                switch (c)
+                {
+                    case '\0':
+                        throw x.syntaxError("A JSONObject text must end with '}'");
+                    case '}':
+                        return;
+                }
+                x.back();
+                var key = x.nextValue().ToString();
+                if (x.nextClean() != ':')
+                {
+                    throw x.syntaxError("Expected a ':' after a key");
+                }
+                if (_values.ContainsKey(key))
+                {
+                    throw x.syntaxError("Duplicate key \"" + key + "\"");
+                }
+                _values[key] = x.nextValue();
+                switch (x.nextClean())
+                {
+                    case ';':
+                    case ',':
+                        if (x.nextClean() == '}')
+                        {
+                            return;
+                        }
+                        x.back();
+                        break;
+                    case '}':
+                        return;
+                    default:
+                        throw x.syntaxError("Expected a ',' or '}'");
+                }
+            }
+        }
+
+        public bool has(string key)
+        {
+            return _values.ContainsKey(key);
+        }
+
+        /// <summary>The value of the key, or null when there is none.</summary>
+        public object opt(string key)
+        {
+            return key != null && _values.TryGetValue(key, out var value) ? value : null;
+        }
+
+        private sealed class JsonNull
+        {
+            public override bool Equals(object obj)
+            {
+                return obj == null || obj == this;
+            }
+
+            public override int GetHashCode()
+            {
+                return 0;
+            }
+
+            public override string ToString()
+            {
+                return "null";
+            }
+        }
+    }
+}

@@ -1,0 +1,22 @@
+// Stand-in for the Java runtime for .NET (java.lang): Java's unchecked exception.
+namespace java.lang
+{
+    public class RuntimeException : Exception
+    {
+        public RuntimeException()
+        {
+        }
+
+        public RuntimeException(string message) : base(message)
+        {
+        }
+
+        public RuntimeException(string message, Throwable cause) : base(message, cause)
+        {
+        }
+
+        public RuntimeException(Throwable cause) : base(cause)
+        {
+        }
+    }
+}
