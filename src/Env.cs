@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using com.nortetor.cordage.readycloud;
 using ReadyShipper.Diagnostic.ErrorHandling;
 
 namespace ReadyShipper {
@@ -36,6 +37,16 @@ namespace ReadyShipper {
             // This only builds a path and creates no file. Each call gives a new random name.
             return Path.Combine( TemporalDirectory, Path.GetRandomFileName() );
         }
+
+        #endregion
+
+        #region ReadyCloud
+
+        /// <summary>
+        /// "schema://host[:port]" of the cloud client's endpoint, so the stage endpoint set in
+        /// LoadPreferences moves it too.
+        /// </summary>
+        public static string ReadyCloudBaseUrl => ReadyCloudApiClient.getEndPoint();
 
         #endregion
 

@@ -378,6 +378,7 @@ namespace ReadyShipper.App
         {
             ReadyCloudControllersProvider.getInstance().setOrderController(OrderController.Instance.CordageClient);
             ReadyCloudControllersProvider.getInstance().setPackagingController(PackagingController.Instance.CordageClient);
+            com.nortetor.cordage.odbc.OdbcSourceFactoryProvider.getInstance().setFactory(new Odbc.WinOdbcSourceFactory());
         }
 
         private void InitAutomationManagers()

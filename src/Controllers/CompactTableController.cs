@@ -163,7 +163,7 @@ namespace ReadyShipper.Controllers {
                             return;
                         }
 
-                        var ids = downloadedPage.getIds().ToNativeList(p => p.longValue());
+                        var ids = downloadedPage.getIds().ToNativeList<long>(p => p.longValue());
                         // The full count from each page resizes the folder, so the total can
                         // change while paging.
                         HandleLoadedPage(folder, (int)downloadedPage.getFullCount(), pageIndex, ids);

@@ -110,7 +110,7 @@ namespace ReadyShipper.Controllers {
 				if (!downloadedViewUrls.Contains(viewFolder.Url)) {
 					Views.Remove(viewFolder);
 					// Unlike Remove, this also deletes the view's persisted settings.
-					Settings7.Instance.OrderViews.Remove(viewFolder.Url);
+					viewFolder.ShouldShow = false;
 					ViewRemoved?.Invoke(this, viewFolder);
 				}
 			}

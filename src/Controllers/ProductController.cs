@@ -112,7 +112,7 @@ namespace ReadyShipper.Controllers
                     return false;
                 Log.Trace($"Loaded from file {productsFromUser.size()} products.");
 
-                var productsList = UtilsHelper.ToNativeList(productsFromUser)
+                var productsList = UtilsHelper.ToNativeList<com.nortetor.cordage.readycloud.Product>(productsFromUser)
                     .Select(p => Model.Buffers.ProductBuffer.Instance.Rebuffer(p)).ToList();
                 AddNewProductViewModelsIfDoNotExist(productsList);
                 UpdateCounters();
@@ -273,7 +273,7 @@ namespace ReadyShipper.Controllers
             Log.Trace(
                 $"After duplicates merging - {mergingResult.getMerged().size()} products, duplicates found {page.getResults().size() - mergingResult.getMerged().size()}, count: {page.getCount()}, pageCount: {pageCount}");
 
-            var productsList = UtilsHelper.ToNativeList(mergingResult.getMerged())
+            var productsList = UtilsHelper.ToNativeList<com.nortetor.cordage.readycloud.Product>(mergingResult.getMerged())
                 .Select(p => Model.Buffers.ProductBuffer.Instance.Rebuffer(p)).ToList();
 
             AddNewProductViewModelsIfDoNotExist(productsList);

@@ -96,7 +96,7 @@ namespace ReadyShipper.Controllers
                     ReadyShipper.ReadyCloud.Session.CurrentSession.Token, new java.sql.Date(ProductController.Instance.GetLastUpdatedAt()), pageCount);
                 // Products with a queued local edit are skipped so the server copy doesn't replace
                 // an unsaved change.
-                var list = UtilsHelper.ToNativeList(page.getResults())
+                var list = UtilsHelper.ToNativeList<com.nortetor.cordage.readycloud.Product>(page.getResults())
                     .Where(p =>  !_queueSet.Contains(p.getPartNumber().ToString()))
                     .Select(p =>
                     {

@@ -19,9 +19,13 @@ namespace ReadyShipper.Model
 		public override string Name => "Default";
 
 		/// <summary>
-		/// Read from settings on every access; null when the stored value yields no object.
+		/// Read from settings on every access and written back there; null when the stored value
+		/// yields no object.
 		/// </summary>
-		public override string Terms =>
-			PreferencesProvider.getPreferences().getValue(RegistryKey.SETTINGS_TERMS).ToObject()?.ToString();
+		public override string Terms
+		{
+			get => PreferencesProvider.getPreferences().getValue(RegistryKey.SETTINGS_TERMS).ToObject()?.ToString();
+			set => PreferencesProvider.getPreferences().setValue(RegistryKey.SETTINGS_TERMS, value);
+		}
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using com.nortetor.cordage.asendia;
 using com.nortetor.cordage.orders;
 using com.nortetor.cordage.util.dbtypes;
 using ReadyShipper.Cordage;
@@ -71,7 +70,11 @@ namespace ReadyShipper.Model
 			_methods.Add<List<string>>(o => o.Tags, s => s.getTags().ToList(), (s, v) => s.setTags(v?.ToArray() ?? new string[0]));
 			_methods.Add<List<NativeDBLong>>(o => o.ParentOrderIds, s => s.getParentRelations().ToNativeList<OrderRelation>().Select(r => new NativeDBLong(r.getOrderId())).ToList(), null, null, "parentRelations");
 			_methods.Add<List<NativeDBLong>>(o => o.ChildOrderIds, s => s.getChildRelations().ToNativeList<OrderRelation>().Select(r => new NativeDBLong(r.getOrderId())).ToList(), null, null, "childRelations");
-			_methods.Add<string>(o => o.AsendiaIncoterm, s => new AsendiaOrder(s).getIncoterm().safeToString(), (s, v) => new AsendiaOrder(s).setIncoterm(DBString.of(v)), null, "incoterm");
+			_methods.Add<bool?>(o => o.UspsAddressServiceRequested, s => s.getAddressServiceRequested().safeBooleanNullableValue(), (s, v) => s.setAddressServiceRequested(DBBoolean.of(v?.ToString())));
+			_methods.Add<bool?>(o => o.UspsFlatRate, s => s.getFlatRate().safeBooleanNullableValue(), (s, v) => s.setFlatRate(DBBoolean.of(v?.ToString())));
+			_methods.Add<bool?>(o => o.UspsNoWeekendDelivery, s => s.getNoWeekendDelivery().safeBooleanNullableValue(), (s, v) => s.setNoWeekendDelivery(DBBoolean.of(v?.ToString())));
+			_methods.Add<bool?>(o => o.UspsNoHolidayDelivery, s => s.getNoHolidayDelivery().safeBooleanNullableValue(), (s, v) => s.setNoHolidayDelivery(DBBoolean.of(v?.ToString())));
+			_methods.Add<string>(o => o.AsendiaIncoterm, s => s.getIncoterm().safeToString(), (s, v) => s.setIncoterm(DBString.of(v)));
 			_methods.Add(o => o.FedExReferenceType, FedExFieldDescriptions.ReferenceType);
 			_methods.Add(o => o.FedExReferenceValue, FedExFieldDescriptions.ReferenceValue);
 			_methods.Add(o => o.FedExDropOffType, FedExFieldDescriptions.DropOffType);
@@ -137,10 +140,6 @@ namespace ReadyShipper.Model
 			_methods.Add(o => o.FedExEmailNotificationsNotifyBroker, FedExFieldDescriptions.EmailNotificationsNotifyBroker);
 			_methods.Add(o => o.FedExEmailNotificationsNotifyOtherEmail, FedExFieldDescriptions.EmailNotificationsNotifyOtherEmail);
 			_methods.Add(o => o.UspsBypassAddressValidation, UspsFieldDescriptions.BypassAddressValidation);
-			_methods.Add(o => o.UspsAddressServiceRequested, UspsFieldDescriptions.AddressServiceRequested);
-			_methods.Add(o => o.UspsFlatRate, UspsFieldDescriptions.FlatRate);
-			_methods.Add(o => o.UspsNoWeekendDelivery, UspsFieldDescriptions.NoWeekendDelivery);
-			_methods.Add(o => o.UspsNoHolidayDelivery, UspsFieldDescriptions.NoHolidayDelivery);
 			_methods.Add(o => o.DhlCustomsDeclarable, DhlFieldDescriptions.Order.CustomsDeclarable);
 			_methods.Add(o => o.FedExInternationalExportLicenseDate,
 				s => FedExFieldDescriptions.InternationalExportLicenseDate.GetValue<NativeDBDate>(s, false)?.CordageValue.ToNativeNullableDateTime(),
@@ -219,6 +218,10 @@ namespace ReadyShipper.Model
 		public List<string> Tags { get => GetCordageField<List<string>>(); set => Set(value); }
 		public List<NativeDBLong> ParentOrderIds => GetCordageField<List<NativeDBLong>>();
 		public List<NativeDBLong> ChildOrderIds => GetCordageField<List<NativeDBLong>>();
+		public bool? UspsAddressServiceRequested { get => GetCordageField<bool?>(); set => Set(value); }
+		public bool? UspsFlatRate { get => GetCordageField<bool?>(); set => Set(value); }
+		public bool? UspsNoWeekendDelivery { get => GetCordageField<bool?>(); set => Set(value); }
+		public bool? UspsNoHolidayDelivery { get => GetCordageField<bool?>(); set => Set(value); }
 		public string AsendiaIncoterm { get => GetCordageField<string>(); set => Set(value); }
 
 		public string FedExReferenceType { get => GetCordageField<string>(); set => Set(value); }
@@ -286,10 +289,6 @@ namespace ReadyShipper.Model
 		public bool? FedExEmailNotificationsNotifyBroker { get => GetCordageField<bool?>(); set => Set(value); }
 		public string FedExEmailNotificationsNotifyOtherEmail { get => GetCordageField<string>(); set => Set(value); }
 		public bool? UspsBypassAddressValidation { get => GetCordageField<bool?>(); set => Set(value); }
-		public bool? UspsAddressServiceRequested { get => GetCordageField<bool?>(); set => Set(value); }
-		public bool? UspsFlatRate { get => GetCordageField<bool?>(); set => Set(value); }
-		public bool? UspsNoWeekendDelivery { get => GetCordageField<bool?>(); set => Set(value); }
-		public bool? UspsNoHolidayDelivery { get => GetCordageField<bool?>(); set => Set(value); }
 		public bool? DhlCustomsDeclarable { get => GetCordageField<bool?>(); set => Set(value); }
 		public DateTime? FedExInternationalExportLicenseDate { get => GetCordageField<DateTime?>(); set => Set(value); }
 

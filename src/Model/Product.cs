@@ -219,12 +219,15 @@ namespace ReadyShipper.Model
             }
         }
     }
+}
 
+namespace ReadyShipper
+{
     public static class CordageProductExtensions
     {
-        public static Product ToNative(this com.nortetor.cordage.readycloud.Product value)
+        public static Model.Product ToNative(this com.nortetor.cordage.readycloud.Product value)
         {
-            return new Product(value);
+            return new Model.Product(value);
         }
     }
 }

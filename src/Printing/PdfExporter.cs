@@ -9,6 +9,7 @@ using System.Windows;
 using System.Windows.Forms;
 using ReadyShipper.Utils;
 using Path = System.IO.Path;
+using Order = ReadyShipper.Model.Order;
 
 namespace ReadyShipper.Printing
 {

@@ -51,8 +51,8 @@ namespace ReadyShipper.UserControls
 
             this._linkHandler.SettingsAccountLinkHandling += (s) =>
             {
-                SettingsWindow.Instance.ShowDialog();
                 SettingsWindow.Instance.ActivateShipperAccountsTab();
+                SettingsWindow.Instance.ShowDialog();
             };
 
             this._linkHandler.InspectorAddressLinkHandling += (s, type, trueId, link) =>

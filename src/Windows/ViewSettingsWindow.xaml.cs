@@ -11,7 +11,7 @@ namespace ReadyShipper.Windows
         public ViewSettingsWindow()
         {
             InitializeComponent();
-            this.DataContext = new ViewSettingsViewModel();
+            this.DataContext = _viewModel = new ViewSettingsViewModel();
         }
 
         /// <summary>

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using com.nortetor.cordage.util.dbtypes;
 using ReadyShipper.Utils;
 
@@ -59,6 +61,14 @@ namespace ReadyShipper.Model.FieldDescriptions
         public bool IsEnabled(T entity)
         {
             return _description.isEnabled(entity);
+        }
+
+        /// <summary>
+        /// The values the field may take for the entry, as text.
+        /// </summary>
+        public IEnumerable<string> GetOptions(T entity)
+        {
+            return _description.getOptions(entity).ToNativeList<object>().Select(option => option.ToString()).ToList();
         }
     }
 }

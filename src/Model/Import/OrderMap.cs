@@ -19,7 +19,7 @@ namespace ReadyShipper.Model.Import
 	/// Wraps a cordage order map for binding: most settings are read from and written straight to
 	/// the wrapped map, so the wrapper holds only lists and UI state.
 	/// </summary>
-	public class OrderMap : PropertyNotifier, IOdbcImportMap
+	public class OrderMap : PropertyNotifier, IOdbcImportMap, IMap
 	{
 		public ObservableCollection<string> Headers { get; } = new ObservableCollection<string>();
 

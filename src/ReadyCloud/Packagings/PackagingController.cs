@@ -34,7 +34,7 @@ namespace ReadyShipper.ReadyCloud.Packagings
         /// <summary>
         /// Progress of FindAndRemoveDuplicatesAsync, shown in the progress dialog.
         /// </summary>
-        public ProgressIndicationViewModel DuplicatesSearchProgress { get; } = new ProgressIndicationViewModel();
+        public ProgressIndicationViewModel DuplicatesSearchProgress { get; } = new ProgressIndicationViewModel("Packagings", "Searching for duplicate packagings ...");
 
         private PackagingController()
         {

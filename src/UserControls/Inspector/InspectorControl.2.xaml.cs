@@ -44,7 +44,6 @@ using ReadyShipper.ViewModels.Inspector.Sections;
 using ReadyShipper.ViewModels.Reports;
 using ReadyShipper.Windows;
 using ReadyShipper.Windows.Dialogs;
-using ReadyShipper.Windows.Dialogs.FullButton;
 using ReadyShipper.Windows.Dialogs.Information;
 using ReadyShipper.Windows.Main;
 using ReadyShipper.Windows.Settings;

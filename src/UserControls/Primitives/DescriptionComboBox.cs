@@ -20,6 +20,12 @@ namespace ReadyShipper.UserControls.Primitives
         public static readonly DependencyProperty IssueProperty = DependencyProperty.Register("Issue",
             typeof(NativeOrderIssue), typeof(DescriptionComboBox));
 
+        /// <summary>
+        /// True while the choices are being loaded (e.g. rates for ship types).
+        /// </summary>
+        public static readonly DependencyProperty IsLoadingIndicatorProperty = DependencyProperty.Register("IsLoadingIndicator",
+            typeof(bool), typeof(DescriptionComboBox), new PropertyMetadata(false));
+
         public DescriptionComboBox()
         {
             DataContextChanged += DescriptionComboBox_DataContextChanged;
@@ -35,6 +41,12 @@ namespace ReadyShipper.UserControls.Primitives
         {
             get => (NativeOrderIssue) GetValue(IssueProperty);
             set => SetValue(IssueProperty, value);
+        }
+
+        public bool IsLoadingIndicator
+        {
+            get => (bool) GetValue(IsLoadingIndicatorProperty);
+            set => SetValue(IsLoadingIndicatorProperty, value);
         }
 
         public string ProblemField { get; private set; }

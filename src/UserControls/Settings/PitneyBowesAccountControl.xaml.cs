@@ -3,6 +3,7 @@ using ReadyShipper.Model.Shipping;
 using ReadyShipper.ViewModels.Settings;
 using ReadyShipper.Windows;
 using ReadyShipper.Windows.Settings;
+using ReadyShipper.Windows.Settings.NewAccount;
 using System.Windows;
 using System.Windows.Controls;
 using System.Diagnostics;

@@ -196,13 +196,13 @@ namespace ReadyShipper.UserControls.Settings
 
         public static void AddNewAccount()
         {
-            var newAccountWindowDialog = new Windows.VisibleNewAccountWindow();
+            var newAccountWindowDialog = new ReadyShipper.Windows.Settings.NewAccount.VisibleNewAccountWindow();
             newAccountWindowDialog.OnAccountAdded += (newAccount) =>
             {
                 // OnAccountAdded may be raised off the UI thread, so the add to the settings
                 // collection is marshalled onto the dialog's dispatcher.
                 newAccountWindowDialog.Dispatcher.Invoke(() =>
-                    Windows.Settings.SettingsWindow.Instance.ViewModel.ShipperAccounts.Add(
+                    ReadyShipper.Windows.Settings.SettingsWindow.Instance.ViewModel.ShipperAccounts.Add(
                         (Model.Shipping.VisibleShipperAccount)newAccount));
             };
             newAccountWindowDialog.ShowDialog();

@@ -36,15 +36,15 @@ namespace ReadyShipper.ViewModels.Import
 
         public ImportMapWizardPages GetNextWizardPage()
         {
-            // A page outside MapsPage..ConfigurationPage goes back to MapsPage.
+            // A page outside MapsPage..LastWizardPage goes back to MapsPage.
             if (CurrentPage < ImportMapWizardPages.MapsPage || CurrentPage >
-                ImportMapWizardPages.ConfigurationPage)
+                ImportMapWizardPages.LastWizardPage)
                 return ImportMapWizardPages.MapsPage;
 
             // Relies on the pages being declared in consecutive order; moving past
-            // ConfigurationPage wraps around to MapsPage.
+            // LastWizardPage wraps around to MapsPage.
             ImportMapWizardPages nextPage = CurrentPage + 1;
-            if (nextPage > ImportMapWizardPages.ConfigurationPage)
+            if (nextPage > ImportMapWizardPages.LastWizardPage)
                 nextPage = ImportMapWizardPages.MapsPage;
             return nextPage;
         }
@@ -53,7 +53,7 @@ namespace ReadyShipper.ViewModels.Import
         {
             // MapsPage is the first page and stays put rather than wrapping to the last.
             if (CurrentPage <= ImportMapWizardPages.MapsPage || CurrentPage >
-                ImportMapWizardPages.ConfigurationPage)
+                ImportMapWizardPages.LastWizardPage)
                 return ImportMapWizardPages.MapsPage;
 
             ImportMapWizardPages nextPage = CurrentPage - 1;

@@ -47,6 +47,7 @@ using ReadyShipper.Utils.PropertyNotifiers;
 using com.nortetor.cordage.easypost;
 using com.nortetor.cordage.legacyupsonline;
 using com.nortetor.cordage.notificationcenter;
+using com.nortetor.cordage.readycloud.websocket.notifications;
 using com.nortetor.orders;
 using com.nortetor.cordage.util;
 
@@ -76,6 +77,71 @@ namespace ReadyShipper.ViewModels.Inspector
         private PitneyBowesOrderOptionsViewModel _pitneyBowesOrderOptionsViewModel;
         private readonly HashSet<InspectorOrderSectionViewModel> _orderSections =
             new HashSet<InspectorOrderSectionViewModel>();
+
+        /// <summary>
+        /// Every section works on Orders and flags the genie's issues. Selection and genie
+        /// refresh requests go through throttled subjects, so a burst of requests becomes one run
+        /// off the calling thread, and a run that re-queues itself never recurses.
+        /// </summary>
+        public InspectorViewModel()
+        {
+            _selectionSubject = new Subject<byte>();
+            _selectionSubject.Throttle(TimeSpan.FromMilliseconds(100)).Subscribe(OnSelectionRefreshRequested);
+            _genieSubject = new Subject<byte>();
+            _genieSubject.Throttle(TimeSpan.FromMilliseconds(200)).Subscribe(OnGenieRefreshRequested);
+
+            PropertyChanged += InspectorViewModel_PropertyChanged;
+            Orders.CollectionChanged += Orders_CollectionChanged;
+            Orders.ItemPropertyChanged += Orders_ItemPropertyChanged;
+            BoxDetails.CollectionChanged += BoxDetails_CollectionChanged;
+            BoxDetails.ItemPropertyChanged += BoxDetails_ItemPropertyChanged;
+            ProductsSelected.CollectionChanged += ProductSelected_CollectionChanged;
+            OrdersLoadingInfo.PropertyChanged += OrdersLoadingInfo_PropertyChanged;
+
+            ShippingDetails = RegisterNewOrderSection<ShippingDetailViewModel>();
+            OrderDetails = RegisterNewOrderSection<OrderDetailsViewModel>();
+            OrderCharges = RegisterNewOrderSection<OrderChargesViewModel>();
+            CustomValues = RegisterNewOrderSection<CustomValuesViewModel>();
+            Messages = RegisterNewOrderSection<MessagesViewModel>();
+            Addresses.Add(RegisterNewOrderSection<AddressesViewModel>(AddressType.ShipTo));
+            Addresses.Add(RegisterNewOrderSection<AddressesViewModel>(AddressType.BillTo));
+            Addresses.Add(RegisterNewOrderSection<AddressesViewModel>(AddressType.ShipFrom));
+            Addresses.Add(RegisterNewOrderSection<AddressesViewModel>(AddressType.AlternateShipFrom));
+            ProductDetails = new ProductDetailsViewModel();
+
+            EndiciaOrderOptions = RegisterNewOrderSection<EndiciaOrderOptionsViewModel>();
+            StampsOrderOptions = RegisterNewOrderSection<StampsOrderOptionsViewModel>();
+            UpsOrderOptions = RegisterNewOrderSection<UpsOrderOptionsViewModel>();
+            UpsSurePostOrderOptions = RegisterNewOrderSection<UpsSurePostOrderOptionsViewModel>();
+            FedExOrderOptions = RegisterNewOrderSection<FedexOrderOptionsViewModel>();
+            EasyPostOrderOptions = RegisterNewOrderSection<EasyPostOrderOptionsViewModel>();
+            AsendiaOrderOptions = RegisterNewOrderSection<AsendiaOrderOptionsViewModel>();
+            UspsOrderOptions = RegisterNewOrderSection<UspsOrderOptionsViewModel>();
+            DhlOrderOptions = RegisterNewOrderSection<DhlOrderOptionsViewModel>();
+            _mailInnovationsOrderOptionsViewModel = RegisterNewOrderSection<MailInnovationsOrderOptionsViewModel>();
+            _pitneyBowesOrderOptionsViewModel = RegisterNewOrderSection<PitneyBowesOrderOptionsViewModel>();
+
+            // The carrier panels follow the ship via and ship type as they are chosen.
+            ShipViaNavCommand = new RelayCommand<string>(OnShipViaNav);
+            ShipTypeNavCommand = new RelayCommand<string>(OnShipTypeNav);
+            ShippingDetails.PropertyChanged += ShippingDetails_PropertyChanged;
+
+            DragAndDropHandler = new InspectorDragAndDropHandler();
+            DragAndDropHandler.DragDropOperationFinished += DragAndDropHandler_DragDropOperationFinished;
+
+            // The program starts online; the web socket service's state notices switch it.
+            IsOnline = true;
+            NotificationCenter.defaultCenter().addObserver(this, nameof(WebSocketServiceStateChangedEventHandler),
+                WebSocketNotifications.WebSocketServiceStateChangedNotification, null);
+        }
+
+        private void ShippingDetails_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(ShippingDetailViewModel.ShipVia))
+                ((System.Windows.Input.ICommand)ShipViaNavCommand).Execute(ShippingDetails.ShipVia);
+            else if (e.PropertyName == nameof(ShippingDetailViewModel.ShipType))
+                ((System.Windows.Input.ICommand)ShipTypeNavCommand).Execute(ShippingDetails.ShipType);
+        }
 
         public BulkObservableCollection<Product> ProductsSelected { get; } =
             new BulkObservableCollection<Product>();
@@ -306,32 +372,23 @@ namespace ReadyShipper.ViewModels.Inspector
 
         #region ShipVia OrderOptions
 
-        public EndiciaOrderOptionsViewModel EndiciaOrderOptions { get; } =
-            new EndiciaOrderOptionsViewModel();
+        public EndiciaOrderOptionsViewModel EndiciaOrderOptions { get; }
 
-        public StampsOrderOptionsViewModel StampsOrderOptions { get; } =
-            new StampsOrderOptionsViewModel();
+        public StampsOrderOptionsViewModel StampsOrderOptions { get; }
 
-        public UpsOrderOptionsViewModel UpsOrderOptions { get; } =
-            new UpsOrderOptionsViewModel();
+        public UpsOrderOptionsViewModel UpsOrderOptions { get; }
 
-        public UpsSurePostOrderOptionsViewModel UpsSurePostOrderOptions { get; } =
-            new UpsSurePostOrderOptionsViewModel();
+        public UpsSurePostOrderOptionsViewModel UpsSurePostOrderOptions { get; }
 
-        public FedexOrderOptionsViewModel FedExOrderOptions { get; } =
-            new FedexOrderOptionsViewModel();
+        public FedexOrderOptionsViewModel FedExOrderOptions { get; }
 
-        public EasyPostOrderOptionsViewModel EasyPostOrderOptions { get; } =
-            new EasyPostOrderOptionsViewModel();
+        public EasyPostOrderOptionsViewModel EasyPostOrderOptions { get; }
 
-        public AsendiaOrderOptionsViewModel AsendiaOrderOptions { get; } =
-            new AsendiaOrderOptionsViewModel();
+        public AsendiaOrderOptionsViewModel AsendiaOrderOptions { get; }
 
-        public UspsOrderOptionsViewModel UspsOrderOptions { get; } =
-            new UspsOrderOptionsViewModel();
+        public UspsOrderOptionsViewModel UspsOrderOptions { get; }
 
-        public DhlOrderOptionsViewModel DhlOrderOptions { get; } =
-            new DhlOrderOptionsViewModel();
+        public DhlOrderOptionsViewModel DhlOrderOptions { get; }
 
         #endregion
 
@@ -640,7 +697,7 @@ namespace ReadyShipper.ViewModels.Inspector
             // again if it has no matches of its own.
             var localResults = expander.GetLabelValuePairsByKeyword(SearchTerm);
             if (localResults.Count == 0) expander.IsExpanded = false;
-            results.Concat(localResults);
+            foreach (var localResult in localResults) results[localResult.Key] = localResult.Value;
         }
 
         /// <summary>

@@ -15,6 +15,10 @@ using ReadyShipper.Model;
 using ReadyShipper.Utils.PropertyNotifiers;
 using ReadyShipper.Windows.Main;
 using java.lang;
+using Order = com.nortetor.cordage.orders.Order;
+using OrderItem = com.nortetor.cordage.orders.OrderItem;
+using Product = com.nortetor.cordage.readycloud.Product;
+using ShipFrom = ReadyShipper.Model.ShipFrom;
 
 namespace ReadyShipper.ViewModels.MakeLabel
 {

@@ -19,7 +19,7 @@ namespace ReadyShipper.ViewModels.MapWizard
         #region Fields
 
         private readonly WinOdbcProvider _odbcProvider = new WinOdbcProvider();
-        private IReadOnlyOdbcSource odbcSource;
+        private ReadOnlyOdbcSource odbcSource;
         private IMap _orderMap;
         private List<string> odbcTableList;
 
@@ -27,7 +27,7 @@ namespace ReadyShipper.ViewModels.MapWizard
 
         #region Properties
 
-        protected IReadOnlyOdbcSource OdbcSource
+        protected ReadOnlyOdbcSource OdbcSource
         {
             get => odbcSource;
             private set
@@ -158,7 +158,7 @@ namespace ReadyShipper.ViewModels.MapWizard
         }
 
         /// <summary>Creates the IReadOnlyOdbcSource for the given credentials and fills the table list.</summary>
-        protected virtual IReadOnlyOdbcSource GenerateOdbcSource(OdbcSourceAuth odbcSourceAuth)
+        protected virtual ReadOnlyOdbcSource GenerateOdbcSource(OdbcSourceAuth odbcSourceAuth)
         {
             var factory = OdbcSourceFactoryProvider.getInstance().getFactory();
             var odbcSource = factory.createOdbcSource(odbcSourceAuth);

@@ -200,15 +200,18 @@ namespace ReadyShipper.ViewModels.Reports
         public override bool IsNextReportAvailable => RangeType == ReportRangeType.Recent &&
             SelectedBaseFolder != null && !string.IsNullOrWhiteSpace(_lastOrderedAtString);
 
-        public override bool IsSkippingAlreadyAssignedTags =>
-            Settings7.Instance.PackingSlipReport.IsSkippingWithTags;
+        public override bool IsSkippingAlreadyAssignedTags
+        {
+            get => Settings7.Instance.PackingSlipReport.IsSkippingWithTags;
+            set => Settings7.Instance.PackingSlipReport.IsSkippingWithTags = value;
+        }
 
         public PackingSlipReportViewModel(IReportOwner owner) : base(owner)
         {
             ResetBaseFoldersTo(owner.Folders);
             Tags.ResetToIfNeeded(Settings7.Instance.PackingSlipReport.Tags);
-            RangeTypes.Add(new Models.RangeTypeItem(ReportRangeType.BaseFolder));
-            RangeTypes.Add(new Models.RangeTypeItem(ReportRangeType.Recent));
+            RangeTypes.Add(new RangeTypeItem(ReportRangeType.BaseFolder));
+            RangeTypes.Add(new RangeTypeItem(ReportRangeType.Recent));
             SelectedSortType = PackingSlipReportSortType.NONE;
             ReverseSortDirection = false;
 

@@ -326,8 +326,8 @@ namespace ReadyShipper.ViewModels.Reports
         private bool IncludeOrders(Order order)
         {
             // With skipping on, an order is excluded only when it has every chosen tag. With no
-            // tags chosen, 0 == 0 excludes every order; a null order counts as having none.
-            return !IsSkippingAlreadyAssignedTags || (order?.Tags.Intersect(Tags).Count() ?? 0) != Tags.Count;
+            // tags chosen nothing is skipped; a null order counts as having none.
+            return !IsSkippingAlreadyAssignedTags || Tags.Count == 0 || (order?.Tags.Intersect(Tags).Count() ?? 0) != Tags.Count;
         }
 
         #endregion
@@ -442,9 +442,8 @@ namespace ReadyShipper.ViewModels.Reports
         {
             PrintingForm form = GetPrintingForm();
 
-            // The && binds first: this returns when there is no browser, or when both the report
-            // file and the form are missing.
-            if (!File.Exists(LastHtmlReport) && form == null || ReportBrowser == null)
+            // Returns when there is no rendered report, no form or no browser.
+            if (!File.Exists(LastHtmlReport) || form == null || ReportBrowser == null)
             {
                 return;
             }
@@ -456,7 +455,7 @@ namespace ReadyShipper.ViewModels.Reports
         {
             PrintingForm form = GetPrintingForm();
 
-            if (!File.Exists(LastHtmlReport) && form == null || ReportBrowser == null)
+            if (!File.Exists(LastHtmlReport) || form == null || ReportBrowser == null)
             {
                 return;
             }

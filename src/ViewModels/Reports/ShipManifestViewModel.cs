@@ -53,8 +53,11 @@ namespace ReadyShipper.ViewModels.Reports
         /// </summary>
         protected override ChangeCreateDateFieldMethod ChangeCreateDateField => null;
 
-        public override bool IsSkippingAlreadyAssignedTags =>
-            Settings7.Instance.ShipManifestReport.IsSkippingWithTags;
+        public override bool IsSkippingAlreadyAssignedTags
+        {
+            get => Settings7.Instance.ShipManifestReport.IsSkippingWithTags;
+            set => Settings7.Instance.ShipManifestReport.IsSkippingWithTags = value;
+        }
 
         public override CompactOrderFolder Folder { get; } = new ShipManifestFolderViewModel();
 

@@ -16,6 +16,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Media.Imaging;
 using ReferenceBarcodeContent = com.nortetor.cordage.config.Preferences.ReferenceBarcodeContent;
+using ShippingProfile = ReadyShipper.Model.ShippingProfile;
 
 namespace ReadyShipper.ViewModels.Settings
 {

@@ -98,7 +98,6 @@ namespace ReadyShipper.Windows.Export {
                     var map = (ExportOrderMap)selectedMap.Clone();
                     var bytes = System.Text.Encoding.UTF8.GetBytes(((com.nortetor.cordage.mapwizard.RSMap)map.CordageMap).getSerialized());
                     System.IO.File.WriteAllBytes(destination, bytes);
-                    return;
                 }
                 else {
                     ViewModel.ExportMap(defaultMapName, destination);

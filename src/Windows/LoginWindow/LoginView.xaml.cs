@@ -25,7 +25,7 @@ using ReadyShipper.ViewModels;
 using ReadyShipper.ViewModels.Login;
 using ReadyShipper.Windows.Dialogs.Confirmation;
 using ReadyShipper.Windows.LoginWindow.SignUpPageControls;
-using Env = ReadyShipper.Env.Env;
+using Env = ReadyShipper.Env;
 
 namespace ReadyShipper.Windows.LoginWindow
 {
@@ -50,6 +50,7 @@ namespace ReadyShipper.Windows.LoginWindow
             Log.Info("Creating Web Login Window...");
 
             InitializeComponent();
+            DataContext = new LoginViewModel();
             if (_isDevMode)
             {
                 Width += 700;

@@ -475,16 +475,16 @@ namespace ReadyShipper.Windows.Main
                     .CreateForEachOrderBuilder(folder)
                     .SetLimit(limit)
                     .SetSkipIdAndBeforeIt(skipIdAndBeforeIt)
-                    .SetFailedAction(f =>
+                    .SetFailedAction((index, f) =>
                     {
                         // A failed load still advances progress so that the bar can reach its end;
                         // the message names Init as the way to recover the folder.
                         AddErrorLogWithDispatcher(
-                            $"Load Failed, ({f.Error.StatusCode}) {f.Error.StatusPhrase}. Call {nameof(ReadyCloudOrderFolder.Init)}() to reinitialize the {folder.Title}.",
+                            $"Load Failed at {index}. Call {nameof(ReadyCloudOrderFolder.Init)}() to reinitialize the {folder.Title}.",
                             uiAction: () => GlobalProgressIndicationDialog.Instance.Increase());
                         increaseProgressValue();
                     })
-                    .SetAction(a => increaseProgressValue())
+                    .SetAction((index, a, cancelSource) => increaseProgressValue())
                     .SetCancellationTokenSource(showTokenSource)
                     .Run()
                     .ContinueWith(t => { }, TaskScheduler.FromCurrentSynchronizationContext());

@@ -35,7 +35,7 @@ public abstract class MapOptionsPage : Page, IMapWizardPage, IMapWizardNavigatio
         // nothing
     }
 
-    private void CtrlNavigationOnContinueClickedHandler(object sender, CancelEventArgs e)
+    protected void CtrlNavigationOnContinueClickedHandler(object sender, CancelEventArgs e)
     {
         // A null map also counts as an incorrect name.
         if (string.IsNullOrWhiteSpace(ViewModel.Map?.Name))

@@ -3,6 +3,7 @@ using System.Linq;
 using com.nortetor.cordage.asendia;
 using com.nortetor.cordage.orders;
 using ReadyShipper.Utils;
+using ReadyShipper.Utils.Collections;
 using ReadyShipper.ViewModels.Inspector.Sections;
 
 namespace ReadyShipper.UserControls.Inspector.Asendia
@@ -11,6 +12,14 @@ namespace ReadyShipper.UserControls.Inspector.Asendia
     {
         public AsendiaOrderOptionsViewModel()
         {
+        }
+
+        public AsendiaOrderOptionsViewModel(BulkObservableCollection<ReadyShipper.Model.Order> orders,
+                                            ConcurrentBulkObservableCollection<IssueRootViewModel> issues)
+            : base(orders, issues)
+        {
+            this.ItemPropertyChanged += this.Order_ItemPropertyChanged;
+            orders.CollectionChanged += this.Orders_CollectionChanged;
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using System.Linq;
 using ReadyShipper.Cordage.NativeDBTypes;
 using ReadyShipper.Model;
 using ReadyShipper.Model.FieldDescriptions;
+using ReadyShipper.Utils.Collections;
 using ReadyShipper.ViewModels.Inspector.Sections;
 using CordageOrders = com.nortetor.cordage.orders;
 
@@ -24,6 +25,14 @@ namespace ReadyShipper.UserControls.Inspector.Fedex
             // Subscribed once per instance so that the computed enabled flags are refreshed
             // whenever a property of a selected order changes.
             ItemPropertyChanged += FedexOrderOptionsViewModel_ItemPropertyChanged;
+        }
+
+        public FedexOrderOptionsViewModel(BulkObservableCollection<Order> orders,
+                                          ConcurrentBulkObservableCollection<IssueRootViewModel> issues)
+            : base(orders, issues)
+        {
+            ItemPropertyChanged += FedexOrderOptionsViewModel_ItemPropertyChanged;
+            orders.CollectionChanged += Orders_CollectionChanged;
         }
 
         /// <summary>

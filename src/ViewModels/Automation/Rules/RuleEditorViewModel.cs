@@ -879,10 +879,10 @@ namespace ReadyShipper.ViewModels.Automation.Rules
                 }
                 else if (a.IsCommandSupported)
                 {
-                    // Only the Append command carries the typed text. Every other command is saved
+                    // Only the Set command carries the typed text. The Clear command is saved
                     // with an empty value.
                     action = CreateAutomationRuleBuilderAction(SelectedRuleType.Type, a.SelectedAction,
-                        a.SelectedCommand == ActionViewModel.ActionCommand.Append ? (a.TextValue ?? string.Empty) : string.Empty);
+                        a.SelectedCommand == ReadyShipper.Enumerators.ActionRuleCommand.Set ? (a.TextValue ?? string.Empty) : string.Empty);
                 }
                 else
                 {

@@ -457,7 +457,7 @@ namespace ReadyShipper.ViewModels.Inspector.Sections
             {
                 CurrentOrderBoxOptionsViewModel = _mailInnovationsOrderBoxOptionsViewModel;
             }
-            else if (shipVia == "UPS")
+            else if (shipVia == "UPS" || shipVia == "UPS OnLine")
             {
                 CurrentOrderBoxOptionsViewModel = UpsBoxOptionsViewmodel;
             }

@@ -23,6 +23,7 @@ using ReadyShipper.Model;
 using ReadyShipper.Utils;
 using ReadyShipper.Utils.Collections;
 using ReadyShipper.Windows.Main;
+using Order = ReadyShipper.Model.Order;
 
 namespace ReadyShipper.ViewModels.Inspector.Sections
 {
@@ -449,7 +450,18 @@ namespace ReadyShipper.ViewModels.Inspector.Sections
             Action<string, string> onFailed)
         {
             await Task.Factory.StartNew(() =>
-                LoadActualRates(new Queue<Order>(GetOrders()), cancelSource, onCompleted, onFailed));
+            {
+                try
+                {
+                    LoadActualRates(new Queue<Order>(GetOrders()), cancelSource, onCompleted, onFailed);
+                }
+                catch (Exception ex)
+                {
+                    // A failed load still completes, so the next request can start a new one.
+                    ex.Log("Failed to load rates.");
+                    onCompleted?.Invoke();
+                }
+            });
         }
 
         private void LoadActualRates(Queue<Order> orders, CancellationTokenSource cancelSource, Action onCompleted,

@@ -8,10 +8,10 @@ namespace ReadyShipper.Windows.Dialogs.Confirmation
     /// </summary>
     public partial class ConfirmationDialog : ChildWindow
     {
-        public ConfirmationDialog(string message, string title, string titleSub, string okMessage = "Ok", string cancelMessage = "Cancel")
+        public ConfirmationDialog(string message, string title, string titleSub = null, string confirmButtonText = "Ok", string cancelButtonText = "Cancel")
         {
             InitializeComponent();
-            this.DataContext = new ConfirmationDialogViewModel(message, title, titleSub, okMessage, cancelMessage);
+            this.DataContext = new ConfirmationDialogViewModel(message, title, titleSub, confirmButtonText, cancelButtonText);
 
            
 

@@ -95,7 +95,7 @@ namespace ReadyShipper.Windows.Dialogs.FtpLogin
             }
         }
 
-        public bool IsFtp => Url?.StartsWith("ftp") == true || Url?.StartsWith("sftp") == true;
+        public bool IsFtp => Url?.StartsWith("ftp") == true;
 
         public void InitFromSettings()
         {

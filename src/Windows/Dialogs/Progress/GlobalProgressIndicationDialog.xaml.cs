@@ -72,6 +72,10 @@ namespace ReadyShipper.Windows.Dialogs.Progress
         }
         public void Unlock()
         {
+            // The run is over: its token is cancelled so a delayed show does not happen, and a
+            // shown dialog goes away.
+            ViewModel.Cancel();
+            Hide();
             _semaphore.Release();
         }
 

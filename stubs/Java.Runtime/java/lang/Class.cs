@@ -25,6 +25,12 @@ namespace java.lang
             return _type.Name;
         }
 
+        /// <summary>Whether a value of the other class is also a value of this one (the same class, a subclass or an implementation).</summary>
+        public bool isAssignableFrom(Class other)
+        {
+            return other != null && _type.IsAssignableFrom(other._type);
+        }
+
         public override bool Equals(object obj)
         {
             return obj is Class other && other._type == _type;

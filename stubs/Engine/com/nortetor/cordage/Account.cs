@@ -3,5 +3,7 @@ namespace com.nortetor.cordage
 {
     public interface Account
     {
+        /// <summary>The id the engine keeps the account under, made when the account is made.</summary>
+        string getInternalId();
     }
 }

@@ -31,7 +31,7 @@ namespace com.nortetor.orders
         }
 
         /// <summary>The USPS zone comes from USPS rating, which the stand-in cannot reach: unset.</summary>
-        public static DBString getEffectiveUspsShippingZone(Order order) => DBString.UNSET;
+        public static DBInt getEffectiveUspsShippingZone(Order order) => DBInt.UNSET;
 
         /// <summary>Combining is done by the cloud order service, which the stand-in cannot reach: nothing is combined.</summary>
         public static bool combine(long masterId, long childId) => false;
@@ -40,6 +40,9 @@ namespace com.nortetor.orders
 
         /// <summary>Done by the cloud order service: no order is affected.</summary>
         public static long[] breakUpItemsCombining(long masterId) => new long[0];
+
+        /// <summary>Splitting is done by the cloud order service: no order is split (null).</summary>
+        public static Order split(Order order, OrderBox[] boxes) => null;
 
         internal static DBString AsDBString(DBType value) =>
             value as DBString ?? (value != null && value.isSet() ? DBString.of(value.toString()) : DBString.UNSET);

@@ -15,6 +15,9 @@ namespace GongSolutions.Wpf.DragDrop
         public static readonly DependencyProperty DropHandlerProperty = DependencyProperty.RegisterAttached(
             "DropHandler", typeof(IDropTarget), typeof(DragDrop));
 
+        public static readonly DependencyProperty DragHandlerProperty = DependencyProperty.RegisterAttached(
+            "DragHandler", typeof(IDragSource), typeof(DragDrop));
+
         public static bool GetIsDragSource(UIElement target) => (bool) target.GetValue(IsDragSourceProperty);
 
         public static void SetIsDragSource(UIElement target, bool value) => target.SetValue(IsDragSourceProperty, value);
@@ -26,5 +29,9 @@ namespace GongSolutions.Wpf.DragDrop
         public static IDropTarget GetDropHandler(UIElement target) => (IDropTarget) target.GetValue(DropHandlerProperty);
 
         public static void SetDropHandler(UIElement target, IDropTarget value) => target.SetValue(DropHandlerProperty, value);
+
+        public static IDragSource GetDragHandler(UIElement target) => (IDragSource) target.GetValue(DragHandlerProperty);
+
+        public static void SetDragHandler(UIElement target, IDragSource value) => target.SetValue(DragHandlerProperty, value);
     }
 }

@@ -3,5 +3,8 @@ namespace com.nortetor.cordage.amazon
 {
     public class AmazonAccount : Account
     {
+        private readonly string internalId = System.Guid.NewGuid().ToString("N");
+
+        public string getInternalId() => internalId;
     }
 }

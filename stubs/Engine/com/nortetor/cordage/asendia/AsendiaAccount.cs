@@ -9,6 +9,9 @@ namespace com.nortetor.cordage.asendia
         private string accountNumber;
         private string processingLocation;
         private bool testEnvironment;
+        private readonly string internalId = System.Guid.NewGuid().ToString("N");
+
+        public string getInternalId() => internalId;
 
         public string getName() => name;
         public void setName(string value) => name = value;

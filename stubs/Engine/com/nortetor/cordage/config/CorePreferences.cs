@@ -44,12 +44,15 @@ namespace com.nortetor.cordage.config
             stored = settings.read();
         }
 
-        /// <summary>The address orders ship from: the first ship-from that is not an alternate one; null when there is none.</summary>
+        /// <summary>The address orders ship from: the default ship-from's; null while it is empty.</summary>
         public virtual OriginDefinition getActiveShipOrigin()
         {
-            var shipFrom = getShipFroms().Cast<ShipFrom>().FirstOrDefault(s => s != null && !s.isAlternate());
-            return shipFrom == null ? null : new OriginDefinition(shipFrom.getAddress());
+            var address = getDefaultShipFrom().getAddress();
+            return address.isEmpty() ? null : new OriginDefinition(address);
         }
+
+        /// <summary>The default ship-from (the ship origin), kept apart from the other ship-froms; an empty one until it is filled in.</summary>
+        public ShipFrom getDefaultShipFrom() => get("defaultShipFrom", new ShipFrom());
 
         public java.util.List getShipFroms() => getList("shipFroms", typeof(ShipFrom));
 

@@ -101,7 +101,7 @@ namespace com.nortetor.cordage.config
         public java.lang.Boolean isShowAutomaticZipCodeCorrections() => get("showAutomaticZipCodeCorrections", java.lang.Boolean.FALSE);
         public void setShowAutomaticZipCodeCorrections(java.lang.Boolean value) => set("showAutomaticZipCodeCorrections", value);
         public bool alwaysOverrideShipOrigin() => get("alwaysOverrideShipOrigin", false);
-        public bool isShipFromAddressSet() => !getShipFroms().isEmpty();
+        public bool isShipFromAddressSet() => !getDefaultShipFrom().getAddress().isEmpty();
 
         // Shipping profiles
 

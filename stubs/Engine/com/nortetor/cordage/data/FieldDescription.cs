@@ -41,6 +41,9 @@ namespace com.nortetor.cordage.data
 
         public bool isEnabled(object entry) => true;
 
+        /// <summary>The values the field may take for the entry: the stand-in knows no choice lists, so none.</summary>
+        public java.util.List getOptions(object entry) => new java.util.ArrayList();
+
         /// <summary>The value on the entry, or on the parent field's value when there is one.</summary>
         public object getValue(object entry)
         {

@@ -8,5 +8,8 @@ namespace com.nortetor.cordage.endicia
         public override object createTemporalAccount() => new EndiciaAccount(this);
 
         public override string getDebugName() => "Endicia";
+
+        /// <summary>The postage amounts offered for purchase, in dollars.</summary>
+        public string[] getPostagePurchaseAmounts() => new[] { "25", "50", "100", "250", "500", "1000" };
     }
 }

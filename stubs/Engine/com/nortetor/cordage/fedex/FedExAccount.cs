@@ -23,6 +23,9 @@ namespace com.nortetor.cordage.fedex
         private DBString _thirdPartyCountry = DBString.UNSET;
         private bool _useThirdPartyBilling;
         private bool _testMode;
+        private readonly string _internalId = System.Guid.NewGuid().ToString("N");
+
+        public string getInternalId() => _internalId;
 
         public string getName() => _name;
         public void setName(string value) => _name = value;

@@ -11,6 +11,17 @@ namespace com.nortetor.cordage.legacyupsonline
         private DBMoney _invoiceAmount = DBMoney.UNSET;
         private DBString _controlId = DBString.UNSET;
         private bool _authenticated;
+        private string _name;
+        private string _accountNumber;
+        private readonly string _internalId = System.Guid.NewGuid().ToString("N");
+
+        public string getInternalId() => _internalId;
+
+        public string getName() => _name;
+        public void setName(string value) => _name = value;
+
+        public string getAccountNumber() => _accountNumber;
+        public void setAccountNumber(string value) => _accountNumber = value;
 
         public DBString getInvoice() => _invoice;
 
@@ -20,6 +31,7 @@ namespace com.nortetor.cordage.legacyupsonline
 
         public DBString getControlId() => _controlId;
 
+        public bool isAuthenticated() => _authenticated;
         public void setAuthenticated(bool value) => _authenticated = value;
 
         /// <summary>

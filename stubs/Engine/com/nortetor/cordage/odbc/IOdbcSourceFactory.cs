@@ -4,5 +4,14 @@ namespace com.nortetor.cordage.odbc
     public interface IOdbcSourceFactory
     {
         ReadOnlyOdbcSource createOdbcSource(OdbcSourceAuth auth);
+
+        /// <summary>The rows of a table.</summary>
+        ReadOnlyOdbcSource createOdbcSource(OdbcSourceAuth auth, string table);
+
+        /// <summary>The rows an SQL query returns.</summary>
+        ReadOnlyOdbcSource createDynamicOdbcSource(OdbcSourceAuth auth, string sqlQueryContent);
+
+        /// <summary>A table exported orders are written into.</summary>
+        BaseOdbcSource createWritableOdbcSource(OdbcSourceAuth auth, string table);
     }
 }

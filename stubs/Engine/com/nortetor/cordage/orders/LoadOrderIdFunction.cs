@@ -3,5 +3,7 @@ namespace com.nortetor.cordage.orders
 {
     public interface LoadOrderIdFunction
     {
+        /// <summary>The order at this place (from 0) of the export; null when it cannot be loaded.</summary>
+        Order apply(int id);
     }
 }

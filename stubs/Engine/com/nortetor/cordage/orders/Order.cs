@@ -45,6 +45,11 @@ namespace com.nortetor.cordage.orders
         private DBString _reference2 = DBString.UNSET;
         private DBString _estimatedDeliveryDate = DBString.UNSET;
         private DBInt _shippingZone = DBInt.UNSET;
+        private DBString _incoterm = DBString.UNSET;
+        private DBBoolean _addressServiceRequested = DBBoolean.UNSET;
+        private DBBoolean _flatRate = DBBoolean.UNSET;
+        private DBBoolean _noWeekendDelivery = DBBoolean.UNSET;
+        private DBBoolean _noHolidayDelivery = DBBoolean.UNSET;
         private DBMoney _shipCost = DBMoney.UNSET;
         private DBMoney _estimatedShipCost = DBMoney.UNSET;
         private DBMoney _subTotal = DBMoney.UNSET;
@@ -187,6 +192,18 @@ namespace com.nortetor.cordage.orders
         public void setEstimatedDeliveryDate(DBString date) { _estimatedDeliveryDate = date; changed(); }
         public DBInt getShippingZone() => _shippingZone;
         public void setShippingZone(DBInt zone) { _shippingZone = zone; changed(); }
+        public DBString getIncoterm() => _incoterm;
+        public void setIncoterm(DBString incoterm) { _incoterm = incoterm; changed(); }
+
+        // USPS options of the order.
+        public DBBoolean getAddressServiceRequested() => _addressServiceRequested;
+        public void setAddressServiceRequested(DBBoolean value) { _addressServiceRequested = value; changed(); }
+        public DBBoolean getFlatRate() => _flatRate;
+        public void setFlatRate(DBBoolean value) { _flatRate = value; changed(); }
+        public DBBoolean getNoWeekendDelivery() => _noWeekendDelivery;
+        public void setNoWeekendDelivery(DBBoolean value) { _noWeekendDelivery = value; changed(); }
+        public DBBoolean getNoHolidayDelivery() => _noHolidayDelivery;
+        public void setNoHolidayDelivery(DBBoolean value) { _noHolidayDelivery = value; changed(); }
 
         /// <summary>Custom field 1 to 5.</summary>
         public DBString getCustomField(int number) => _customFields.TryGetValue(number, out var value) ? value : DBString.UNSET;

@@ -10,6 +10,7 @@ namespace com.nortetor.cordage.plugins
         private string _username;
         private string _password;
         private AccountState _state;
+        private readonly string _internalId = System.Guid.NewGuid().ToString("N");
 
         public ShipperPostageAccount()
         {
@@ -20,6 +21,7 @@ namespace com.nortetor.cordage.plugins
             _module = module;
         }
 
+        public string getInternalId() => _internalId;
         public virtual ShippingModule getModule() => _module;
         public virtual ShippingModule getShipModule() => _module;
         public virtual string getName() => _name;

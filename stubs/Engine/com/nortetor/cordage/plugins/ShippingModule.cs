@@ -38,6 +38,33 @@ namespace com.nortetor.cordage.plugins
             _accounts.Remove(account);
         }
 
+        /// <summary>The module's accounts, the active one first.</summary>
+        public virtual object[] getAccounts()
+        {
+            return _accounts.ToArray();
+        }
+
+        /// <summary>Makes one of the module's accounts the active one; an account it does not keep is ignored.</summary>
+        public virtual void setActiveAccount(object account)
+        {
+            if (_accounts.Remove(account))
+            {
+                _accounts.Insert(0, account);
+            }
+        }
+
+        // Shipping reaches the carrier: nothing is shipped.
+        public virtual bool ship(Order order)
+        {
+            return false;
+        }
+
+        // Voiding reaches the carrier: nothing is voided.
+        public virtual bool voidShipment(Order order)
+        {
+            throw new com.nortetor.cordage.voiding.VoidException("The carrier cannot be reached: the label was not voided.");
+        }
+
         public virtual ShipType[] getAllShipTypes()
         {
             return new ShipType[0];

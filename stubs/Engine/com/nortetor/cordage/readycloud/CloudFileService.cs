@@ -8,6 +8,12 @@ namespace com.nortetor.cordage.readycloud
             throw CloudUnreachable.Error();
         }
 
+        /// <summary>The backups kept at the service; none can be listed without it.</summary>
+        public static java.util.List list()
+        {
+            throw CloudUnreachable.Error();
+        }
+
         public static void prepareForRestore(string token, CloudFile file)
         {
             throw CloudUnreachable.Error();

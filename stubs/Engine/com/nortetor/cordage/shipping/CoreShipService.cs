@@ -5,6 +5,7 @@ using com.nortetor.cordage.dhl.de;
 using com.nortetor.cordage.easypost;
 using com.nortetor.cordage.endicia;
 using com.nortetor.cordage.fedex;
+using com.nortetor.cordage.insurance.insureshield;
 using com.nortetor.cordage.pitneybowes.shippingmodule;
 using com.nortetor.cordage.plugins;
 using com.nortetor.cordage.stamps;
@@ -24,6 +25,7 @@ namespace com.nortetor.cordage.shipping
         private readonly PitneyBowesShipModule _pitneyBowes = new PitneyBowesShipModule();
         private readonly StampsShipModule _stamps = new StampsShipModule();
         private readonly VisibleShipModule _visible = new VisibleShipModule();
+        private readonly InsureShieldModule _insureShield = new InsureShieldModule();
 
         /// <summary>The last service made; CoreShipHandler finds the modules through it.</summary>
         internal static CoreShipService Current { get; private set; }
@@ -32,6 +34,14 @@ namespace com.nortetor.cordage.shipping
         {
             Current = this;
         }
+
+        /// <summary>Every shipping module of the program, USPS's included.</summary>
+        public ShippingModule[] getShippingModules() => new ShippingModule[]
+        {
+            _amazon, _asendia, _dhlDe, _easyPost, _endicia, _fedEx, _pitneyBowes, _stamps, USPSShipModule.getInstance(), _visible
+        };
+
+        public InsureShieldModule getInsureShieldModule() => _insureShield;
 
         public AmazonShipModule getAmazonShipModule() => _amazon;
 

@@ -12,6 +12,9 @@ namespace com.nortetor.cordage.dhl.de
         private string consumerKey;
         private string consumerSecret;
         private bool testEnvironment;
+        private readonly string internalId = System.Guid.NewGuid().ToString("N");
+
+        public string getInternalId() => internalId;
 
         public string getName() => name;
         public void setName(string value) => name = value;

@@ -1,15 +1,76 @@
-// Stand-in for the shipping engine (com.nortetor.*): keeps the automation recipes (Python scripts) in memory (singleton).
+// Stand-in for the shipping engine (com.nortetor.*): keeps the automation recipes (Python scripts) in memory, by name, and runs them (singleton).
+using System.Collections.Generic;
+using com.nortetor.cordage.orders;
+using com.nortetor.cordage.plugins.scripting.recipes;
+
 namespace com.nortetor.cordage.plugins.automation
 {
     public class AutomationRecipeManager
     {
         private static readonly AutomationRecipeManager Instance = new AutomationRecipeManager();
 
+        private readonly List<Recipe> _recipes = new List<Recipe>();
+
         public static AutomationRecipeManager getInstance() => Instance;
 
         /// <summary>The recipes live in memory only: there is nothing stored to load.</summary>
         public void loadRecipes()
         {
+        }
+
+        /// <summary>A copy of the recipes (Recipe elements) in the order they were added.</summary>
+        public java.util.List getRecipes()
+        {
+            var list = new java.util.ArrayList();
+            lock (_recipes)
+            {
+                foreach (var recipe in _recipes)
+                {
+                    list.add(recipe);
+                }
+            }
+            return list;
+        }
+
+        public Recipe getRecipeByName(string name)
+        {
+            lock (_recipes)
+            {
+                return _recipes.Find(r => r.getName() == name);
+            }
+        }
+
+        /// <summary>Adds the recipe last, or replaces the recipe with the same name in its place.</summary>
+        public void saveRecipe(Recipe recipe)
+        {
+            lock (_recipes)
+            {
+                var index = _recipes.FindIndex(r => r.getName() == recipe.getName());
+                if (index < 0)
+                {
+                    _recipes.Add(recipe);
+                }
+                else
+                {
+                    _recipes[index] = recipe;
+                }
+            }
+        }
+
+        public void deleteRecipeByName(string name)
+        {
+            lock (_recipes)
+            {
+                _recipes.RemoveAll(r => r.getName() == name);
+            }
+        }
+
+        /// <summary>Runs the named recipe on the order through the Python service the program registered.</summary>
+        public void applyRecipe(string name, Order order)
+        {
+            var recipe = getRecipeByName(name) ?? throw new java.lang.IllegalArgumentException("No recipe named \"" + name + "\"");
+            var service = PythonServiceProvider.getInstance().getService() ?? throw new java.lang.IllegalStateException("No Python service is registered.");
+            service.perform(recipe, order);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace com.nortetor.cordage.plugins.automation
         private readonly string _hotkey;
         private readonly bool _enabled;
 
-        internal AutomationRule(string uuid, string name, string description, string hotkey, bool enabled, object trigger, IEnumerable<Filter> filters, IEnumerable<Action> actions)
+        internal AutomationRule(string uuid, string name, string description, string hotkey, bool enabled, RuleTrigger trigger, IEnumerable<Filter> filters, IEnumerable<Action> actions)
         {
             _uuid = uuid;
             _name = name;
@@ -26,7 +26,7 @@ namespace com.nortetor.cordage.plugins.automation
             Actions = actions.ToList();
         }
 
-        internal object Trigger { get; }
+        internal RuleTrigger Trigger { get; }
         internal List<Filter> Filters { get; }
         internal List<Action> Actions { get; }
 
@@ -38,6 +38,9 @@ namespace com.nortetor.cordage.plugins.automation
         public string getDescription() => _description;
         public string getHotkey() => _hotkey;
         public bool isEnabled() => _enabled;
+
+        /// <summary>Whether the engine made the rule itself; AutomationBuiltInRulesBuilder adds none here.</summary>
+        public bool isBuiltIn() => false;
 
         /// <summary>The rule's heading as JSON text; AutomationRuleBuilder.loadRule reads the rest by the UUID.</summary>
         public string getJSONObject()

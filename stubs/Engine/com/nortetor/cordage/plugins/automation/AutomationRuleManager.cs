@@ -1,4 +1,4 @@
-// Stand-in for the shipping engine (com.nortetor.*): keeps the automation rules in memory, by UUID (singleton).
+// Stand-in for the shipping engine (com.nortetor.*): keeps the automation rules in memory, in their running order (singleton).
 using System.Collections.Generic;
 
 namespace com.nortetor.cordage.plugins.automation
@@ -7,7 +7,7 @@ namespace com.nortetor.cordage.plugins.automation
     {
         private static readonly AutomationRuleManager Instance = new AutomationRuleManager();
 
-        private readonly Dictionary<string, AutomationRule> _rules = new Dictionary<string, AutomationRule>();
+        private readonly List<AutomationRule> _rules = new List<AutomationRule>();
 
         public static AutomationRuleManager getInstance() => Instance;
 
@@ -16,12 +16,20 @@ namespace com.nortetor.cordage.plugins.automation
         {
         }
 
-        /// <summary>Adds the rule, or replaces the rule with the same UUID.</summary>
+        /// <summary>Adds the rule last, or replaces the rule with the same UUID in its place.</summary>
         public void saveRule(AutomationRule rule)
         {
             lock (_rules)
             {
-                _rules[rule.getUUID()] = rule;
+                var index = _rules.FindIndex(r => r.getUUID() == rule.getUUID());
+                if (index < 0)
+                {
+                    _rules.Add(rule);
+                }
+                else
+                {
+                    _rules[index] = rule;
+                }
             }
         }
 
@@ -29,7 +37,7 @@ namespace com.nortetor.cordage.plugins.automation
         {
             lock (_rules)
             {
-                return uuid != null && _rules.TryGetValue(uuid, out var rule) ? rule : null;
+                return _rules.Find(r => r.getUUID() == uuid);
             }
         }
 
@@ -37,10 +45,32 @@ namespace com.nortetor.cordage.plugins.automation
         {
             lock (_rules)
             {
-                if (uuid != null)
+                _rules.RemoveAll(r => r.getUUID() == uuid);
+            }
+        }
+
+        /// <summary>A copy of the rules (AutomationRule elements) in their running order.</summary>
+        public java.util.List getRules()
+        {
+            var list = new java.util.ArrayList();
+            lock (_rules)
+            {
+                foreach (var rule in _rules)
                 {
-                    _rules.Remove(uuid);
+                    list.add(rule);
                 }
+            }
+            return list;
+        }
+
+        /// <summary>Moves the rule at one place of the running order to another.</summary>
+        public void moveRule(int fromIndex, int toIndex)
+        {
+            lock (_rules)
+            {
+                var rule = _rules[fromIndex];
+                _rules.RemoveAt(fromIndex);
+                _rules.Insert(toIndex, rule);
             }
         }
     }

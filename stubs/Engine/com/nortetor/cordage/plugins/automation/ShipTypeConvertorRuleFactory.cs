@@ -34,6 +34,9 @@ namespace com.nortetor.cordage.plugins.automation
             return rule;
         }
 
+        /// <summary>Whether the rule was made by makeShipTypeConversionRule.</summary>
+        public static bool isShipTypeConversionRule(AutomationRule rule) => rule.ConversionSettings.Count > 0;
+
         private static object Setting(AutomationRule rule, string key)
         {
             return rule.ConversionSettings.TryGetValue(key, out var value) ? value : null;

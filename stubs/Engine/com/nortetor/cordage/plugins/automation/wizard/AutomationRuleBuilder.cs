@@ -9,7 +9,10 @@ using com.nortetor.cordage.plugins.automation.wizard.action.order;
 using com.nortetor.cordage.plugins.automation.wizard.action.order.asendia;
 using com.nortetor.cordage.plugins.automation.wizard.action.order.easypost;
 using com.nortetor.cordage.plugins.automation.wizard.action.order.ups;
+using com.nortetor.cordage.orders;
 using com.nortetor.cordage.plugins.automation.wizard.filter;
+using com.nortetor.cordage.plugins.automation.wizard.filter.item;
+using com.nortetor.cordage.plugins.automation.wizard.filter.logical;
 using com.nortetor.cordage.plugins.automation.wizard.filter.order;
 
 namespace com.nortetor.cordage.plugins.automation.wizard
@@ -32,9 +35,16 @@ namespace com.nortetor.cordage.plugins.automation.wizard
         public static readonly java.util.List availableItemActions = Classes(
             typeof(SetDescriptionItemAction), typeof(SetUnitPriceItemAction), typeof(SetUnitWeightItemAction));
 
+        /// <summary>The filter kinds (FilterMeta) the wizard offers, the logical ones first.</summary>
+        public static readonly java.util.List availableFilters = ToList(new[]
+        {
+            AllOfThemFilter.META, AnyOfThemFilter.META, WeightOrderFilter.META, ShipToCountryOrderFilter.META,
+            ShippingStatusOrderFilter.META, UnitPriceItemFilter.META,
+        });
+
         private readonly List<Filter> _filters = new List<Filter>();
         private readonly List<Action> _actions = new List<Action>();
-        private object _trigger;
+        private RuleTrigger _trigger;
         private string _ruleUUID;
         private string _ruleName;
         private string _ruleDescription;
@@ -83,6 +93,33 @@ namespace com.nortetor.cordage.plugins.automation.wizard
             {
                 return string.IsNullOrWhiteSpace(value) ? null : new ViewRelationOrderFilter(value);
             }
+            if (name == ShipToCountryOrderFilter.META.getName())
+            {
+                return new ShipToCountryOrderFilter(stringOperator, value);
+            }
+            if (name == ShippingStatusOrderFilter.META.getName())
+            {
+                var status = ShippingStatus.values().FirstOrDefault(s => s.getId() == value?.Trim() || s.name() == value?.Trim());
+                if (status == null)
+                {
+                    throw new InvalidValueException("Unknown shipping status: \"" + value + "\"");
+                }
+                return new ShippingStatusOrderFilter(stringOperator, status);
+            }
+            throw new InvalidValueException("Unknown filter: \"" + name + "\"");
+        }
+
+        /// <summary>Makes the numeric filter of the given kind; a value it cannot read is an InvalidValueException.</summary>
+        public static Filter makeNumericFilter(string name, NumericOperator numericOperator, string value)
+        {
+            if (name == WeightOrderFilter.META.getName())
+            {
+                return new WeightOrderFilter(numericOperator, value);
+            }
+            if (name == UnitPriceItemFilter.META.getName())
+            {
+                return new UnitPriceItemFilter(numericOperator, value);
+            }
             throw new InvalidValueException("Unknown filter: \"" + name + "\"");
         }
 
@@ -119,8 +156,8 @@ namespace com.nortetor.cordage.plugins.automation.wizard
         public java.util.List getFilters() => ToList(_filters);
         public void addAction(Action action) => _actions.Add(action);
         public java.util.List getActions() => ToList(_actions);
-        public void addTrigger(object trigger) => _trigger = trigger;
-        public object getTrigger() => _trigger;
+        public void addTrigger(RuleTrigger trigger) => _trigger = trigger;
+        public RuleTrigger getTrigger() => _trigger;
         public string getRuleUUID() => _ruleUUID;
         public void setRuleUUID(string uuid) => _ruleUUID = uuid;
         public string getRuleName() => _ruleName;

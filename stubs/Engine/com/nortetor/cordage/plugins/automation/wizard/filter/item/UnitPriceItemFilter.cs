@@ -6,6 +6,8 @@ namespace com.nortetor.cordage.plugins.automation.wizard.filter.item
 {
     public class UnitPriceItemFilter : Filter
     {
+        public static readonly FilterMeta META = new FilterMeta("unit_price", "Item unit price", numeric: true);
+
         private readonly NumericOperator _operator;
         private readonly DBMoney _price;
 
@@ -14,5 +16,9 @@ namespace com.nortetor.cordage.plugins.automation.wizard.filter.item
             _operator = numericOperator;
             _price = Parse(price, DBMoney.of);
         }
+
+        public override FilterMeta getMeta() => META;
+        public override Operator getOperator() => _operator;
+        public override string getValue() => _price.toString();
     }
 }

@@ -7,11 +7,26 @@ namespace com.nortetor.cordage.plugins.automation.wizard.filter.logical
 {
     public class AllOfThemFilter : Filter
     {
+        public static readonly FilterMeta META = new FilterMeta("all_of_them", "All of them (AND)", logical: true);
+
         private readonly List<Filter> _filters;
 
         public AllOfThemFilter(IEnumerable filters)
         {
             _filters = filters.Cast<Filter>().ToList();
+        }
+
+        public override FilterMeta getMeta() => META;
+
+        /// <summary>The joined filters (Filter elements).</summary>
+        public java.util.List getFilters()
+        {
+            var list = new java.util.ArrayList();
+            foreach (var filter in _filters)
+            {
+                list.add(filter);
+            }
+            return list;
         }
     }
 }

@@ -7,11 +7,26 @@ namespace com.nortetor.cordage.plugins.automation.wizard.filter.logical
 {
     public class AnyOfThemFilter : Filter
     {
+        public static readonly FilterMeta META = new FilterMeta("any_of_them", "Any of them (OR)", logical: true);
+
         private readonly List<Filter> _filters;
 
         public AnyOfThemFilter(IEnumerable filters)
         {
             _filters = filters.Cast<Filter>().ToList();
+        }
+
+        public override FilterMeta getMeta() => META;
+
+        /// <summary>The joined filters (Filter elements).</summary>
+        public java.util.List getFilters()
+        {
+            var list = new java.util.ArrayList();
+            foreach (var filter in _filters)
+            {
+                list.add(filter);
+            }
+            return list;
         }
     }
 }

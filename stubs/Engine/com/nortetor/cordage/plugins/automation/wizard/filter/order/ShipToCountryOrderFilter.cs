@@ -5,6 +5,8 @@ namespace com.nortetor.cordage.plugins.automation.wizard.filter.order
 {
     public class ShipToCountryOrderFilter : Filter
     {
+        public static readonly FilterMeta META = new FilterMeta("ship_to_country", "Ship-to country");
+
         private readonly StringOperator _operator;
         private readonly string _countries;
 
@@ -13,5 +15,9 @@ namespace com.nortetor.cordage.plugins.automation.wizard.filter.order
             _operator = stringOperator;
             _countries = countries;
         }
+
+        public override FilterMeta getMeta() => META;
+        public override Operator getOperator() => _operator;
+        public override string getValue() => _countries;
     }
 }

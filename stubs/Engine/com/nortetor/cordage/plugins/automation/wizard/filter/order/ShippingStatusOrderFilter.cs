@@ -6,6 +6,8 @@ namespace com.nortetor.cordage.plugins.automation.wizard.filter.order
 {
     public class ShippingStatusOrderFilter : Filter
     {
+        public static readonly FilterMeta META = new FilterMeta("shipping_status", "Shipping status");
+
         private readonly StringOperator _operator;
         private readonly ShippingStatus _status;
 
@@ -14,5 +16,9 @@ namespace com.nortetor.cordage.plugins.automation.wizard.filter.order
             _operator = stringOperator;
             _status = status;
         }
+
+        public override FilterMeta getMeta() => META;
+        public override Operator getOperator() => _operator;
+        public override string getValue() => _status?.getId();
     }
 }

@@ -6,7 +6,7 @@ namespace com.nortetor.cordage.plugins.automation.wizard.filter.order
 {
     public class ViewRelationOrderFilter : Filter
     {
-        public static readonly FilterMeta META = new FilterMeta("view_relation");
+        public static readonly FilterMeta META = new FilterMeta("view_relation", "Order views");
 
         private readonly string[] _viewUrls;
 
@@ -15,6 +15,9 @@ namespace com.nortetor.cordage.plugins.automation.wizard.filter.order
         {
             _viewUrls = (viewUrls ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(url => url.Trim()).ToArray();
         }
+
+        public override FilterMeta getMeta() => META;
+        public override string getValue() => string.Join(",", _viewUrls);
 
         public java.util.List getViewUrls()
         {

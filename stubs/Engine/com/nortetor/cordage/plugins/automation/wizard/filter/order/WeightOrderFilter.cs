@@ -6,6 +6,8 @@ namespace com.nortetor.cordage.plugins.automation.wizard.filter.order
 {
     public class WeightOrderFilter : Filter
     {
+        public static readonly FilterMeta META = new FilterMeta("weight", "Order weight", numeric: true);
+
         private readonly NumericOperator _operator;
         private readonly DBWeight _weight;
 
@@ -14,5 +16,9 @@ namespace com.nortetor.cordage.plugins.automation.wizard.filter.order
             _operator = numericOperator;
             _weight = Parse(weight, DBWeight.of);
         }
+
+        public override FilterMeta getMeta() => META;
+        public override Operator getOperator() => _operator;
+        public override string getValue() => _weight.toString();
     }
 }

@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using ReadyShipper.Model.Folders;
+using ReadyShipper.ReadyCloud.Orders;
+
+namespace ReadyShipper.ViewModels.Folders.Reports
+{
+    /// <summary>
+    /// The orders of a packing slip report: the orders matching every folder it is given.
+    /// </summary>
+    public class PackingSlipFolderViewModel : ReadyCloudOrderFolder
+    {
+        private readonly HashSet<string> _appliedKeys = new HashSet<string>();
+
+        public PackingSlipFolderViewModel() : base("Packing Slip")
+        {
+        }
+
+        /// <summary>
+        /// Replaces the ReadyCloud filter values taken from earlier folders with those of the given
+        /// folders; the date range of the report stays.
+        /// </summary>
+        public void ApplyFilters(List<CompactOrderFolder> folders)
+        {
+            foreach (var key in _appliedKeys)
+            {
+                Filter.RC.Put(key, null);
+            }
+            _appliedKeys.Clear();
+
+            foreach (var folder in folders)
+            {
+                foreach (var pair in folder.Filter.RC.Filters)
+                {
+                    Filter.RC.Put(pair.Key, pair.Value);
+                    _appliedKeys.Add(pair.Key);
+                }
+            }
+
+            Filter.RC.ApplyChanges();
+        }
+    }
+}
