@@ -455,6 +455,15 @@ namespace ReadyShipper
                 convertedDate.getHourOfDay(), convertedDate.getMinuteOfHour(), convertedDate.getSecondOfMinute());
         }
 
+        /// <summary>
+        /// A value read from the engine's settings as a .NET value: a Java boolean is unboxed, any
+        /// other value is given back as it is.
+        /// </summary>
+        public static object ToObject(this object value)
+        {
+            return value is java.lang.Boolean boolean ? (object)boolean.booleanValue() : value;
+        }
+
         #endregion
     }
 }

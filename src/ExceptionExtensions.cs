@@ -23,6 +23,20 @@ namespace ReadyShipper
         }
 
         /// <summary>
+        /// The message of the innermost exception this one wraps, or its own when it wraps none.
+        /// </summary>
+        public static string RootCauseMessage(this Exception exception)
+        {
+            var root = exception;
+            while (root.InnerException != null)
+            {
+                root = root.InnerException;
+            }
+
+            return root.Message;
+        }
+
+        /// <summary>
         /// True when the exception, or one it wraps, is a timeout of a network call.
         /// </summary>
         public static bool IsNetworkTimeout(this Exception exception)

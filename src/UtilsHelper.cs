@@ -342,6 +342,11 @@ namespace ReadyShipper
             return items.ToJavaList(selector);
         }
 
+        public static java.lang.Integer ToJavaInteger(this int value)
+        {
+            return java.lang.Integer.valueOf(value);
+        }
+
         public static java.util.HashMap ToJavaHashMap<TKey, TValue>(this IDictionary<TKey, TValue> dictionary)
         {
             var map = new java.util.HashMap();

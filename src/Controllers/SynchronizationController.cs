@@ -30,6 +30,15 @@ namespace ReadyShipper.Controllers
             _timer.Elapsed += Timer_Elapsed;
         }
 
+        /// <summary>
+        /// Milliseconds between two runs.
+        /// </summary>
+        public double Interval
+        {
+            get => _timer.Interval;
+            set => _timer.Interval = value;
+        }
+
         public void StartSynchronizer()
         {
             lock (_locker)

@@ -218,6 +218,17 @@ namespace ReadyShipper.Model
                 OnPropertyChanged();
             }
         }
+
+        public string Condition
+        {
+            get => _source.getCondition().safeToString();
+            set
+            {
+                if (Condition == value) return;
+                _source.setCondition(DBString.of(value));
+                OnPropertyChanged();
+            }
+        }
     }
 }
 

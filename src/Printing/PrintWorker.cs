@@ -29,6 +29,7 @@ using com.nortetor.cordage.util;
 using com.nortetor.cordage.util.dbtypes;
 using java.nio.file;
 using Order = ReadyShipper.Model.Order;
+using ShippingProfile = com.nortetor.cordage.config.ShippingProfile;
 
 namespace ReadyShipper.Printing
 {
@@ -474,20 +475,16 @@ namespace ReadyShipper.Printing
 				var printerName = GetSelectedPrinter(target.IsSilent);
 				if (string.IsNullOrWhiteSpace(printerName))
 				{
-					if (!cancelSource.IsCancellationRequested)
-					{
-						// No printer chosen cancels the whole worker's token source, which also
-						// ends the background loop.
-						cancelSource.Cancel();
-					}
+					// No printer chosen cancels this print (and the rest of its batch), not the
+					// worker's loop.
 					target.CancelCallback?.Invoke();
 
 					return PrintResult.Canceled;
 				}
 
-				RawPrinterHelper.SendStringToPrinter(printerName, documentName, rawData, target);
-
-				return PrintResult.Succeeded;
+				return RawPrinterHelper.SendStringToPrinter(printerName, documentName, rawData, target)
+					? PrintResult.Succeeded
+					: PrintResult.Failed;
 			}
 			finally
 			{

@@ -58,6 +58,34 @@ namespace ReadyShipper.Utils
         }
 
         /// <summary>
+        /// Calls the method until it returns or the retries run out. After each failure caught as E
+        /// it waits, twice as long each time from one second up to the maximum timeout; the last
+        /// failure is thrown. A cancel during the wait ends the run with the default value.
+        /// </summary>
+        public T Run()
+        {
+            var timeOutInSeconds = 1;
+            for (var attempt = 0; ; attempt++)
+            {
+                try
+                {
+                    return _method();
+                }
+                catch (E) when (attempt < (_retries ?? 0))
+                {
+                    _attemptFailed?.Invoke(timeOutInSeconds);
+                    Sleep(timeOutInSeconds);
+                    if (_cancelSource?.IsCancellationRequested == true)
+                    {
+                        return default(T);
+                    }
+
+                    timeOutInSeconds = Math.Min(timeOutInSeconds * 2, _maxTimeOutInSeconds ?? DEFAULT_MAX_TIME_OUT_IN_SECONDS);
+                }
+            }
+        }
+
+        /// <summary>
         /// Blocks the calling thread. Seconds become milliseconds, so 120 waits 120000 ms. Virtual,
         /// so a subclass can replace the wait.
         /// </summary>

@@ -41,7 +41,7 @@ namespace ReadyShipper.ViewModels
         {
             get
             {
-                if (ContentStatus == RowViewModelStatus.Initial)
+                if (ContentStatus == RowViewModelStatus.IsEmpty)
                 {
                     return "/ReadyShipper;component/Images/data_grid/rc-initial.png";
                 }

@@ -106,7 +106,7 @@ namespace ReadyShipper.Windows
             criteriaDataGrid.SelectedCells.Add(cellInfo);
             criteriaDataGrid.SelectedItem = null;
             criteriaDataGrid.CurrentCell = cellInfo;
-            criteriaDataGrid.SelectedItem = criteriaDataGrid.CurrentCell;
+            criteriaDataGrid.SelectedItem = criteriaDataGrid.CurrentCell.Item;
 
             criteriaDataGrid.BeginEdit();
 

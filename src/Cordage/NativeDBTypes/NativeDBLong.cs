@@ -46,6 +46,8 @@ namespace ReadyShipper.Cordage.NativeDBTypes
 
         public static implicit operator NativeDBLong(DBLong value) => new NativeDBLong(value);
 
+        public static implicit operator NativeDBLong(long value) => new NativeDBLong(value);
+
         /// <summary>
         /// A null number gives an unset value.
         /// </summary>

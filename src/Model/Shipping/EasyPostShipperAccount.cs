@@ -443,6 +443,8 @@ namespace ReadyShipper.Model.Shipping
 				return shipperAccount;
 			}
 
+			shipperAccount.AccountId = account.getUsername();
+			shipperAccount.Password = account.getPassword();
 			shipperAccount.IsTestModeEnabled = account.isTestMode();
 			shipperAccount.IsAdvancedAddressValidation = account.isAdvanceAddressValidation();
 			shipperAccount.ProductionApiKey = account.getProductionApiKey();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
 using ReadyShipper.Printing.Targets;
 
@@ -105,7 +106,7 @@ namespace ReadyShipper.Printing.RawPrinter
         }
 
         /// <summary>
-        /// The result of SendBytesToPrinter is ignored, so this method always returns true.
+        /// Returns the result of SendBytesToPrinter.
         /// </summary>
         public static bool SendStringToPrinter(string szPrinterName, string docName, string szString)
         {
@@ -119,37 +120,35 @@ namespace ReadyShipper.Printing.RawPrinter
             // Send the converted ANSI string to the printer.
             try
             {
-                SendBytesToPrinter(szPrinterName, docName, pBytes, dwCount);
+                return SendBytesToPrinter(szPrinterName, docName, pBytes, dwCount);
             }
             finally
             {
                 Marshal.FreeCoTaskMem(pBytes);
             }
-            
-            return true;
         }
         
         /// <summary>
-        /// Each string in rawData is sent as a separate print job.
+        /// Each string in rawData is sent as a separate print job. Returns whether all were sent.
         /// </summary>
-        public static void SendStringToPrinter(string printerName, string documentName, List<string> rawData, GeneralTarget target)
+        public static bool SendStringToPrinter(string printerName, string documentName, List<string> rawData, GeneralTarget target)
         {
             try
             {
-                // An exception here stops the remaining strings from being sent.
-                rawData.ForEach(rd => { SendStringToPrinter(printerName, documentName, rd); });
+                // A failed job or an exception stops the remaining strings from being sent.
+                if (rawData.All(rd => SendStringToPrinter(printerName, documentName, rd)))
+                {
+                    target.SuccessCallback?.Invoke();
+                    return true;
+                }
             }
             catch (Exception e)
             {
                 e.Log($"Failed to send raw data for {documentName} to the selected printer.");
-                target.FailureCallback?.Invoke();
             }
-            finally
-            {
-                // This runs even after a failure, so a failed send reports failure first and then
-                // success as well.
-                target.SuccessCallback?.Invoke();
-            }
+
+            target.FailureCallback?.Invoke();
+            return false;
         }
 
         #endregion Public

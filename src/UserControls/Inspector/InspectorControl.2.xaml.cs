@@ -49,6 +49,7 @@ using ReadyShipper.Windows.Main;
 using ReadyShipper.Windows.Settings;
 using ReadyShipper.Windows.Tracking;
 using Order = ReadyShipper.Model.Order;
+using OrderItem = com.nortetor.cordage.orders.OrderItem;
 using SelectionController = ReadyShipper.Controllers.SelectionController;
 
 namespace ReadyShipper.UserControls.Inspector

@@ -233,7 +233,7 @@ namespace ReadyShipper.UserControls.Settings
 
                 // After adding, the grid jumps to the new row by searching for its cloud id. A
                 // null result means nothing was added.
-                await SearchAndNavigateTo(packaging.ReadyCloudId);
+                await SearchAndNavigateTo(packaging.ReadyCloudId.Value);
             }
             finally
             {
@@ -282,7 +282,7 @@ namespace ReadyShipper.UserControls.Settings
             // rows is used as a placeholder.
             if (e.OldValue == e.NewValue || !(bool)e.NewValue)
                 return;
-            ViewModel.ResetRows(ViewModel.Folder.UIItemsCount ?? ReadyCloud.ReadyCloudApi.MaximumOrdersPerPage);
+            ViewModel.ResetRows(ViewModel.Folder.UIItemsCount ?? ReadyCloud.ReadyCloudApi.MaximumOrdersPerPage, ViewModel.RefuseRowLoading);
             RequestPackagingGridRefreshing();
         }
 
@@ -388,7 +388,7 @@ namespace ReadyShipper.UserControls.Settings
             try
             {
                 GlobalProgressIndicationDialog.Instance.Reset(0);
-                var result = await ViewModel
+                var result = ViewModel
                     .CreatePackagingSearchBuilder(id)
                     .AssignPagesLoadingEventHandler((s, count, itemsCount) =>
                     {

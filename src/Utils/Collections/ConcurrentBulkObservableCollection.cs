@@ -58,6 +58,22 @@ namespace ReadyShipper.Utils.Collections
 			}
 		}
 
+		protected void LockAndWrite(Action<BulkObservableCollection<T>> action)
+		{
+			using (var l = new CollectionWriteLock(this))
+			{
+				action(_collection);
+			}
+		}
+
+		protected TResult LockAndWriteWithResult<TResult>(Func<BulkObservableCollection<T>, TResult> actionWithResult)
+		{
+			using (var l = new CollectionWriteLock(this))
+			{
+				return actionWithResult(_collection);
+			}
+		}
+
 		private void RaiseCollectionChangedEvents(Queue<NotifyCollectionChangedEventArgs> events)
 		{
 			if (!events.Any())

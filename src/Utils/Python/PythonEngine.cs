@@ -76,8 +76,7 @@ namespace ReadyShipper.Utils.Python
       }
 
       var compilerOptions = (PythonCompilerOptions)_engine.GetCompilerOptions();
-      // True division makes 3/2 give 1.5 rather than 1 in recipe code.
-      compilerOptions.Module |= IronPython.Runtime.ModuleOptions.TrueDivision;
+      // IronPython 3 always divides truly, so 3/2 gives 1.5 rather than 1 in recipe code.
       var src = _engine.CreateScriptSourceFromString(expression);
       var code = src.Compile(compilerOptions);
       code.Execute(_scope);

@@ -44,24 +44,24 @@ namespace ReadyShipper.ViewModels.DeleteOrders
 
         public override void Start()
         {
-            // Cancel also clears the processed count, the token and the deleted ids, so a restart
-            // never carries over ids from an earlier run.
+            // An earlier run is cancelled, and Clear resets the processed count, the token and the
+            // deleted ids, so a restart never carries over ids from an earlier run.
             Cancel();
+            Clear();
             Count = Owner?.Selection.Count ?? 0;
             _cancelTaskToken = new CancellationTokenSource();
-            // The delete loop runs off the UI thread, and Completed is raised from the
-            // continuation whether the run finished, faulted or was cancelled, with whatever ids
+            // The delete loop runs off the UI thread, and Completed is raised on the starting
+            // (UI) thread whether the run finished, faulted or was cancelled, with whatever ids
             // were deleted by then.
             _task = Task.Factory.StartNew(() =>
-                DeleteOrdersAsync(_cancelTaskToken).Wait()).ContinueWith(t => RaiseCompletedEvent(_deletedOrders));
+                DeleteOrdersAsync(_cancelTaskToken).Wait()).ContinueWith(t => RaiseCompletedEvent(_deletedOrders), TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         public override void Cancel()
         {
-            // A null token counts as already cancelled, so calling Cancel before Start is a no-op
-            // apart from Clear.
+            // A null token counts as already cancelled, so calling Cancel before Start does
+            // nothing. The ids deleted so far are kept for Completed.
             if(!(_cancelTaskToken?.IsCancellationRequested ?? true)) _cancelTaskToken.Cancel();
-            Clear();
         }
 
         public void Clear()

@@ -43,7 +43,7 @@ namespace ReadyShipper.ViewModels.Import
             // Columns with blank names are dropped because they cannot be chosen by name in
             // GetValue.
             var headers =
-                UtilsHelper.ToNativeList(_parser.getColumns())
+                UtilsHelper.ToNativeList<TableColumn>(_parser.getColumns())
                     .Where(c => !string.IsNullOrWhiteSpace(c.name))
                     .Select(c => c.name)
                     .ToList();
@@ -550,6 +550,8 @@ namespace ReadyShipper.ViewModels.Import
                 product.ProducerInfoCode = GetValue(i, ProducerInfoCode);
                 product.ScheduleBCommodityCode = GetValue(i, ScheduleBCommodityCode);
                 product.PreferenceCriteriaCode = GetValue(i, PreferenceCriteriaCode);
+                product.Condition = GetValue(i, ProductCondition);
+                product.ExportTypeCode = GetValue(i, ExportTypeCode);
 
                 // Don't break parsing, when an exception was happened
                 try

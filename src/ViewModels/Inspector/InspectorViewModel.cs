@@ -47,7 +47,6 @@ using ReadyShipper.Utils.PropertyNotifiers;
 using com.nortetor.cordage.easypost;
 using com.nortetor.cordage.legacyupsonline;
 using com.nortetor.cordage.notificationcenter;
-using com.nortetor.cordage.readycloud.websocket.notifications;
 using com.nortetor.orders;
 using com.nortetor.cordage.util;
 
@@ -129,10 +128,9 @@ namespace ReadyShipper.ViewModels.Inspector
             DragAndDropHandler = new InspectorDragAndDropHandler();
             DragAndDropHandler.DragDropOperationFinished += DragAndDropHandler_DragDropOperationFinished;
 
-            // The program starts online; the web socket service's state notices switch it.
+            // The program starts online; the web socket service's state notices, which the main
+            // window passes to WebSocketServiceStateChangedEventHandler, switch it.
             IsOnline = true;
-            NotificationCenter.defaultCenter().addObserver(this, nameof(WebSocketServiceStateChangedEventHandler),
-                WebSocketNotifications.WebSocketServiceStateChangedNotification, null);
         }
 
         private void ShippingDetails_PropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -54,6 +54,7 @@ namespace ReadyShipper.ViewModels.Main
 
         private readonly SynchronizationContext _uiContext = SynchronizationContext.Current;
         private readonly System.Timers.Timer _folderSizesTimer = new System.Timers.Timer(FolderSizesRefreshingIntervalInMilliseconds);
+        private readonly WebSocketSupportValidator _webSocketSupportValidator = new WebSocketSupportValidator();
         private DateRangeTypeItem _selectedDateRange;
         private ProductFolderViewModel _selectedProductFolder;
         private bool _enableProductTable;
@@ -76,7 +77,7 @@ namespace ReadyShipper.ViewModels.Main
             };
             DateRangeTypes = new ObservableCollection<DateRangeTypeItem>(
                 Enum.GetValues(typeof(DateRangeType)).Cast<DateRangeType>()
-                    .Where(type => type != DateRangeType.Custom)
+                    .Where(type => type != Enumerators.DateRangeType.Custom)
                     .Select(type => new DateRangeTypeItem(EnumHelper.GetDisplayName(type), type)));
             DateRangeTypes.Add(CustomDateRange);
             ClearDateRangeCommand = new RelayCommand(ClearDateRange);
@@ -84,13 +85,18 @@ namespace ReadyShipper.ViewModels.Main
             Selection.PropertyChanged += Selection_PropertyChanged;
             Selection.Changed += (s, e) => OnPropertyChanged(nameof(HasAnySelection));
             FoldersController.UIOrdersCountChanged += FoldersController_UIOrdersCountChanged;
-            FoldersController.FolderRCFilterChanged += (s, folder) => StartFolderSizesRefreshing(folder);
+            FoldersController.FolderRCFilterChanged += (s, folder) => RefreshFolderSizesAsync(folder);
             OrderViews.ViewAdded += (s, view) => ShowOrderView(view);
             OrderViews.ViewVisibilityStateChanged += (s, view) => ShowOrderView(view);
             OrderViews.ViewRemoved += (s, view) => Folders.Remove(view);
             CustomDateRange.PropertyChanged += CustomDateRange_PropertyChanged;
             Settings7.Instance.PropertyChanged += Settings_PropertyChanged;
-            _folderSizesTimer.Elapsed += (s, e) => StartFolderSizesRefreshing(Folders.ToArray());
+            _folderSizesTimer.Elapsed += (s, e) => RefreshFolderSizesAsync(Folders.ToArray());
+
+            // Orders are synchronized more often while ReadyCloud's live updates do not arrive.
+            _webSocketSupportValidator.Failed += (s, frequency) => SyncController.Interval = frequency;
+            _webSocketSupportValidator.Verified += (s, frequency) => SyncController.Interval = frequency;
+            _webSocketSupportValidator.Initialize(OrderBuffer.Instance);
 
             NotificationCenter.defaultCenter().addObserver(this, nameof(WebSocketServiceStateChangedEventHandler),
                 com.nortetor.cordage.readycloud.websocket.notifications.WebSocketNotifications.WebSocketServiceStateChangedNotification, null);
@@ -138,7 +144,7 @@ namespace ReadyShipper.ViewModels.Main
 
             if (folder != null && !(folder.IsInitialized && folder.IsUpToDate()))
             {
-                StartFolderSizesRefreshing(folder);
+                RefreshFolderSizesAsync(folder);
             }
 
             OnPropertyChanged(nameof(SearchText));
@@ -161,7 +167,7 @@ namespace ReadyShipper.ViewModels.Main
         /// <summary>
         /// Asks ReadyCloud for the sizes of the given folders that are unknown or out of date.
         /// </summary>
-        public Task StartFolderSizesRefreshing(params CompactOrderFolder[] folders)
+        public Task RefreshFolderSizesAsync(params CompactOrderFolder[] folders)
         {
             return Task.Run(async () =>
             {
@@ -210,12 +216,10 @@ namespace ReadyShipper.ViewModels.Main
             return new ForEachOrderBuilder(Controller, SyncController, folder);
         }
 
-#pragma warning disable CS0618 // The manifests still download the daily orders through it.
         public DownloadAllOrdersBuilder CreateDownloadAllOrdersBuilder(CompactOrderFolder folder)
         {
             return new DownloadAllOrdersBuilder(Controller, SyncController, folder);
         }
-#pragma warning restore CS0618
 
         /// <summary>
         /// Runs over the ids of the selected rows of the current folder.
@@ -651,8 +655,7 @@ namespace ReadyShipper.ViewModels.Main
         /// </summary>
         public void ApplyAutomationRecipe(Order order, string recipeName)
         {
-            var recipe = AutomationRecipeManager.getInstance().getRecipes().ToNativeList<Recipe>()
-                .FirstOrDefault(r => r.getName() == recipeName);
+            var recipe = AutomationRecipeManager.getInstance().getRecipeByName(recipeName);
             if (recipe == null || order?.CordageOrder == null)
             {
                 return;
@@ -716,7 +719,7 @@ namespace ReadyShipper.ViewModels.Main
         public void Init()
         {
             Selection.CurrentFolder = FoldersController.Inbox;
-            StartFolderSizesRefreshing(Folders.ToArray());
+            RefreshFolderSizesAsync(Folders.ToArray());
             OrderViews.StartDownloadAllViews();
             StartDownloadFirst100Packagings(false);
             ProductController.Instance.DownloadAllProductsAndStartSync();

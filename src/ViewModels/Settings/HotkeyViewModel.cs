@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using com.nortetor.cordage.plugins.automation;
+using ReadyShipper.ViewModels.Automation.Rules;
 
 namespace ReadyShipper.ViewModels.Settings
 {
@@ -41,16 +41,16 @@ namespace ReadyShipper.ViewModels.Settings
         /// Tells why a hotkey cannot be used, or which registered rule already has it; null when
         /// there is nothing to warn about.
         /// </summary>
-        public static string GetWarning(string hotkey, List<AutomationRule> rules)
+        public static string GetWarning(string hotkey, List<RuleViewModel> rules)
         {
             if (!IsAllowed(hotkey))
             {
                 return $"{hotkey} cannot be used as a hotkey. Use a function key, or a key with Ctrl or Alt.";
             }
 
-            var rule = rules?.FirstOrDefault(r => string.Equals(r.getHotkey(), hotkey, StringComparison.OrdinalIgnoreCase));
+            var rule = rules?.FirstOrDefault(r => string.Equals(r.Hotkey, hotkey, StringComparison.OrdinalIgnoreCase));
 
-            return rule == null ? null : $"{hotkey} is already used by the rule \"{rule.getName()}\".";
+            return rule == null ? null : $"{hotkey} is already used by the rule \"{rule.Name}\".";
         }
     }
 }

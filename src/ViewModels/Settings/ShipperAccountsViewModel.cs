@@ -11,9 +11,11 @@ using com.nortetor.cordage.easypost;
 using com.nortetor.cordage.endicia;
 using com.nortetor.cordage.fedex;
 using com.nortetor.cordage.legacyupsonline;
+using com.nortetor.cordage.pitneybowes.shippingmodule;
 using com.nortetor.cordage.registration.accounts;
 using com.nortetor.cordage.stamps;
 using com.nortetor.cordage.usps;
+using com.nortetor.cordage.visible;
 using ReadyShipper.Cordage;
 using ReadyShipper.Cordage.Settings;
 using ReadyShipper.Enumerators;
@@ -172,8 +174,9 @@ namespace ReadyShipper.ViewModels.Settings
 					{
 						accountToAdd = (FedexShipperAccount)fedex;
 					}
-					else if (account is USPSAccount)
+					else if (account is USPSAccount usps)
 					{
+						accountToAdd = USPSShipperAccount.From(usps);
 					}
 					else if (account is StampsAccount stamps && isUsCountry)
 					{
@@ -191,6 +194,14 @@ namespace ReadyShipper.ViewModels.Settings
 					{
 						accountToAdd = (EasyPostShipperAccount)easyPost;
 					}
+					else if (account is PitneyBowesAccount pitneyBowes)
+					{
+						accountToAdd = (PitneyBowesShipperAccount)pitneyBowes;
+					}
+					else if (account is VisibleAccount visible)
+					{
+						accountToAdd = (VisibleShipperAccount)visible;
+					}
 					else if (account is DhlDeAccount dhlDe)
 					{
 						accountToAdd = (DhlDeShipperAccount)dhlDe;
@@ -200,7 +211,7 @@ namespace ReadyShipper.ViewModels.Settings
 					if (accountToAdd == null) { continue; }
 					// Each add is marshalled to the UI thread because WPF bindings watch
 					// AllShipperAccounts. Accounts therefore appear one by one after Load returns.
-					MainWindow.Instance.InUIthread(() => AllShipperAccounts.Add(accountToAdd));
+					MainWindow.Instance.InUIthread(() => Add(accountToAdd));
 				}
 			});
 		}
@@ -323,7 +334,7 @@ namespace ReadyShipper.ViewModels.Settings
 				if (shipVia == ShipVia.Endicia && account is EndiciaShipperAccount) return account;
 				if (shipVia == ShipVia.Usps && account is USPSShipperAccount) return account;
 				if (shipVia == ShipVia.Asendia && account is AsendiaShipperAccount) return account;
-				if ((shipVia == ShipVia.AmazonStandard || shipVia == ShipVia.AmazonStandard ||
+				if ((shipVia == ShipVia.AmazonStandard || shipVia == ShipVia.AmazonPriority ||
 					 shipVia == ShipVia.AmazonExpedited) && account is AmazonShipperAccount) return account;
 				if ((shipVia == ShipVia.EasyPostPriority || shipVia == ShipVia.EasyPostStandard ||
 					 shipVia == ShipVia.EasyPostExpedited || shipVia == ShipVia.EasyPostCanada) && account is EasyPostShipperAccount) return account;

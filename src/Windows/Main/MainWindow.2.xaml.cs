@@ -145,6 +145,13 @@ namespace ReadyShipper.Windows.Main
                 GlobalProgressIndicationDialog.Instance.ShowDialogWithDelay(showTokenSource);
 
                 await task;
+
+                // A download cancelled in the dialog is passed on to the caller's token source
+                // (Unlock cancels the dialog's own token after every run).
+                if (showTokenSource.IsCancellationRequested)
+                {
+                    tokenSource.Cancel();
+                }
             }
             finally
             {

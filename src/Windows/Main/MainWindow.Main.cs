@@ -28,6 +28,7 @@ using ReadyShipper.Enumerators;
 using ReadyShipper.Model;
 using ReadyShipper.Model.Folders;
 using ReadyShipper.ReadyCloud;
+using ReadyShipper.UserControls.Inspector;
 using ReadyShipper.UserControls.Movement;
 using ReadyShipper.Utils.Subjects;
 using ReadyShipper.ViewModels;
@@ -85,6 +86,10 @@ namespace ReadyShipper.Windows.Main
         private bool _areBackgroundProcessesStarted;
         private int _operationsCount;
         private int _downloadsCount;
+        /// <summary>
+        /// The grid scrolls by rows, so its vertical offset is the index of the first row shown.
+        /// </summary>
+        private volatile int _firstVisibleRowIndex;
         private LogWindow _logWindow;
 
         /// <summary>
@@ -128,11 +133,17 @@ namespace ReadyShipper.Windows.Main
             DataContext = ViewModel;
             InitializeComponent();
 
+            // The inspector needs its view model before the selection reaches it.
+            InspectorPanel.DataContext = InspectorViewModel;
+            InspectorPanel.Selection = ViewModel.Selection;
+            InspectorPanel.SetBinding(InspectorControl.ModeProperty, new Binding(nameof(MainWindowViewModel.InspectorMode)) { Source = ViewModel });
+
             BuildOrderColumns(ViewSettingsViewModelFactory.OfOrder(null).GetVisibleColumns());
             InputBindings.Add(new KeyBinding(GoToKeyedImportPageBackCommand, Key.Escape, ModifierKeys.None) { CommandParameter = this });
 
             _mainGridResfreshingSubject.Subscribe(v => PerformMainGridRefreshing().Wait());
             SubscribeEvents();
+            InitShipping();
         }
 
         private void SubscribeEvents()
@@ -156,6 +167,7 @@ namespace ReadyShipper.Windows.Main
                 }
                 RequestMainGridRefreshing();
             };
+            _dataGridOrders.AddHandler(ScrollViewer.ScrollChangedEvent, new ScrollChangedEventHandler((s, e) => _firstVisibleRowIndex = (int)e.VerticalOffset));
             ViewModel.Selection.Changed += (s, e) => RefreshCommands();
             InspectorViewModel.Orders.CollectionChanged += (s, e) => RefreshCommands();
             ViewModel.PropertyChanged += ViewModel_PropertyChanged;
@@ -333,6 +345,13 @@ namespace ReadyShipper.Windows.Main
                 return;
             }
 
+            // A caller off the UI thread gets the dispatcher variant.
+            if (!console.Dispatcher.CheckAccess())
+            {
+                AddLogWithDispatcher(message, severityLevel, date, foreground);
+                return;
+            }
+
             console.AddLog(message, date, foreground ?? (severityLevel == SeverityLevel.Error ? Brushes.Red : null));
         }
 
@@ -443,7 +462,8 @@ namespace ReadyShipper.Windows.Main
 
         public void ShowProgressPanel(bool isVisible, ProgressType type, string text = null)
         {
-            InUIthread(() => ViewModel.ProgressStatus = _progressPanelStatusCache.GetOrAdd(isVisible, type, text));
+            var status = _progressPanelStatusCache.GetOrAdd(isVisible, type, text);
+            Dispatcher.BeginInvoke(new Action(() => ViewModel.ProgressStatus = status));
         }
 
         private void RefreshCommands()
@@ -526,7 +546,7 @@ namespace ReadyShipper.Windows.Main
         {
             folder.MarkContentAsDirty();
             folder.MarkAsOutOfDate();
-            ViewModel.StartFolderSizesRefreshing(folder);
+            ViewModel.RefreshFolderSizesAsync(folder);
             RequestMainGridRefreshing(folder);
         }
 
@@ -547,8 +567,7 @@ namespace ReadyShipper.Windows.Main
                 return false;
             }
 
-            var firstVisibleIndex = InUIthread(w => (int)(w._dataGridOrders.FindVisualChild<ScrollViewer>()?.VerticalOffset ?? 0));
-            return Math.Abs(index - firstVisibleIndex) <= folder.MaximumItemsPerPage;
+            return Math.Abs(index - _firstVisibleRowIndex) <= folder.MaximumItemsPerPage;
         }
 
         /// <summary>
@@ -617,8 +636,17 @@ namespace ReadyShipper.Windows.Main
             SettingsWindow.Instance.ShowDialog();
         }
 
+        /// <summary>
+        /// The recipe names are read again each time the Orders menu opens; its own submenus
+        /// opening do not count.
+        /// </summary>
         private void RecipesMenuItem_OnSubmenuOpened(object sender, RoutedEventArgs e)
         {
+            if (!ReferenceEquals(e.OriginalSource, sender))
+            {
+                return;
+            }
+
             ViewModel.ReloadRecipeNames();
         }
 

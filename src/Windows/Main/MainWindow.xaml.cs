@@ -293,7 +293,7 @@ namespace ReadyShipper.Windows.Main
             index++;
             // Blocks the UI thread until the save completes, so the table refresh below sees the
             // new product.
-            ProductController.Instance.SaveAsync(GenerateProduct(index)).Wait();
+            ProductController.Instance.SaveAsync(GenerateProduct(index), null).Wait();
 
             RefreshProductTable();
         }

@@ -108,7 +108,7 @@ namespace ReadyShipper.UserControls.Inspector.Asendia
             }
 
             var incotermTypes = AsendiaIncotermType.getIncotermByShipType(shipType).ToNativeList();
-            return incotermTypes.Select(type => type.getTypeName()).ToList();
+            return incotermTypes.Select(type => (string)type.getTypeName()).ToList();
         }
     }
 }

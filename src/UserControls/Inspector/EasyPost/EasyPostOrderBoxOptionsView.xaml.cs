@@ -110,7 +110,7 @@ namespace ReadyShipper.UserControls.Inspector.EasyPost
             var shipType = EasyPostShipType.byNameAndCarrierType(CoreOrderService.getEffectiveShipType(box.getOrderOrThrow()).ToString(), null);
             if (shipType == EasyPostShipType.UNKNOWN) return Enumerable.Empty<String>();
             return UtilsHelper.ToNativeList(HazmatType.getHazmatTypes(shipType.getCarrierType()))
-                .ConvertAll(p => p.getDisplayName());
+                .ConvertAll(p => (string)p.getDisplayName());
         }
     }
 }

@@ -100,9 +100,12 @@ namespace ReadyShipper.ViewModels.Dialogs.Progress
             }
         }
 
+        /// <summary>
+        /// Loading loses nothing when stopped, so it is cancelled without asking.
+        /// </summary>
         public virtual bool IsCancellationConfirmed()
         {
-            return UIDiagnostic.Ask($"Do you want to stop \"{Title}\"?", Title);
+            return true;
         }
 
         public void Reset(long count)

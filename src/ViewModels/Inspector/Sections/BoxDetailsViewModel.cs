@@ -25,6 +25,9 @@ using ReadyShipper.UserControls.Inspector.UPS;
 using ReadyShipper.Utils;
 using ReadyShipper.Utils.Collections;
 using ReadyShipper.Windows.Settings;
+using CoreOrderService = com.nortetor.orders.CoreOrderService;
+using Order = ReadyShipper.Model.Order;
+using OrderItem = ReadyShipper.Model.OrderItem;
 
 namespace ReadyShipper.ViewModels.Inspector.Sections
 {

@@ -318,7 +318,7 @@ namespace ReadyShipper.ViewModels.Insurance.InsureShield
 
         public string MerchandiseDescription
         {
-            get => this._data.getClaimDetails()?.getDamageDescription().toString(null);
+            get => this._data.getClaimDetails()?.getMerchandiseDescription().toString(null);
             set
             {
                 if (String.Equals(this.MerchandiseDescription, value, StringComparison.Ordinal))
@@ -326,7 +326,7 @@ namespace ReadyShipper.ViewModels.Insurance.InsureShield
                     return;
                 }
 
-                this._data.getClaimDetails()?.setDamageDescription(com.nortetor.cordage.util.dbtypes.DBString.of(value));
+                this._data.getClaimDetails()?.setMerchandiseDescription(com.nortetor.cordage.util.dbtypes.DBString.of(value));
                 this.OnPropertyChanged();
             }
         }

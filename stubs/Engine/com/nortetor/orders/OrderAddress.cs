@@ -80,6 +80,14 @@ namespace com.nortetor.orders
         /// <summary>True when no name, company, street, city, state, zip, country, phone or e-mail is filled in.</summary>
         public bool isEmpty() => Array.TrueForAll(VisibleFields(), field => field.isEmpty());
 
+        /// <summary>A military address: city APO, FPO or DPO, or state AA, AE or AP.</summary>
+        public bool isAPOFPO()
+        {
+            var city = _city.toString("").Trim().ToUpperInvariant();
+            var state = _state.toString("").Trim().ToUpperInvariant();
+            return city == "APO" || city == "FPO" || city == "DPO" || state == "AA" || state == "AE" || state == "AP";
+        }
+
         /// <summary>The same visible fields (names, company, street, city, state, zip, country, phone, e-mail), compared trimmed and ignoring case.</summary>
         public bool visualEquals(OrderAddress other)
         {

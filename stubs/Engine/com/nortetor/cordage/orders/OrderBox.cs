@@ -53,6 +53,9 @@ namespace com.nortetor.cordage.orders
             return _order == null ? 0 : System.Array.IndexOf(_order.getVisibleBoxes(), this) + 1;
         }
 
+        /// <summary>The box as the engine names it in messages.</summary>
+        public string toString() => $"Box {getVisibleBoxNumber()}";
+
         public DBWeight getWeight() => _weight;
         public void setWeight(DBWeight weight) => _weight = weight;
         public Packaging getPackaging() => _packaging;

@@ -7,14 +7,17 @@ namespace com.nortetor.cordage.orders
     {
         private readonly ShipType _shipType;
         private readonly DBMoney _total;
+        private readonly DBString _deliveryDate;
 
-        public Rate(ShipType shipType, DBMoney total)
+        public Rate(ShipType shipType, DBMoney total, DBString deliveryDate = null)
         {
             _shipType = shipType;
             _total = total;
+            _deliveryDate = deliveryDate ?? DBString.UNSET;
         }
 
         public ShipType getShipType() => _shipType;
         public DBMoney getTotal() => _total;
+        public DBString getDeliveryDate() => _deliveryDate;
     }
 }

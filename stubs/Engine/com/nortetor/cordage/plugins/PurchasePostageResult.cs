@@ -5,9 +5,13 @@ namespace com.nortetor.cordage.plugins
     {
         public readonly bool isSuccessful;
 
-        public PurchasePostageResult(bool successful)
+        /// <summary>Why the purchase failed; null when it succeeded.</summary>
+        public readonly string errorMessage;
+
+        public PurchasePostageResult(bool successful, string errorMessage = null)
         {
             isSuccessful = successful;
+            this.errorMessage = errorMessage;
         }
     }
 }

@@ -80,6 +80,12 @@ namespace com.nortetor.cordage.plugins
             return getAllShipTypes();
         }
 
+        // Rating reaches the carrier: no rate is quoted.
+        public virtual Rate[] getRates(Order order)
+        {
+            return new Rate[0];
+        }
+
         public virtual string[] getPackageTypes(Order order)
         {
             return new string[0];

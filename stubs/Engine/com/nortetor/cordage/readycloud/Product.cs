@@ -24,6 +24,7 @@ namespace com.nortetor.cordage.readycloud
         private DBString _preferenceCriteriaCode = DBString.UNSET;
         private DBString _scheduleBCommodityCode = DBString.UNSET;
         private DBString _exportTypeCode = DBString.UNSET;
+        private DBString _condition = DBString.UNSET;
         private bool _dirty;
 
         public Product()
@@ -80,6 +81,8 @@ namespace com.nortetor.cordage.readycloud
         public void setScheduleBCommodityCode(DBString code) => _scheduleBCommodityCode = changed(code);
         public DBString getExportTypeCode() => _exportTypeCode;
         public void setExportTypeCode(DBString code) => _exportTypeCode = changed(code);
+        public DBString getCondition() => _condition;
+        public void setCondition(DBString condition) => _condition = changed(condition);
 
         /// <summary>Takes each value this product lacks from the duplicate; true when any was taken.</summary>
         public bool merge(Product duplicate)
@@ -112,6 +115,7 @@ namespace com.nortetor.cordage.readycloud
             _preferenceCriteriaCode = take(_preferenceCriteriaCode, duplicate._preferenceCriteriaCode);
             _scheduleBCommodityCode = take(_scheduleBCommodityCode, duplicate._scheduleBCommodityCode);
             _exportTypeCode = take(_exportTypeCode, duplicate._exportTypeCode);
+            _condition = take(_condition, duplicate._condition);
             return taken;
         }
     }

@@ -4,6 +4,6 @@ namespace com.nortetor.cordage.stamps
     public static class PackageType
     {
         /// <summary>The names Stamps.com offers; the stand-in has no list from Stamps.com: none.</summary>
-        public static java.util.List getAllPackageTypeNames() => new java.util.ArrayList();
+        public static string[] getAllPackageTypeNames() => new string[0];
     }
 }

@@ -8,5 +8,8 @@ namespace com.nortetor.cordage.tracking
 
         /// <summary>The carrier's terms of use of its tracking information.</summary>
         string getNotice();
+
+        /// <summary>The PackageTrackingInfo of each requested box the carrier answered for.</summary>
+        java.util.List getTrackingInformation(java.util.List requests);
     }
 }

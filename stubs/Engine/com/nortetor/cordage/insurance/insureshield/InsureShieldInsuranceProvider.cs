@@ -15,5 +15,10 @@ namespace com.nortetor.cordage.insurance.insureshield
 
         /// <summary>The status of the box's claim; null when there is none.</summary>
         string checkClaimStatus(OrderBox box);
+
+        bool isDocumentUploadingAvailable(Order order);
+
+        /// <summary>Sends the file for the review of the box's claim; false when it was not taken.</summary>
+        bool uploadClaimDocument(OrderBox box, java.io.File document);
     }
 }

@@ -1,6 +1,5 @@
-// Stand-in for the shipping engine (com.nortetor.*): keeps the automation recipes (Python scripts) in memory, by name, and runs them (singleton).
+// Stand-in for the shipping engine (com.nortetor.*): keeps the automation recipes (Python scripts) in memory, by name (singleton).
 using System.Collections.Generic;
-using com.nortetor.cordage.orders;
 using com.nortetor.cordage.plugins.scripting.recipes;
 
 namespace com.nortetor.cordage.plugins.automation
@@ -63,14 +62,6 @@ namespace com.nortetor.cordage.plugins.automation
             {
                 _recipes.RemoveAll(r => r.getName() == name);
             }
-        }
-
-        /// <summary>Runs the named recipe on the order through the Python service the program registered.</summary>
-        public void applyRecipe(string name, Order order)
-        {
-            var recipe = getRecipeByName(name) ?? throw new java.lang.IllegalArgumentException("No recipe named \"" + name + "\"");
-            var service = PythonServiceProvider.getInstance().getService() ?? throw new java.lang.IllegalStateException("No Python service is registered.");
-            service.perform(recipe, order);
         }
     }
 }

@@ -63,6 +63,11 @@ namespace com.nortetor.cordage.plugins.automation
             return list;
         }
 
+        /// <summary>Runs a rule on an order by hand (its hotkey). The stand-in checks no filters and applies no actions: the order is left as it was.</summary>
+        public void runRule(AutomationRule rule, com.nortetor.cordage.orders.Order order)
+        {
+        }
+
         /// <summary>Moves the rule at one place of the running order to another.</summary>
         public void moveRule(int fromIndex, int toIndex)
         {

@@ -13,6 +13,7 @@ namespace com.nortetor.cordage.insurance.insureshield.ws
         private DBString _quantity = DBString.UNSET;
         private DBMoney _merchandiseAmount = DBMoney.UNSET;
         private DBMoney _shippingAmount = DBMoney.UNSET;
+        private DBString _merchandiseDescription = DBString.UNSET;
         private DBString _damageDescription = DBString.UNSET;
         private DBBoolean _repairable = DBBoolean.UNSET;
         private DBString _additionalNotes = DBString.UNSET;
@@ -37,6 +38,9 @@ namespace com.nortetor.cordage.insurance.insureshield.ws
         public void setMerchandiseAmount(DBMoney value) => _merchandiseAmount = value ?? DBMoney.UNSET;
 
         public DBMoney getShippingAmount() => _shippingAmount;
+
+        public DBString getMerchandiseDescription() => _merchandiseDescription;
+        public void setMerchandiseDescription(DBString value) => _merchandiseDescription = value ?? DBString.UNSET;
 
         public DBString getDamageDescription() => _damageDescription;
         public void setDamageDescription(DBString value) => _damageDescription = value ?? DBString.UNSET;

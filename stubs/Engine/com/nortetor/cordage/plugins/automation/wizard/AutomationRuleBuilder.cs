@@ -153,7 +153,7 @@ namespace com.nortetor.cordage.plugins.automation.wizard
         }
 
         public void addFilter(Filter filter) => _filters.Add(filter);
-        public java.util.List getFilters() => ToList(_filters);
+        public Filter[] getFilters() => _filters.ToArray();
         public void addAction(Action action) => _actions.Add(action);
         public java.util.List getActions() => ToList(_actions);
         public void addTrigger(RuleTrigger trigger) => _trigger = trigger;
