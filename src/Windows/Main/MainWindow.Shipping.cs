@@ -40,12 +40,12 @@ namespace ReadyShipper.Windows.Main
 
         public static readonly MainRelayCommand ShipCommand = new MainRelayCommand(async w => await w.ShipSelectedOrdersAsync(), CanShip);
         public static readonly MainRelayCommand ForceVoidCommand = new MainRelayCommand(w => w.VoidOrderList(true), CanForceVoid);
-        public static readonly MainRelayCommand PrintLabelsCommand = new MainRelayCommand(async w => await w.PrintSelectedOrdersAsync(), CanPrint);
-        public static readonly MainRelayCommand SendZplCommand = new MainRelayCommand(async w => await w.SendZplOfSelectedOrdersAsync(), CanPrint);
-        public static readonly MainRelayCommand ExportLabelsToPdfCommand = new MainRelayCommand(async w => await w.ExportSelectedOrdersToPdfAsync(), CanPrint);
+        public static readonly MainRelayCommand PrintLabelsCommand = new MainRelayCommand(async w => await w.PrintSelectedOrdersAsync(), HasSelectedOrders);
+        public static readonly MainRelayCommand SendZplCommand = new MainRelayCommand(async w => await w.SendZplOfSelectedOrdersAsync(), HasSelectedOrders);
+        public static readonly MainRelayCommand ExportLabelsToPdfCommand = new MainRelayCommand(async w => await w.ExportSelectedOrdersToPdfAsync(), HasSelectedOrders);
         public static readonly MainRelayCommand PrintSetupCommand = new MainRelayCommand(async w => await w.ViewModel.PrintWorker.PrintSetupAsync());
         public static readonly MainRelayCommand MakeLabelCommand = new MainRelayCommand(w => w.ShowMakeLabelWindow());
-        public static readonly MainRelayCommand DeleteOrdersCommand = new MainRelayCommand(w => w.DeleteSelectedOrders(), CanPrint);
+        public static readonly MainRelayCommand DeleteOrdersCommand = new MainRelayCommand(w => w.DeleteSelectedOrders(), HasSelectedOrders);
 
         #endregion
 
@@ -263,7 +263,7 @@ namespace ReadyShipper.Windows.Main
 
         #region print
 
-        private static bool CanPrint(MainWindow wnd)
+        private static bool HasSelectedOrders(MainWindow wnd)
         {
             return wnd != null && wnd.ViewModel.Selection.Count > 0;
         }

@@ -22,9 +22,16 @@ namespace com.nortetor.cordage.orders
             var source = _map.isSqlQuerySourceType()
                 ? factory.createDynamicOdbcSource(auth, _map.getSourceSqlQueryContent())
                 : factory.createOdbcSource(auth, _map.getSourceTable());
-            // The stand-in builds no orders from the rows it reads.
+            base.startImport(resetState);
             source.open();
-            source.close();
+            try
+            {
+                orders = MapTableReader.read(source, _map, criteria);
+            }
+            finally
+            {
+                source.close();
+            }
         }
     }
 }

@@ -12,12 +12,21 @@ namespace com.nortetor.cordage.tablestorage
         public Exception exception;
 
         private readonly string _path;
+        private readonly Encoding _encoding;
+        private readonly char _delimiter;
         private List<string> _header = new List<string>();
         private List<List<string>> _rows = new List<List<string>>();
 
-        public CSVParser(string path)
+        public CSVParser(string path) : this(path, "UTF-8", ',')
+        {
+        }
+
+        /// <summary>A file in the named encoding whose fields are split by the delimiter (comma or tab).</summary>
+        public CSVParser(string path, string encoding, char delimiter)
         {
             _path = path;
+            _encoding = Encoding.GetEncoding(encoding ?? "UTF-8");
+            _delimiter = delimiter;
         }
 
         /// <summary>Reads the file; a failure is kept in exception instead of being thrown.</summary>
@@ -35,7 +44,7 @@ namespace com.nortetor.cordage.tablestorage
 
         public override void open()
         {
-            var records = Parse(File.ReadAllText(_path, Encoding.UTF8));
+            var records = Parse(File.ReadAllText(_path, _encoding), _delimiter);
             _header = records.Count > 0 ? records[0] : new List<string>();
             _rows = records.Count > 1 ? records.GetRange(1, records.Count - 1) : new List<List<string>>();
         }
@@ -65,8 +74,8 @@ namespace com.nortetor.cordage.tablestorage
             return column < record.Count ? record[column] : "";
         }
 
-        /// <summary>Comma-separated records; quoted fields may hold commas, line breaks and doubled quotes. Blank lines are skipped.</summary>
-        private static List<List<string>> Parse(string text)
+        /// <summary>Delimited records; quoted fields may hold commas, line breaks and doubled quotes. Blank lines are skipped.</summary>
+        private static List<List<string>> Parse(string text, char delimiter)
         {
             var records = new List<List<string>>();
             var record = new List<string>();
@@ -98,7 +107,7 @@ namespace com.nortetor.cordage.tablestorage
                     quoted = true;
                     fieldStarted = true;
                 }
-                else if (c == ',')
+                else if (c == delimiter)
                 {
                     record.Add(field.ToString());
                     field.Clear();

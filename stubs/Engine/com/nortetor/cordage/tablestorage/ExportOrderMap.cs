@@ -82,8 +82,12 @@ namespace com.nortetor.cordage.tablestorage
             return tags;
         }
 
-        // The stand-in has no renderer for the engine's order fields: every cell is left empty.
-        public string getValue(Order order, string column) => null;
+        /// <summary>The order's value of the field linked to the column (an item field: the first item); null when none.</summary>
+        public string getValue(Order order, string column)
+        {
+            var destination = _links.FirstOrDefault(link => link.Value == column).Key;
+            return destination == null ? null : OrderFields.read(order, destination, 0);
+        }
 
         public string getCSVDelimiter() => _csvDelimiter;
         public void setCSVDelimiter(string delimiter) => _csvDelimiter = delimiter;
