@@ -8,6 +8,7 @@ using ReadyShipper.Cordage.NativeDBTypes;
 using ReadyShipper.Cordage.Settings;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using DateTime = System.DateTime;
 using String = System.String;
 
@@ -55,10 +56,10 @@ namespace ReadyShipper
             { typeof(bool), res => DBBoolean.of((bool) res) },
             { typeof(long?), res => res != null ? DBLong.of((long) res) : DBLong.UNSET },
             { typeof(long), res => DBLong.of((long) res) },
-            { typeof(int?), res => DBInt.of(res.ToString()) },
+            { typeof(int?), res => res != null ? DBInt.of(res.ToString()) : DBInt.UNSET },
             { typeof(int), res => DBInt.of(res.ToString()) },
-            { typeof(double?), res => DBWeight.of(res.ToString()) },
-            { typeof(double), res => DBWeight.of(res.ToString()) },
+            { typeof(double?), res => res != null ? DBWeight.of(((double) res).ToString(CultureInfo.InvariantCulture)) : DBWeight.UNSET },
+            { typeof(double), res => DBWeight.of(((double) res).ToString(CultureInfo.InvariantCulture)) },
             { typeof(NativeDBBoolean), res => ((NativeDBBoolean) res).CordageValue },
             { typeof(NativeDBDate), res => ((NativeDBDate) res).CordageValue },
             { typeof(NativeDBDecimal), res => ((NativeDBDecimal) res).CordageValue },
@@ -327,9 +328,11 @@ namespace ReadyShipper
             // These are big-endian minimal bytes of the non-negative magnitude, so the array can
             // be shorter than 12 and is right-aligned below.
             byte[] nativeRepresentation = scaledDecimalInInteger.toByteArray();
+            // A magnitude with its top bit set gets a leading zero sign byte, which holds no value.
+            int signBytes = nativeRepresentation.Length > 12 && nativeRepresentation[0] == 0 ? 1 : 0;
 
             // convert scaledDecimal and scaleOfDecimal to a decimal
-            if (nativeRepresentation.Length > 12 || scale > 28)
+            if (nativeRepresentation.Length - signBytes > 12 || scale > 28)
             {
                 // A .NET decimal holds a 96-bit magnitude (12 bytes) and a scale of 0..28.
                 // Anything beyond either limit is rejected rather than rounded.
@@ -340,7 +343,7 @@ namespace ReadyShipper
             byte[] decBytes = new byte[12];
 
             // the big-endian java bytes are right aligned; the .net decimal constructor takes low, mid then high
-            System.Array.Copy(nativeRepresentation, 0, decBytes, decBytes.Length - nativeRepresentation.Length, nativeRepresentation.Length);
+            System.Array.Copy(nativeRepresentation, signBytes, decBytes, decBytes.Length - nativeRepresentation.Length + signBytes, nativeRepresentation.Length - signBytes);
             // Bytes 0..3 are the most significant word and bytes 8..11 the least, so decHigh holds
             // the low 32 bits and is passed first to the decimal constructor.
             int decLow = (decBytes[0] << 24) | (decBytes[1] << 16) | (decBytes[2] << 8) | decBytes[3];
@@ -364,7 +367,8 @@ namespace ReadyShipper
 
             // decimal.GetBits gives low, mid, high and flags in elements 0..3. Here they are
             // written high word first, so BigInteger reads them as one big-endian number.
-            var nativeTypeBytes = new byte[]{
+            // The leading zero byte keeps the magnitude positive when its top bit is set.
+            var nativeTypeBytes = new byte[]{ 0,
                 (byte)((bits[2] & 0xFF000000) >> 24), (byte)((bits[2] & 0x00FF0000) >> 16), (byte)((bits[2] & 0x0000FF00) >> 8), (byte)(bits[2] & 0x000000FF),
                 (byte)((bits[1] & 0xFF000000) >> 24), (byte)((bits[1] & 0x00FF0000) >> 16), (byte)((bits[1] & 0x0000FF00) >> 8), (byte)(bits[1] & 0x000000FF),
                 (byte)((bits[0] & 0xFF000000) >> 24), (byte)((bits[0] & 0x00FF0000) >> 16), (byte)((bits[0] & 0x0000FF00) >> 8), (byte)(bits[0] & 0x000000FF),

@@ -112,10 +112,10 @@ namespace ReadyShipper.Controllers
 
                 RaiseVoidingEvent(order);
 
-                // When the library reports false, the order is left as shipped and no success or
-                // failure event is raised.
+                // When the library reports false, the order is left as shipped.
                 if (!VoidOrder(order))
                 {
+                    RaiseVoidingFailedEvent($"Order {order.OrderNumber} was not voided.");
                     return;
                 }
 

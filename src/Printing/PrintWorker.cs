@@ -317,8 +317,13 @@ namespace ReadyShipper.Printing
 				if (cancellSource?.IsCancellationRequested ?? false)
 					return PrintResult.Canceled;
 
-				// A null output file from LockAndRenderOrder, when the order lock yields no order,
-				// is still passed on here.
+				// LockAndRenderOrder gives no file when the order lock yields no order.
+				if (outputFile == null)
+				{
+					op.FailureCallback?.Invoke();
+					return PrintResult.Failed;
+				}
+
 				await PngPrintAsync(outputFile, op.CreatePrintingTarget());
 
 				if (DevSavePrintHtml)
@@ -381,6 +386,13 @@ namespace ReadyShipper.Printing
 				var rawData = op.IsSampleOrder
 					? PrepareRawDataToPrint(order.CordageOrder)
 					: LockAndPrepareRawDataToPrint(order);
+
+				// LockAndPrepareRawDataToPrint gives no data when the order lock yields no order.
+				if (rawData == null)
+				{
+					op.FailureCallback?.Invoke();
+					return PrintResult.Failed;
+				}
 
 				var result = await ZplPrintAsync(op.GenerateDocumentName(), rawData, op.CreatePrintingTarget(), cancelSource);
 
@@ -577,9 +589,7 @@ namespace ReadyShipper.Printing
 				if (orderLock.Order == null)
 				{
 					Log.Info("No order to print.");
-					// An empty list here means nothing is sent to the printer, yet the print is
-					// still reported as succeeded.
-					return new List<string>();
+					return null;
 				}
 
 				var rawData = PrepareRawDataToPrint(order.CordageOrder);

@@ -515,11 +515,11 @@ namespace ReadyShipper.ViewModels
         }
 
         /// <summary>
-        /// Compares the billing status text with the short name of Paid. A null status gives false.
+        /// Compares the order's billing status id with the short name of Paid. A null status gives false.
         /// </summary>
         [Browsable(false)]
         public bool IsPaid => EnumHelper.GetShortName(Model.Shipping.BillingStatus.Paid)
-            .Equals(BillingStatus);
+            .Equals(_source?.CordageOrder?.getBillingStatus()?.getId());
 
         [Browsable(false)]
         public BulkObservableCollection<Box> BoxItems => _source?.BoxItems;

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using ReadyShipper.App;
 using ReadyShipper.Cordage.Settings;
@@ -11,6 +12,7 @@ namespace ReadyShipper.Windows
     public partial class ShipFromWindow : Window
     {
         private readonly ReadyShipperApplication _application;
+        private bool _exitOnClose = true;
 
         public ShipFromWindow(ReadyShipperApplication application)
         {
@@ -18,6 +20,19 @@ namespace ReadyShipper.Windows
             InitializeComponent();
 
             _shipFromControl.DataContext = DefaultShipFrom.Instance;
+            Closed += ShipFromWindow_Closed;
+        }
+
+        /// <summary>
+        /// Closed without Next, no other window of the program is shown, so the program quits, as
+        /// closing the login window does.
+        /// </summary>
+        private void ShipFromWindow_Closed(object sender, EventArgs e)
+        {
+            if (_exitOnClose)
+            {
+                UtilsHelper.Exit();
+            }
         }
 
         /// <summary>
@@ -27,6 +42,7 @@ namespace ReadyShipper.Windows
         private void _nextButton_Click(object sender, RoutedEventArgs e)
         {
             Settings7.Instance.Save();
+            _exitOnClose = false;
             _application.ShowMainWindow(this);
         }
     }

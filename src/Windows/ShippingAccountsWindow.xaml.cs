@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using com.nortetor.cordage.config;
 using ReadyShipper.App;
@@ -13,6 +14,7 @@ namespace ReadyShipper.Windows
     public partial class ShippingAccountsWindow : Window
     {
         private readonly ReadyShipperApplication _application;
+        private bool _exitOnClose = true;
 
         public ShippingAccountsWindow(ReadyShipperApplication application)
         {
@@ -20,11 +22,25 @@ namespace ReadyShipper.Windows
             InitializeComponent();
 
             _shipperAccountsControl.DataContext = SettingsWindow.Instance.ViewModel.ShipperAccounts;
+            Closed += ShippingAccountsWindow_Closed;
+        }
+
+        /// <summary>
+        /// Closed without Next or Skip, no other window of the program is shown, so the program
+        /// quits, as closing the login window does.
+        /// </summary>
+        private void ShippingAccountsWindow_Closed(object sender, EventArgs e)
+        {
+            if (_exitOnClose)
+            {
+                UtilsHelper.Exit();
+            }
         }
 
         private void _nextButton_Click(object sender, RoutedEventArgs e)
         {
             SettingsWindow.Instance.ViewModel.Save();
+            _exitOnClose = false;
             _application.ShowMainWindow(this);
         }
 
@@ -35,6 +51,7 @@ namespace ReadyShipper.Windows
         {
             PreferencesProvider.getPreferences().setValue(RegistryKey.ACCOUNTS_PAGE_SKIPPED, java.lang.Boolean.TRUE);
             SettingsWindow.Instance.ViewModel.Save();
+            _exitOnClose = false;
             _application.ShowMainWindow(this);
         }
     }

@@ -1,19 +1,26 @@
+using System;
 using System.Windows.Media.Imaging;
 using com.nortetor.cordage.legacyupsonline;
 using com.nortetor.cordage.plugins;
+using com.nortetor.cordage.util.dbtypes;
 using ReadyShipper.Constants;
+using ReadyShipper.Cordage.NativeDBTypes;
 using ReadyShipper.Utils.Images;
 
 namespace ReadyShipper.Model.Shipping
 {
     /// <summary>
-    /// Account model for UPS: alias and account number of the engine account, written back in
-    /// Save, and whether the account is authenticated with invoice data (AIA).
+    /// Account model for UPS: alias, account number and the invoice data of the engine account,
+    /// written back in Save, and whether the account is authenticated with invoice data (AIA).
     /// </summary>
     public class UpsOnlineShipperAccount : NativeShipperAccount<UPSAccount, ShippingModule>
     {
         private bool _isAIA;
         private bool _autoEnabling;
+        private string _invoice;
+        private DateTime? _invoiceDate;
+        private string _invoiceAmount;
+        private string _controlId;
 
         public override BitmapImage Logo => ImageProvider.GetImage(ImageKey.UpsLogo);
 
@@ -43,6 +50,34 @@ namespace ReadyShipper.Model.Shipping
             set => SetField(ref _autoEnabling, value);
         }
 
+        /// <summary>
+        /// The number, date and amount of a recent UPS invoice and its control id, which UPS
+        /// checks to authenticate the account (AIA).
+        /// </summary>
+        public string Invoice
+        {
+            get => _invoice;
+            set => SetField(ref _invoice, value);
+        }
+
+        public DateTime? InvoiceDate
+        {
+            get => _invoiceDate;
+            set => SetField(ref _invoiceDate, value);
+        }
+
+        public string InvoiceAmount
+        {
+            get => _invoiceAmount;
+            set => SetField(ref _invoiceAmount, value);
+        }
+
+        public string ControlId
+        {
+            get => _controlId;
+            set => SetField(ref _controlId, value);
+        }
+
         public UpsOnlineShipperAccount(UPSAccount account) : base(account)
         {
         }
@@ -56,14 +91,18 @@ namespace ReadyShipper.Model.Shipping
             {
                 acct.AccountId = account.getAccountNumber();
                 acct.IsAIA = account.isAuthenticated();
+                acct.Invoice = account.getInvoice().safeToString();
+                acct.InvoiceDate = account.getInvoiceDate().ToNativeNullableDateTime();
+                acct.InvoiceAmount = account.getInvoiceAmount().safeToString();
+                acct.ControlId = account.getControlId().safeToString();
             }
 
             return acct;
         }
 
         /// <summary>
-        /// Writes alias and account number back to the engine account; with no account this does
-        /// nothing.
+        /// Writes alias, account number and invoice data back to the engine account; with no
+        /// account this does nothing. An invoice amount that is not money throws.
         /// </summary>
         public override void Save()
         {
@@ -74,6 +113,10 @@ namespace ReadyShipper.Model.Shipping
 
             CordageAccount.setName(AccountAlias);
             CordageAccount.setAccountNumber(AccountId);
+            CordageAccount.setInvoice(DBString.of(Invoice, true));
+            CordageAccount.setInvoiceDate(new NativeDBDate(InvoiceDate).CordageValue);
+            CordageAccount.setInvoiceAmount(DBMoney.of(InvoiceAmount));
+            CordageAccount.setControlId(DBString.of(ControlId, true));
         }
     }
 }

@@ -282,16 +282,16 @@ namespace ReadyShipper.UserControls.Inspector
             if (OrderFieldDescriptions.UPS_ACCOUNT.getPropertyName()
                 .Equals(issue.PropertyNames.FirstOrDefault(), StringComparison.InvariantCultureIgnoreCase))
             {
-                SettingsWindow.Instance.ShowDialog();
                 SettingsWindow.Instance.ActivateShipperAccountsTab(ShipVia.UpsOnline);
+                SettingsWindow.Instance.ShowDialog();
                 return;
             }
 
             if (OrderFieldDescriptions.ACCOUNT.getPropertyName()
                 .Equals(issue.PropertyNames.FirstOrDefault(), StringComparison.InvariantCultureIgnoreCase))
             {
-                SettingsWindow.Instance.ShowDialog();
                 SettingsWindow.Instance.ActivateShipperAccountsTab();
+                SettingsWindow.Instance.ShowDialog();
                 return;
             }
 

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using ReadyShipper.Model;
+using ReadyShipper.UserControls.Inspector.CustomControls;
 using ReadyShipper.UserControls.Primitives.Behaviors;
 using ReadyShipper.Utils.PropertyNotifiers;
 
@@ -17,7 +18,7 @@ namespace ReadyShipper.UserControls.Primitives
             typeof(string), typeof(DescriptionCheckBox), new PropertyMetadata(string.Empty));
 
         public static readonly DependencyProperty IssueProperty = DependencyProperty.Register("Issue",
-            typeof(NativeOrderIssue), typeof(DescriptionCheckBox));
+            typeof(NativeOrderIssue), typeof(DescriptionCheckBox), new PropertyMetadata(DescriptionExpander.OnFieldIssueChanged));
 
         public DescriptionCheckBox()
         {

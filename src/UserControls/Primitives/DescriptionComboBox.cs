@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using ReadyShipper.Model;
+using ReadyShipper.UserControls.Inspector.CustomControls;
 using ReadyShipper.UserControls.Primitives.Behaviors;
 using ReadyShipper.Utils.PropertyNotifiers;
 
@@ -18,7 +19,7 @@ namespace ReadyShipper.UserControls.Primitives
             typeof(string), typeof(DescriptionComboBox), new PropertyMetadata(string.Empty));
 
         public static readonly DependencyProperty IssueProperty = DependencyProperty.Register("Issue",
-            typeof(NativeOrderIssue), typeof(DescriptionComboBox));
+            typeof(NativeOrderIssue), typeof(DescriptionComboBox), new PropertyMetadata(DescriptionExpander.OnFieldIssueChanged));
 
         /// <summary>
         /// True while the choices are being loaded (e.g. rates for ship types).

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using ReadyShipper.Model;
+using ReadyShipper.UserControls.Inspector.CustomControls;
 using ReadyShipper.UserControls.Primitives.Behaviors;
 using ReadyShipper.Utils.PropertyNotifiers;
 
@@ -33,7 +34,7 @@ namespace ReadyShipper.UserControls.Primitives
             "DoNotApplyHasIssue", typeof(bool), typeof(DescriptionTextBox), new PropertyMetadata(false));
 
         public static readonly DependencyProperty IssueProperty = DependencyProperty.Register("Issue",
-            typeof(NativeOrderIssue), typeof(DescriptionTextBox));
+            typeof(NativeOrderIssue), typeof(DescriptionTextBox), new PropertyMetadata(DescriptionExpander.OnFieldIssueChanged));
 
         /// <summary>
         /// A null lookup is not cached, so FindName runs again on the next access. The cast throws

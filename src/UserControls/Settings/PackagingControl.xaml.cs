@@ -191,11 +191,11 @@ namespace ReadyShipper.UserControls.Settings
         /// <param name="e"></param>
         private async void ButtonDelete_Click(object sender, RoutedEventArgs e)
         {
-            // The view model's SelectedPackaging is read because the row button does not carry its
-            // packaging. A packaging without a ContentId cannot be deleted, so the click is
+            // The row button's DataContext is the packaging of its row, which need not be the
+            // selected one. A packaging without a ContentId cannot be deleted, so the click is
             // ignored.
             var btn = (sender as Button);
-            var packaging = ViewModel.SelectedPackaging;
+            var packaging = btn?.DataContext as PackagingViewModel;
             if (btn == null || packaging?.ContentId == null)
                 return;
 

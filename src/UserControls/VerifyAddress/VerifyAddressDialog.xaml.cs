@@ -80,13 +80,12 @@ namespace ReadyShipper.UserControls.VerifyAddress
 
 		private void NextOrClose()
 		{
-			if (ViewModel.OrdersCount == 1)
+			if (ViewModel.OrderPosition >= ViewModel.OrdersCount)
 			{
 				Close();
 				return;
 			}
-			// Passes null arguments because the handler ignores them; on the last order this
-			// re-verifies the same order rather than closing.
+			// Passes null arguments because the handler ignores them.
 			_buttonRight_Click(null, null);
 		}
 

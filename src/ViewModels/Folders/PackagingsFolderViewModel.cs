@@ -1,4 +1,5 @@
 using ReadyShipper.Model.Folders;
+using ReadyShipper.ReadyCloud;
 
 namespace ReadyShipper.ViewModels.Folders
 {
@@ -8,5 +9,17 @@ namespace ReadyShipper.ViewModels.Folders
     public class PackagingsFolderViewModel : CompactPackagingFolder
     {
         public override string Title => "Packagings";
+
+        /// <summary>
+        /// Starts with the packaging table's sorting of the last session.
+        /// </summary>
+        public PackagingsFolderViewModel()
+        {
+            var sortMemberPath = NativeSettings.Instance.PackagingColumnSortMemberPath;
+            if (!string.IsNullOrWhiteSpace(sortMemberPath))
+            {
+                Filter.RC.ApplySorting(sortMemberPath, NativeSettings.Instance.PackagingColumnSortDescendingDirection);
+            }
+        }
     }
 }

@@ -1,4 +1,5 @@
 using com.nortetor.cordage.tablestorage;
+using ReadyShipper.Model.Import;
 using ReadyShipper.ViewModels.MapWizard;
 
 namespace ReadyShipper.ViewModels.Import
@@ -28,12 +29,13 @@ namespace ReadyShipper.ViewModels.Import
         public override bool IsContinueEnabled => Map?.Headers.Count > 1;
 
         /// <summary>
-        /// Reads the header line of the file; a file that cannot be read is reported and leaves no
-        /// columns.
+        /// Reads the header line of the file in the map's encoding and delimiter; a file that cannot
+        /// be read is reported and leaves no columns.
         /// </summary>
         public void ParseCsvFile(string fileName)
         {
-            var parser = new CSVParser(fileName);
+            var map = Map as OrderMap;
+            var parser = new CSVParser(fileName, map?.SelectedEncoding, map?.IsTabDelimited == true ? '\t' : ',');
             parser.call();
             if (parser.exception != null)
             {

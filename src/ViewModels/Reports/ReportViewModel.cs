@@ -386,7 +386,8 @@ namespace ReadyShipper.ViewModels.Reports
             {
                 return;
             }
-            ReportBrowser?.Navigate(LastHtmlReport);
+            // Reports render off the UI thread; the browser is navigated on it.
+            MainWindow.Instance.InUIthread(() => ReportBrowser?.Navigate(LastHtmlReport));
         }
 
         public virtual void HandleProcessedOrders()

@@ -337,7 +337,7 @@ namespace ReadyShipper.Windows.Main
         {
             var dlg = new SaveFileDialog
             {
-                Title = "Export Orders",
+                Title = "Export Products",
                 DefaultExt = ".csv",
                 Filter = @"CSV Files (*.csv)|*.csv|All Files (*.*)|*.*"
             };

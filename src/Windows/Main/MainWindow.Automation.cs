@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using com.nortetor.cordage.plugins.automation;
-using ReadyShipper.Automation;
 using ReadyShipper.Constants;
 using ReadyShipper.ViewModels.Dialogs.Progress;
 using ReadyShipper.Windows.Automation.Recipes;
@@ -34,13 +33,6 @@ namespace ReadyShipper.Windows.Main
         private void MenuItem_ShipTypeConverter_OnClick(object sender, RoutedEventArgs e)
         {
             ShipTypeConverterWindow.Instance.ShowDialog();
-        }
-
-        private void MenuItem_CreateSampleConversionRules_OnClick(object sender, RoutedEventArgs e)
-        {
-            AutomationRuleService.CreateSampleConversionRule();
-            AutomationRuleService.CreateMoreComplexSampleConversionRule();
-            AddLog("Sample ship type conversion rules were added.");
         }
 
         /// <summary>

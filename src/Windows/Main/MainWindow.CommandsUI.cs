@@ -324,9 +324,7 @@ namespace ReadyShipper.Windows.Main
         {
             if (_shippingInProgress || _voidingInProgress)
             {
-                // Message choice: "Voiding" only when both flags are set, "Shipping" when only
-                // shipping is set, otherwise "Printing".
-                AddErrorLogWithDispatcher($"{(_shippingInProgress == true ? _voidingInProgress == true ? "Voiding" : "Shipping" : "Printing")} was cancelled.");
+                AddErrorLogWithDispatcher($"{(_voidingInProgress ? "Voiding" : "Shipping")} was cancelled.");
                 // Set before the cancel calls so loops that poll _doCancelCommand stop even if the
                 // token cancel happens later.
                 _doCancelCommand = true;

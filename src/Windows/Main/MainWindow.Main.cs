@@ -310,7 +310,9 @@ namespace ReadyShipper.Windows.Main
         }
 
         /// <summary>
-        /// Ends the session after ReadyCloud refused it and goes back to the login window.
+        /// Ends the session after ReadyCloud refused it and goes back to the login window. The
+        /// login window can be shown once per run (NavigationController.Initialize), so the
+        /// program starts again without the saved token, which opens on the login window.
         /// </summary>
         public void DoSignOut()
         {
@@ -320,8 +322,8 @@ namespace ReadyShipper.Windows.Main
             NativeSettings.Instance.Save();
             SessionProvider.setCurrent(null, null, null);
 
-            Hide();
-            ((ReadyShipperApplication)Application.Current).ShowLoginWindow();
+            Process.Start(Assembly.GetEntryAssembly().Location);
+            Application.Current.Shutdown();
         }
 
         private void ReloadRegisteredAutomationRules()
@@ -572,7 +574,8 @@ namespace ReadyShipper.Windows.Main
 
         /// <summary>
         /// One column per OrderViewModel property with a display name; a column sorts by the
-        /// ReadyCloud field named in its short name, and columns without one do not sort.
+        /// ReadyCloud field named in its short name, and columns without one do not sort. The
+        /// icon column is not offered in the view settings, so it is always shown.
         /// </summary>
         private void BuildOrderColumns(List<string> visibleColumns)
         {
@@ -600,7 +603,7 @@ namespace ReadyShipper.Windows.Main
                 column.Header = p.Display.Name;
                 column.SortMemberPath = p.Display.ShortName;
                 column.CanUserSort = p.Display.ShortName != null;
-                column.Visibility = visibleColumns.Contains(p.Display.Name) ? Visibility.Visible : Visibility.Collapsed;
+                column.Visibility = GetColumnVisibility(column, visibleColumns);
                 _dataGridOrders.Columns.Add(column);
             }
         }
@@ -617,8 +620,13 @@ namespace ReadyShipper.Windows.Main
             visibleColumns = viewSettings.GetVisibleColumns();
             foreach (var column in _dataGridOrders.Columns)
             {
-                column.Visibility = visibleColumns.Contains(column.Header as string) ? Visibility.Visible : Visibility.Collapsed;
+                column.Visibility = GetColumnVisibility(column, visibleColumns);
             }
+        }
+
+        private static Visibility GetColumnVisibility(DataGridColumn column, List<string> visibleColumns)
+        {
+            return column is DataGridTemplateColumn || visibleColumns.Contains(column.Header as string) ? Visibility.Visible : Visibility.Collapsed;
         }
 
         #endregion
@@ -634,6 +642,16 @@ namespace ReadyShipper.Windows.Main
         private void MenuItem_Settings_OnClick(object sender, RoutedEventArgs e)
         {
             SettingsWindow.Instance.ShowDialog();
+        }
+
+        private void MenuItem_ImportOrders_OnClick(object sender, RoutedEventArgs e)
+        {
+            ReadyShipper.Windows.Import.ImportOrderWindow.Instance.Show();
+        }
+
+        private void MenuItem_ExportOrders_OnClick(object sender, RoutedEventArgs e)
+        {
+            ReadyShipper.Windows.Export.ExportOrderWindow.Instance.Show();
         }
 
         /// <summary>

@@ -229,10 +229,13 @@ namespace ReadyShipper.Windows.Main
         private async Task ShipWithGenieAsync(Order order)
         {
             var carrier = CoreOrderService.getEffectiveShipVia(order.CordageOrder).safeToString();
+            var carriers = new List<string> { carrier };
             var dialog = InUIthread(w => GenieShippingDialog.Instance);
-            var tokenSource = await InUIthread(w => dialog.LockAsync(order.ReadyCloudId, new List<string> { carrier }));
+            var tokenSource = await InUIthread(w => dialog.LockAsync(order.ReadyCloudId, carriers));
             try
             {
+                // Enables Cancel again after an earlier run was cancelled.
+                InUIthread(w => dialog.Reset(order.ReadyCloudId, carriers));
                 using (tokenSource.Token.Register(CancelShipment))
                 {
                     InUIthread(w => dialog.ShowDialogWithDelay(tokenSource));

@@ -648,6 +648,14 @@ namespace ReadyShipper.Windows.Main
         private void ReadyShipperMainWindow_Closing(object sender, CancelEventArgs e)
         {
             StopBackgroundProcesses();
+            // Edits the updaters still hold are saved, with progress, before the program ends.
+            var savingChanges = new ViewModels.ShuttingDown.SavingChangesProgressViewModel();
+            if (savingChanges.GetCount() > 0)
+            {
+                var dialog = new ProgressBarDialog(savingChanges);
+                dialog.Start();
+                dialog.ShowDialog();
+            }
             Properties.Settings.Default.MainWindowState = WindowState == WindowState.Maximized ? WindowState.Maximized.ToString() : WindowState.Normal.ToString();
         }
 

@@ -64,7 +64,7 @@ namespace ReadyShipper.Windows.Settings
         /// </summary>
         private void SettingsWindow_Loaded(object sender, RoutedEventArgs e)
         {
-            if (_insurance.IsSelected || _packaging.IsSelected || _orderViews.IsSelected || _genieShipping.IsSelected)
+            if (_shipFromTab.IsSelected || _insurance.IsSelected || _packaging.IsSelected || _orderViews.IsSelected || _genieShipping.IsSelected)
             {
                 return;
             }

@@ -38,21 +38,12 @@ namespace ReadyShipper.Windows.Settings
                 return;
             }
 
-            // The engine of this build may have no UPS module; then no account can be kept.
-            var module = ReadyShipperApplication.CoreShipService.getUpsOnlineShipModule();
-            if (module == null)
-            {
-                _statusTextBlock.Text = "UPS accounts are not available.";
-                _statusTextBlock.Visibility = Visibility.Visible;
-                return;
-            }
-
             if (new LicenseUpsWindow().ShowDialog() != true)
             {
                 return;
             }
 
-            UpsOnlineShipperAccount account = (UPSAccount)module.createEmptyAccount();
+            UpsOnlineShipperAccount account = (UPSAccount)ReadyShipperApplication.CoreShipService.getUpsOnlineShipModule().createEmptyAccount();
             account.AccountAlias = string.IsNullOrWhiteSpace(_aliasTextbox.Text)
                 ? UtilsHelper.NextAccountName(AccountTypeName)
                 : _aliasTextbox.Text;

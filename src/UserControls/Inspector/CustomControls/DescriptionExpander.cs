@@ -1,3 +1,4 @@
+using ReadyShipper.Adorners;
 using ReadyShipper.Model;
 using ReadyShipper.UserControls.Primitives;
 using ReadyShipper.UserControls.Primitives.Behaviors;
@@ -6,11 +7,13 @@ using ReadyShipper.Utils.PropertyNotifiers;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using System.Windows.Documents;
 using System.Windows.Input;
 
 namespace ReadyShipper.UserControls.Inspector.CustomControls
@@ -82,7 +85,7 @@ namespace ReadyShipper.UserControls.Inspector.CustomControls
             IssueProperty = DependencyProperty.Register("Issue",
                 typeof(NativeOrderIssue),
                 typeof(DescriptionExpander),
-                new PropertyMetadata(null));
+                new PropertyMetadata(null, OnFieldIssueChanged));
 
             ProblemFieldProperty = DependencyProperty.Register("ProblemField",
                 typeof(string),
@@ -126,6 +129,55 @@ namespace ReadyShipper.UserControls.Inspector.CustomControls
         }
 
         public List<FrameworkElement> IssueControls = new List<FrameworkElement>();
+
+        /// <summary>
+        /// The section in whose IssueControls a field control is listed.
+        /// </summary>
+        private static readonly DependencyProperty IssueSectionProperty =
+            DependencyProperty.RegisterAttached("IssueSection", typeof(DescriptionExpander), typeof(DescriptionExpander));
+
+        /// <summary>
+        /// Change callback of the Issue property of the inspector's field controls: while a control
+        /// has an issue, an IssueFieldAdorner marks it and it is listed in IssueControls (and
+        /// counted in IssuesCount) of its section, the high-level expander that holds it.
+        /// </summary>
+        public static void OnFieldIssueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var control = (FrameworkElement)d;
+            var layer = AdornerLayer.GetAdornerLayer(control);
+            foreach (var adorner in layer?.GetAdorners(control)?.OfType<IssueFieldAdorner>() ?? Enumerable.Empty<IssueFieldAdorner>())
+            {
+                layer.Remove(adorner);
+            }
+
+            if (control.GetValue(IssueSectionProperty) is DescriptionExpander oldSection)
+            {
+                oldSection.IssueControls.Remove(control);
+                oldSection.IssuesCount = oldSection.IssueControls.Count;
+                control.ClearValue(IssueSectionProperty);
+            }
+
+            if (!(e.NewValue is NativeOrderIssue issue))
+            {
+                return;
+            }
+
+            layer?.Add(new IssueFieldAdorner(control, issue));
+            var section = control.GetParentOfType<DescriptionExpander>();
+            while (section != null && !section.IsHighLevel)
+            {
+                section = section.GetParentOfType<DescriptionExpander>();
+            }
+
+            if (section == null)
+            {
+                return;
+            }
+
+            section.IssueControls.Add(control);
+            section.IssuesCount = section.IssueControls.Count;
+            control.SetValue(IssueSectionProperty, section);
+        }
 
         /// <summary>
         /// The DataContext is usually still null at this point, so the real subscription happens in

@@ -163,10 +163,22 @@ namespace ReadyShipper.ViewModels.Settings.Packagings
         public void RemoveSorting()
         {
             Folder.Filter.RC.RemoveSorting();
+            SaveSorting(null, false);
         }
         public void ApplySorting(string sortMemberPath, bool isDescendingDirection)
         {
             Folder.Filter.RC.ApplySorting(sortMemberPath, isDescendingDirection);
+            SaveSorting(sortMemberPath, isDescendingDirection);
+        }
+
+        /// <summary>
+        /// Kept for the next start, when the packagings folder and the grid header restore it.
+        /// </summary>
+        private static void SaveSorting(string sortMemberPath, bool isDescendingDirection)
+        {
+            NativeSettings.Instance.PackagingColumnSortMemberPath = sortMemberPath;
+            NativeSettings.Instance.PackagingColumnSortDescendingDirection = isDescendingDirection;
+            NativeSettings.Instance.Save();
         }
     }
 }

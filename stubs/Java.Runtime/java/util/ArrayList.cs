@@ -37,6 +37,16 @@ namespace java.util
             return true;
         }
 
+        public virtual void add(int index, object element)
+        {
+            _items.Insert(index, element);
+        }
+
+        public virtual bool remove(object element)
+        {
+            return _items.Remove(element);
+        }
+
         public virtual int indexOf(object element)
         {
             return _items.IndexOf(element);

@@ -11,6 +11,10 @@ namespace java.util
 
         bool add(object element);
 
+        void add(int index, object element);
+
+        bool remove(object element);
+
         int indexOf(object element);
 
         object[] toArray();

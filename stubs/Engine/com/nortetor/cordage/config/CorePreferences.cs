@@ -148,6 +148,8 @@ namespace com.nortetor.cordage.config
                     return printSetup.toJson();
                 case FolderDetails details:
                     return details.toJson();
+                case Account account:
+                    return accountToJson(account);
                 case ShipFrom shipFrom:
                     return new JObject
                     {
@@ -235,6 +237,92 @@ namespace com.nortetor.cordage.config
                 return list;
             }
         }
+
+        /// <summary>A shipping module's accounts: each stored one is made by create and given its stored values.</summary>
+        internal java.util.List getAccounts(string key, Func<object> create)
+        {
+            lock (sync)
+            {
+                if (values.TryGetValue(key, out var value))
+                {
+                    return (java.util.List)value;
+                }
+                var list = new java.util.ArrayList();
+                if (stored.TryGetValue(key, out var token) && token is JArray array)
+                {
+                    foreach (var element in array)
+                    {
+                        var account = create();
+                        if (account != null)
+                        {
+                            accountFromJson(element, account);
+                            list.add(account);
+                        }
+                    }
+                }
+                values[key] = list;
+                return list;
+            }
+        }
+
+        // An account's values: each X it has both getX() (or isX()) and setX(..) for, and the
+        // addresses it keeps and edits in place (getX() with no setter).
+        private static JObject accountToJson(object account)
+        {
+            var json = new JObject();
+            foreach (var getter in account.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+            {
+                var name = getter.GetParameters().Length == 0 && getter.ReturnType != typeof(void)
+                    ? getter.Name.StartsWith("get") ? getter.Name.Substring(3) : getter.Name.StartsWith("is") ? getter.Name.Substring(2) : null
+                    : null;
+                if (string.IsNullOrEmpty(name) || json.ContainsKey(name))
+                {
+                    continue;
+                }
+                var value = getter.Invoke(account, null);
+                if (accountSetter(account, name) != null)
+                {
+                    var token = toJson(value);
+                    if (token != null)
+                    {
+                        json[name] = token;
+                    }
+                }
+                else if (value is OrderAddress address)
+                {
+                    json[name] = beanToJson(address);
+                }
+            }
+            return json;
+        }
+
+        private static void accountFromJson(JToken json, object account)
+        {
+            if (!(json is JObject properties))
+            {
+                return;
+            }
+            foreach (var property in properties.Properties())
+            {
+                var setter = accountSetter(account, property.Name);
+                if (setter == null)
+                {
+                    if (account.GetType().GetMethod("get" + property.Name, Type.EmptyTypes)?.Invoke(account, null) is OrderAddress address)
+                    {
+                        beanFromJson(property.Value, address);
+                    }
+                    continue;
+                }
+                var value = fromJson(property.Value, setter.GetParameters()[0].ParameterType);
+                if (value != NotConverted)
+                {
+                    setter.Invoke(account, new[] { value });
+                }
+            }
+        }
+
+        private static MethodInfo accountSetter(object account, string name) =>
+            account.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(m => m.Name == "set" + name && m.GetParameters().Length == 1);
 
         private static object shipFromFromJson(JToken token)
         {

@@ -24,12 +24,16 @@ namespace com.nortetor.cordage.legacyupsonline
         public void setAccountNumber(string value) => _accountNumber = value;
 
         public DBString getInvoice() => _invoice;
+        public void setInvoice(DBString value) => _invoice = value ?? DBString.UNSET;
 
         public DBDate getInvoiceDate() => _invoiceDate;
+        public void setInvoiceDate(DBDate value) => _invoiceDate = value ?? DBDate.UNSET;
 
         public DBMoney getInvoiceAmount() => _invoiceAmount;
+        public void setInvoiceAmount(DBMoney value) => _invoiceAmount = value ?? DBMoney.UNSET;
 
         public DBString getControlId() => _controlId;
+        public void setControlId(DBString value) => _controlId = value ?? DBString.UNSET;
 
         public bool isAuthenticated() => _authenticated;
         public void setAuthenticated(bool value) => _authenticated = value;

@@ -63,7 +63,7 @@ namespace com.nortetor.cordage.orders
         {
         }
 
-        private void changed()
+        internal void changed()
         {
             _dirty = true;
         }

@@ -9,12 +9,21 @@ namespace com.nortetor.cordage.plugins
 {
     public class ShippingModule
     {
-        private readonly System.Collections.Generic.List<object> _accounts = new System.Collections.Generic.List<object>();
+        private readonly java.util.ArrayList _memoryAccounts = new java.util.ArrayList();
         private DBType _dailyShipTime;
+
+        // The accounts are kept in the program's Preferences, so they are saved and read back with
+        // the settings file; in memory only while no Preferences are set.
+        private java.util.List accounts()
+        {
+            var preferences = com.nortetor.cordage.config.PreferencesProvider.getPreferences();
+            return preferences == null ? _memoryAccounts : preferences.getAccounts("accounts." + GetType().Name, createTemporalAccount);
+        }
 
         public virtual object getActiveAccount()
         {
-            return _accounts.Count > 0 ? _accounts[0] : null;
+            var list = accounts();
+            return list.size() > 0 ? list.get(0) : null;
         }
 
         public virtual object createEmptyAccount()
@@ -22,7 +31,7 @@ namespace com.nortetor.cordage.plugins
             var account = createTemporalAccount();
             if (account != null)
             {
-                _accounts.Add(account);
+                accounts().add(account);
             }
             return account;
         }
@@ -35,21 +44,22 @@ namespace com.nortetor.cordage.plugins
 
         public virtual void removeAccount(object account)
         {
-            _accounts.Remove(account);
+            accounts().remove(account);
         }
 
         /// <summary>The module's accounts, the active one first.</summary>
         public virtual object[] getAccounts()
         {
-            return _accounts.ToArray();
+            return accounts().toArray();
         }
 
         /// <summary>Makes one of the module's accounts the active one; an account it does not keep is ignored.</summary>
         public virtual void setActiveAccount(object account)
         {
-            if (_accounts.Remove(account))
+            var list = accounts();
+            if (list.remove(account))
             {
-                _accounts.Insert(0, account);
+                list.add(0, account);
             }
         }
 

@@ -6,6 +6,7 @@ using com.nortetor.cordage.easypost;
 using com.nortetor.cordage.endicia;
 using com.nortetor.cordage.fedex;
 using com.nortetor.cordage.insurance.insureshield;
+using com.nortetor.cordage.legacyupsonline;
 using com.nortetor.cordage.pitneybowes.shippingmodule;
 using com.nortetor.cordage.plugins;
 using com.nortetor.cordage.stamps;
@@ -24,6 +25,7 @@ namespace com.nortetor.cordage.shipping
         private readonly FedExShipModule _fedEx = new FedExShipModule();
         private readonly PitneyBowesShipModule _pitneyBowes = new PitneyBowesShipModule();
         private readonly StampsShipModule _stamps = new StampsShipModule();
+        private readonly UPSShipModule _ups = new UPSShipModule();
         private readonly VisibleShipModule _visible = new VisibleShipModule();
         private readonly InsureShieldModule _insureShield = new InsureShieldModule();
 
@@ -38,7 +40,7 @@ namespace com.nortetor.cordage.shipping
         /// <summary>Every shipping module of the program, USPS's included.</summary>
         public ShippingModule[] getShippingModules() => new ShippingModule[]
         {
-            _amazon, _asendia, _dhlDe, _easyPost, _endicia, _fedEx, _pitneyBowes, _stamps, USPSShipModule.getInstance(), _visible
+            _amazon, _asendia, _dhlDe, _easyPost, _endicia, _fedEx, _pitneyBowes, _stamps, _ups, USPSShipModule.getInstance(), _visible
         };
 
         public InsureShieldModule getInsureShieldModule() => _insureShield;
@@ -53,8 +55,7 @@ namespace com.nortetor.cordage.shipping
 
         public StampsShipModule getStampsShipModule() => _stamps;
 
-        /// <summary>The engine has no UPS OnLine module in this build: null.</summary>
-        public ShippingModule getUpsOnlineShipModule() => null;
+        public ShippingModule getUpsOnlineShipModule() => _ups;
 
         /// <summary>The module that ships under a ship via name (as the ship-via lists spell it); null for an unknown name.</summary>
         internal ShippingModule ModuleFor(string shipVia)
@@ -76,6 +77,10 @@ namespace com.nortetor.cordage.shipping
                     return _pitneyBowes;
                 case "Stamps.com":
                     return _stamps;
+                case "UPS":
+                case "UPS OnLine":
+                case "Mail Innovations":
+                    return _ups;
                 case "USPS":
                     return USPSShipModule.getInstance();
                 case "Visible":

@@ -1,5 +1,6 @@
 // Stand-in for the shipping engine (com.nortetor.*): keeps the automation rules in memory, in their running order (singleton).
 using System.Collections.Generic;
+using System.Linq;
 
 namespace com.nortetor.cordage.plugins.automation
 {
@@ -8,6 +9,11 @@ namespace com.nortetor.cordage.plugins.automation
         private static readonly AutomationRuleManager Instance = new AutomationRuleManager();
 
         private readonly List<AutomationRule> _rules = new List<AutomationRule>();
+
+        private AutomationRuleManager()
+        {
+            notificationcenter.NotificationCenter.defaultCenter().addObserver(this, nameof(newOrderCreated), orders.notification.OrderNotifications.NewOrderCreatedNotification, null);
+        }
 
         public static AutomationRuleManager getInstance() => Instance;
 
@@ -63,9 +69,20 @@ namespace com.nortetor.cordage.plugins.automation
             return list;
         }
 
-        /// <summary>Runs a rule on an order by hand (its hotkey). The stand-in checks no filters and applies no actions: the order is left as it was.</summary>
+        /// <summary>Runs a rule on an order by hand (its hotkey): when its filters accept the order, its actions change it.</summary>
         public void runRule(AutomationRule rule, com.nortetor.cordage.orders.Order order)
         {
+            RuleRunner.run(rule, order);
+        }
+
+        /// <summary>A new order (NewOrderCreatedNotification) gets the enabled rules for incoming orders, in their running order.</summary>
+        public void newOrderCreated(notificationcenter.Notification notification)
+        {
+            if (!(notification.getObject() is com.nortetor.cordage.orders.Order order)) return;
+            foreach (var rule in getRules().toArray().Cast<AutomationRule>().Where(r => r.isEnabled() && r.Trigger == RuleTrigger.INCOMING_ORDER_IN_VIEW))
+            {
+                RuleRunner.run(rule, order);
+            }
         }
 
         /// <summary>Moves the rule at one place of the running order to another.</summary>
