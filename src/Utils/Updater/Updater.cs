@@ -252,14 +252,14 @@ namespace ReadyShipper.Utils.Updater
       using (new UpdaterWriteLock(this))
       {
         // If the target is still being processed, the buffered actions are fed back into a new
-        // subscription so they run after the current pass.
+        // pair so they run after the current pass; a flush may have completed this pair's subject.
         if (!_immediateProcessing && IsProcessing(value))
         {
-          pair.RemoveSubscription();
+          StopObservation(value);
 
           foreach (var action in buffer.ToList())
           {
-            RequestUpdate(pair, action);
+            Update(value, action);
           }
 
           return;
@@ -324,6 +324,11 @@ namespace ReadyShipper.Utils.Updater
             {
               UpdateTarget(entry.Target);
             }
+          }
+          catch (Exception e)
+          {
+            // A failed save must not end the worker, or every later save would wait forever.
+            e.Log($"Updater {this} failed to save {entry.Target}.");
           }
           finally
           {

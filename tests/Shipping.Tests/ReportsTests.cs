@@ -1,0 +1,82 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using ReadyShipper.Enumerators;
+using ReadyShipper.Model.Folders;
+using ReadyShipper.Printing;
+using ReadyShipper.ViewModels.Folders;
+using ReadyShipper.ViewModels.Reports;
+using Xunit;
+using static Shipping.Tests.DataTestSupport;
+
+namespace Shipping.Tests
+{
+    public class ReportRangeTests
+    {
+        [Fact]
+        public void SelectionRange_OfferedOnlyWhileTheOwnerHasASelection()
+        {
+            var owner = new Owner();
+            var none = Bare<RangeTypeItem>(("<Type>k__BackingField", ReportRangeType.None));
+            var selection = Bare<RangeTypeItem>(("<Type>k__BackingField", ReportRangeType.Selection));
+            var recent = Bare<RangeTypeItem>(("<Type>k__BackingField", ReportRangeType.Recent));
+            var report = Bare<PickReportViewModel>(("_owner", owner), ("_selectionRangeTypeItem", selection),
+                ("<RangeTypes>k__BackingField", new ObservableCollection<RangeTypeItem> { none, recent }));
+
+            owner.Select(report, true);
+            owner.Select(report, true);
+            var offered = report.RangeTypes.Select(r => r.Type).ToList();
+            report.RangeType = ReportRangeType.Selection;
+            owner.Select(report, false);
+
+            Assert.Equal(new[] { ReportRangeType.None, ReportRangeType.Selection, ReportRangeType.Recent }, offered);
+            Assert.Equal(new[] { ReportRangeType.None, ReportRangeType.Recent }, report.RangeTypes.Select(r => r.Type));
+            Assert.Equal(ReportRangeType.None, report.RangeType);
+        }
+
+        private class Owner : IReportOwner
+        {
+            public event PropertyChangedEventHandler PropertyChanged
+            {
+                add { }
+                remove { }
+            }
+
+            public PrintWorker PrintWorker => null;
+            public ObservableCollection<CompactOrderFolder> Folders => null;
+            public bool HasAnySelection { get; private set; }
+            public string SelectionFolderName => null;
+            public string DateRangeDisplayName => null;
+
+            // The report's constructor subscribes this handler to the owner's changes.
+            public void Select(ReportViewModel report, bool hasSelection)
+            {
+                HasAnySelection = hasSelection;
+                Call(report, "Owner_PropertyChanged", this, new PropertyChangedEventArgs(nameof(HasAnySelection)));
+            }
+        }
+    }
+
+    public class PackingSlipBaseFolderTests
+    {
+        [Fact]
+        public void BaseFolders_FollowTheOrderFoldersExceptShippingGenieShippedAndCustomContent()
+        {
+            var report = Bare<PackingSlipReportViewModel>(("<BaseFolders>k__BackingField", new ObservableCollection<CompactOrderFolder>()));
+            var folders = new ObservableCollection<CompactOrderFolder>();
+            // The report's constructor subscribes this handler to the owner's folder list.
+            folders.CollectionChanged += (sender, change) => Call(report, "Folders_CollectionChanged", sender, change);
+            var inbox = Bare<InboxFolderViewModel>();
+            var allOrders = Bare<AllOrdersFolderViewModel>();
+
+            folders.Add(inbox);
+            folders.Add(Bare<ShippingGenieFolderViewModel>());
+            folders.Add(Bare<ShippedFolderViewModel>());
+            folders.Add(Bare<LastImportedFolderViewModel>(("customContent", true)));
+            folders.Add(allOrders);
+            folders.Remove(inbox);
+
+            Assert.Equal(new CompactOrderFolder[] { allOrders }, report.BaseFolders);
+        }
+    }
+}
