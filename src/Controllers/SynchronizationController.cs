@@ -24,6 +24,9 @@ namespace ReadyShipper.Controllers
         private readonly object _locker = new object();
         private int _stopCount = 1;
 
+        public event Action Synchronizing;
+        public event Action Synchronized;
+
         public SynchronizationController(double interval = 60000)
         {
             _timer = new Timer(interval) { AutoReset = false };
@@ -77,6 +80,7 @@ namespace ReadyShipper.Controllers
 
         private async void Timer_Elapsed(object sender, ElapsedEventArgs e)
         {
+            Synchronizing?.Invoke();
             try
             {
                 await SynchronizeAsync();
@@ -87,6 +91,7 @@ namespace ReadyShipper.Controllers
             }
             finally
             {
+                Synchronized?.Invoke();
                 lock (_locker)
                 {
                     if (_stopCount == 0)

@@ -98,6 +98,9 @@ namespace ReadyShipper.ViewModels.Main
             _webSocketSupportValidator.Verified += (s, frequency) => SyncController.Interval = frequency;
             _webSocketSupportValidator.Initialize(OrderBuffer.Instance);
 
+            SyncController.Synchronizing += () => SyncButton.ChangeState(IsOnline ? Sync.Ing : Sync.Error);
+            SyncController.Synchronized += () => SyncButton.ChangeState(IsOnline ? Sync.Ed : Sync.Error);
+
             NotificationCenter.defaultCenter().addObserver(this, nameof(WebSocketServiceStateChangedEventHandler),
                 com.nortetor.cordage.readycloud.websocket.notifications.WebSocketNotifications.WebSocketServiceStateChangedNotification, null);
         }
@@ -368,6 +371,11 @@ namespace ReadyShipper.ViewModels.Main
             }
         }
 
+        /// <summary>
+        /// Syncing during a synchronization run, Synced online between runs, Disconnected offline.
+        /// </summary>
+        public SyncButtonViewModel SyncButton { get; } = new SyncButtonViewModel();
+
         [CallbackTarget]
         public void WebSocketServiceStateChangedEventHandler(Notification notification)
         {
@@ -375,7 +383,11 @@ namespace ReadyShipper.ViewModels.Main
             {
                 // The payload is a Java Boolean; a missing one counts as offline.
                 var isOnline = ((java.lang.Boolean)notification.getObject())?.booleanValue() ?? false;
-                _uiContext.SendIfContextExists(x => IsOnline = isOnline);
+                _uiContext.SendIfContextExists(x =>
+                {
+                    IsOnline = isOnline;
+                    SyncButton.ChangeState(isOnline ? Sync.Ed : Sync.Error);
+                });
             }
             catch (Exception e)
             {

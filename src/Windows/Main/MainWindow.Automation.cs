@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using com.nortetor.cordage.plugins.automation;
+using ReadyShipper.Automation;
 using ReadyShipper.Constants;
 using ReadyShipper.ViewModels.Dialogs.Progress;
 using ReadyShipper.Windows.Automation.Recipes;
@@ -33,6 +34,13 @@ namespace ReadyShipper.Windows.Main
         private void MenuItem_ShipTypeConverter_OnClick(object sender, RoutedEventArgs e)
         {
             ShipTypeConverterWindow.Instance.ShowDialog();
+        }
+
+        private void MenuItem_CreateSampleConversionRules_OnClick(object sender, RoutedEventArgs e)
+        {
+            AutomationRuleService.CreateSampleConversionRule();
+            AutomationRuleService.CreateMoreComplexSampleConversionRule();
+            ReloadRegisteredAutomationRules();
         }
 
         /// <summary>

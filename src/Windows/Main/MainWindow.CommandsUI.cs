@@ -590,6 +590,35 @@ namespace ReadyShipper.Windows.Main
             await SelectOrderAsync(firstOrder);
         }
 
+        private static bool CanCombine(MainWindow wnd)
+        {
+            // The original order and its split order are selected.
+            return wnd != null && wnd.ViewModel.Selection.Count == 2 && !wnd._shippingInProgress && !wnd._voidingInProgress && !wnd._combiningInProgress;
+        }
+
+        private async Task CombineAsync()
+        {
+            var master = InspectorViewModel.Orders.ElementAtOrDefault(0);
+            var child = InspectorViewModel.Orders.ElementAtOrDefault(1);
+            var reason = string.Empty;
+            if (!CoreOrderService.IsCombinationAccepted(master, child, ref reason))
+            {
+                AddLog(reason, Constants.SeverityLevel.Warn);
+                return;
+            }
+
+            var isConfirmed = new ConfirmationDialog($"Are you sure you want to combine {child.OrderNumber} back into {master.OrderNumber}?", "Combine Orders", confirmButtonText: "Combine", cancelButtonText: "Cancel").ShowDialog();
+            if (isConfirmed != true)
+            {
+                return;
+            }
+
+            var isSuccess = CoreOrderService.Combine(master.ReadyCloudId, child.ReadyCloudId);
+            AddLog($"Combining {child.OrderNumber} back into {master.OrderNumber} " + (isSuccess ? "was successful." : "failed."), Constants.SeverityLevel.Warn, null, isSuccess ? System.Windows.Media.Brushes.Green : null);
+
+            await SelectOrderAsync(master);
+        }
+
         #endregion
 
         #region verify address 

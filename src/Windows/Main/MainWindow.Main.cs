@@ -65,6 +65,7 @@ namespace ReadyShipper.Windows.Main
         public static readonly MainRelayCommand CancelCommand = new MainRelayCommand(w => w.DoCancel(), CanCancel);
         public static readonly MainRelayCommand CombineItemsCommand = new MainRelayCommand(async w => await w.CombineOrderItemsAsync(), CanCombineItems);
         public static readonly MainRelayCommand BreakUpItemsCombiningCommand = new MainRelayCommand(async w => await w.BreakUpItemsCombiningAsync(), CanBreakUpItemsCombining);
+        public static readonly MainRelayCommand CombineCommand = new MainRelayCommand(async w => await w.CombineAsync(), CanCombine);
         public static readonly MainRelayCommand VerifyAddressCommand = new MainRelayCommand(w => w.VerifyAddress(), CanVerifyAddress);
         public static readonly MainRelayCommand CreateAnInsureShieldClaimCommand = new MainRelayCommand(w => w.CreateAnInsureShieldClaim(), w => w.IsClaimCreationAvailable());
         public static readonly MainRelayCommand CheckInsureShieldClaimStatusCommand = new MainRelayCommand(w => w.CheckInsureShieldClaimStatus(), w => w.IsClaimStatusVerificationAvailable());
