@@ -26,9 +26,8 @@ namespace ReadyShipper
             {
                 try
                 {
+                    // Env creates the logs folder before it gives out the path.
                     var path = Env.NativeLogFilePath;
-                    Directory.CreateDirectory(Path.GetDirectoryName(path));
-
                     var file = new FileInfo(path);
                     if (file.Exists && file.Length > MaxFileSize)
                     {

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -11,7 +10,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using com.nortetor.cordage.util.dbtypes;
 using ReadyShipper.Cordage;
 using ReadyShipper.Cordage.NativeDBTypes;
 using ReadyShipper.UserControls.Primitives;
@@ -347,10 +345,10 @@ namespace ReadyShipper
             return java.lang.Integer.valueOf(value);
         }
 
-        public static java.util.HashMap ToJavaHashMap<TKey, TValue>(this IDictionary<TKey, TValue> dictionary)
+        public static java.util.HashMap ToJavaHashMap<TKey, TValue>(this IEnumerable<KeyValuePair<TKey, TValue>> pairs)
         {
             var map = new java.util.HashMap();
-            foreach (var pair in dictionary ?? new Dictionary<TKey, TValue>())
+            foreach (var pair in pairs ?? Enumerable.Empty<KeyValuePair<TKey, TValue>>())
             {
                 map.put(pair.Key, pair.Value);
             }
@@ -370,14 +368,6 @@ namespace ReadyShipper
         public static DateTime FromUnixTime(long milliseconds)
         {
             return UnixEpoch.AddMilliseconds(milliseconds).ToLocalTime();
-        }
-
-        /// <summary>
-        /// An unset value gives 1970-01-01.
-        /// </summary>
-        public static DateTime FromUnixTime(DBLong milliseconds)
-        {
-            return FromUnixTime(milliseconds?.longValue(0) ?? 0);
         }
 
         /// <summary>
@@ -463,7 +453,7 @@ namespace ReadyShipper
         public static string NextAccountName(string template)
         {
             var names = new List<string>();
-            foreach (var account in (IEnumerable)CordageShippingModules.GetShippingAccounts() ?? new object[0])
+            foreach (var account in CordageShippingModules.GetShippingAccounts())
             {
                 // Accounts of every carrier have a Java-style getName(), but no common type has it.
                 var name = account?.GetType().GetMethod("getName", Type.EmptyTypes)?.Invoke(account, null)?.ToString();
@@ -495,7 +485,7 @@ namespace ReadyShipper
             }
 
             var number = Uri.EscapeDataString(trackingNumber.Trim());
-            bool Is(string part) => carrierName.IndexOf(part, StringComparison.OrdinalIgnoreCase) >= 0;
+            bool Is(string part) => carrierName.ContainsIgnoreCase(part);
 
             if (Is("USPS") || Is("Endicia") || Is("Stamps") || Is("Pitney"))
                 return "https://tools.usps.com/go/TrackConfirmAction?tLabels=" + number;

@@ -1,5 +1,5 @@
-using System;
 using System.Windows.Media.Imaging;
+using ReadyShipper.Utils.Extensions;
 using ReadyShipper.Utils.Images;
 
 namespace ReadyShipper.Constants
@@ -18,7 +18,7 @@ namespace ReadyShipper.Constants
 
         private static ImageKey? GetImageKey(string name)
         {
-            bool Has(string part) => name.IndexOf(part, StringComparison.OrdinalIgnoreCase) >= 0;
+            bool Has(string part) => name.ContainsIgnoreCase(part);
 
             // USPS is checked before UPS, whose letters it contains.
             if (Has("USPS")) return ImageKey.UspsLogo;

@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using com.nortetor.cordage.orders;
 using com.nortetor.cordage.util.dbtypes;
 using com.nortetor.orders.box;
-using ReadyShipper.Cordage;
 using ReadyShipper.Cordage.NativeDBTypes;
 using ReadyShipper.Cordage.Notifications;
 using ReadyShipper.Model.Buffers;

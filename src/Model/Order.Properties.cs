@@ -4,12 +4,10 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using com.nortetor.cordage.orders;
 using com.nortetor.cordage.util.dbtypes;
-using ReadyShipper.Cordage;
 using ReadyShipper.Cordage.NativeDBTypes;
 using ReadyShipper.Enumerators;
 using ReadyShipper.Model.Buffers;
 using ReadyShipper.Model.FieldDescriptions;
-using ReadyShipper.Utils;
 using ReadyShipper.Utils.Collections;
 using ReadyShipper.Utils.Extensions;
 using CordageOrder = com.nortetor.cordage.orders.Order;
@@ -446,12 +444,12 @@ namespace ReadyShipper.Model
 		public string _3rdPartyInsuranceID => Join(BoxItems.Select(b => b.InsuranceTransactionId));
 		public string _3rdPartyInsuranceStatus => Join(BoxItems.Select(b => b.InsuranceStatus));
 		public string DeliveryConfirmation => Join(BoxItems.Select(b => b.DeliveryConfirmation));
-		public string SignatureRequired => BoxItems.Any(b => b.DeliveryConfirmation?.IndexOf("Signature", StringComparison.OrdinalIgnoreCase) >= 0).ToYesNoString();
-		public string AdultSignatureRequired => BoxItems.Any(b => b.DeliveryConfirmation?.IndexOf("Adult", StringComparison.OrdinalIgnoreCase) >= 0).ToYesNoString();
+		public string SignatureRequired => BoxItems.Any(b => b.DeliveryConfirmation.ContainsIgnoreCase("Signature")).ToYesNoString();
+		public string AdultSignatureRequired => BoxItems.Any(b => b.DeliveryConfirmation.ContainsIgnoreCase("Adult")).ToYesNoString();
 		public string TrackingNumbers => Join(BoxItems.Select(b => b.TrackingNumber));
 		public string OverrideWeight => Join(BoxItems.Select(b => b.OverrideWeight?.ToString()));
 		public string CalculatedWeight => TotalWeight.ToString();
-		public string WeightAuto => BoxItems.Select(b => b.OverrideWeight?.IsSet == true ? b.OverrideWeight : b.TotalWeight).Aggregate(new NativeDBWeight(), (sum, weight) => weight?.IsSet == true ? (sum.IsSet ? sum + weight : weight) : sum).ToString();
+		public string WeightAuto => SumWeights(BoxItems.Select(b => b.OverrideWeight?.IsSet == true ? b.OverrideWeight : b.TotalWeight)).ToString();
 		public string LbsandOz => TotalWeight.IsSet ? ((int)Math.Round(TotalWeight.CordageValue.doubleValue(DBWeight.Unit.OZ)) % 16).ToString() : null;
 		public string LbsandOzLbsPart => TotalWeight.IsSet ? ((int)Math.Round(TotalWeight.CordageValue.doubleValue(DBWeight.Unit.OZ)) / 16).ToString() : null;
 		public int ItemsNumber => Items.Sum(i => i.Quantity?.AsInt() ?? 0);
@@ -466,13 +464,19 @@ namespace ReadyShipper.Model
 
 		private NativeDBLong OrderDateValue => WrappedValue == null || WrappedValue.getOrderDate() == 0 ? new NativeDBLong() : new NativeDBLong(WrappedValue.getOrderDate());
 
-		private NativeDBWeight TotalWeight => BoxItems.Select(b => b.TotalWeight).Aggregate(new NativeDBWeight(), (sum, weight) => weight?.IsSet == true ? (sum.IsSet ? sum + weight : weight) : sum);
+		private NativeDBWeight TotalWeight => SumWeights(BoxItems.Select(b => b.TotalWeight));
 
 		private IEnumerable<OrderItem> Items => BoxItems.SelectMany(b => b.OrderItems);
 
 		private static string DateOnly(NativeDBLong value) => value?.IsSet == true ? value.AsDateTimeForce().ToShortDateString() : null;
 
 		private static string TimeOnly(NativeDBLong value) => value?.IsSet == true ? value.AsDateTimeForce().ToShortTimeString() : null;
+
+		/// <summary>
+		/// The set weights added up; unset when none is set.
+		/// </summary>
+		private static NativeDBWeight SumWeights(IEnumerable<NativeDBWeight> weights) =>
+			weights.Aggregate(new NativeDBWeight(), (sum, weight) => weight?.IsSet == true ? (sum.IsSet ? sum + weight : weight) : sum);
 
 		/// <summary>
 		/// Set values joined by ", "; null when none is set.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using com.nortetor.cordage.util.dbtypes;
-using ReadyShipper.Cordage;
 using ReadyShipper.Cordage.NativeDBTypes;
 using ReadyShipper.Cordage.Notifications;
 using ReadyShipper.Model.Buffers;

@@ -13,11 +13,8 @@ namespace ReadyShipper.Odbc
     /// </summary>
     public class WinOdbcSource : WinReadOnlyOdbcSource, IOdbcSource
     {
-        private readonly string _table;
-
         public WinOdbcSource(OdbcSourceAuth auth, string table) : base(auth, table)
         {
-            _table = table;
         }
 
         public string GetTableName()

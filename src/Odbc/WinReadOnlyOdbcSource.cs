@@ -15,7 +15,7 @@ namespace ReadyShipper.Odbc
     public class WinReadOnlyOdbcSource : IReadOnlyOdbcSource
     {
         private readonly WinOdbcSourceMeta _meta;
-        private readonly string _table;
+        protected readonly string _table;
         private DataTable _rows;
         private int _numberOfRecords;
         private string _whereRestriction;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using com.nortetor.cordage.readycloud.responses;
@@ -49,7 +48,7 @@ namespace ReadyShipper.ReadyCloud
                 return null;
             }
 
-            var javaFilters = (filters ?? new Dictionary<string, string>()).ToDictionary(p => p.Key, p => p.Value).ToJavaHashMap();
+            var javaFilters = filters.ToJavaHashMap();
             return await ReadyCloudApi.CallWithRetriesAsync(
                 () => _cordageClient.getPage(Session.CurrentSession.OrganizationId, Session.CurrentSession.Token, pageNum, limit, javaFilters, orderBy),
                 retries, cancelSource);

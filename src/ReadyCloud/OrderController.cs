@@ -67,7 +67,7 @@ namespace ReadyShipper.ReadyCloud
                 return null;
             }
 
-            var javaFilters = (filters ?? new Dictionary<string, string>()).ToDictionary(p => p.Key, p => p.Value).ToJavaHashMap();
+            var javaFilters = filters.ToJavaHashMap();
             var page = await ReadyCloudApi.CallWithRetriesAsync(
                 () => CordageClient.getPage(OrganizationId, Token, pageNum, limit, javaFilters, orderBy, fullContent), retries, cancelSource);
 

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using ReadyShipper.Cordage;
 using ReadyShipper.Cordage.NativeDBTypes;
 using ReadyShipper.Cordage.Notifications;
 using ReadyShipper.Model.Buffers;

@@ -72,7 +72,7 @@ namespace ReadyShipper.ReadyCloud.Packagings
             }
 
             var page = await ReadyCloudApi.CallWithRetriesAsync(
-                () => CordageClient.getPage(OrganizationId, Token, pageNum, limit, ToJavaMap(filters), orderBy, fullContent), retries, cancelSource);
+                () => CordageClient.getPage(OrganizationId, Token, pageNum, limit, filters.ToJavaHashMap(), orderBy, fullContent), retries, cancelSource);
 
             if (fullContent)
             {
@@ -172,7 +172,7 @@ namespace ReadyShipper.ReadyCloud.Packagings
                             return;
                         }
 
-                        page = CordageClient.getPage(orgId, token, pageNum++, DuplicatesSearchPageSize, ToJavaMap(null), null, true);
+                        page = CordageClient.getPage(orgId, token, pageNum++, DuplicatesSearchPageSize, new java.util.HashMap(), null, true);
                         var results = page.getResults().ToNativeList<CordagePackaging>();
                         packagings.AddRange(results);
                         DuplicatesSearchProgress.Reset(page.getFullCount());
@@ -223,11 +223,6 @@ namespace ReadyShipper.ReadyCloud.Packagings
             }
 
             return PackagingBuffer.Instance.Rebuffer(packaging);
-        }
-
-        private static java.util.HashMap ToJavaMap(IReadOnlyDictionary<string, string> filters)
-        {
-            return (filters ?? new Dictionary<string, string>()).ToDictionary(p => p.Key, p => p.Value).ToJavaHashMap();
         }
     }
 }

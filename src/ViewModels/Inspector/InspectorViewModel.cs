@@ -136,9 +136,9 @@ namespace ReadyShipper.ViewModels.Inspector
         private void ShippingDetails_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(ShippingDetailViewModel.ShipVia))
-                ((System.Windows.Input.ICommand)ShipViaNavCommand).Execute(ShippingDetails.ShipVia);
+                OnShipViaNav(ShippingDetails.ShipVia);
             else if (e.PropertyName == nameof(ShippingDetailViewModel.ShipType))
-                ((System.Windows.Input.ICommand)ShipTypeNavCommand).Execute(ShippingDetails.ShipType);
+                OnShipTypeNav(ShippingDetails.ShipType);
         }
 
         public BulkObservableCollection<Product> ProductsSelected { get; } =

@@ -65,7 +65,6 @@ namespace ReadyShipper.ViewModels.Main
         public event AutomaticViewFormRefreshingEventHandler AutomaticViewFormRefreshingEnabled;
         public event AutomaticViewFormRefreshingEventHandler AutomaticViewFormRefreshingDisabled;
         public event CurrentFolderChangedEventHandler CurrentFolderChanged;
-        public event CurrentFolderSizeChangedEventHandler CurrentFolderSizeChanged;
 
         public MainWindowViewModel()
         {
@@ -164,7 +163,6 @@ namespace ReadyShipper.ViewModels.Main
             }
 
             ResetRows(args.ItemsCount, RefuseRowLoading);
-            CurrentFolderSizeChanged?.Invoke(this, new FolderEventArgs(folder));
         }
 
         /// <summary>

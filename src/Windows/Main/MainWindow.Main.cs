@@ -139,7 +139,7 @@ namespace ReadyShipper.Windows.Main
             InspectorPanel.Selection = ViewModel.Selection;
             InspectorPanel.SetBinding(InspectorControl.ModeProperty, new Binding(nameof(MainWindowViewModel.InspectorMode)) { Source = ViewModel });
 
-            BuildOrderColumns(ViewSettingsViewModelFactory.OfOrder(null).GetVisibleColumns());
+            BuildOrderColumns(ViewSettingsViewModelFactory.OfOrder(null));
             InputBindings.Add(new KeyBinding(GoToKeyedImportPageBackCommand, Key.Escape, ModifierKeys.None) { CommandParameter = this });
 
             _mainGridResfreshingSubject.Subscribe(v => PerformMainGridRefreshing().Wait());
@@ -578,9 +578,9 @@ namespace ReadyShipper.Windows.Main
         /// ReadyCloud field named in its short name, and columns without one do not sort. The
         /// icon column is not offered in the view settings, so it is always shown.
         /// </summary>
-        private void BuildOrderColumns(List<string> visibleColumns)
+        private void BuildOrderColumns(ViewSettingsViewModel viewSettings)
         {
-            var viewSettings = new ViewSettingsViewModel();
+            var visibleColumns = viewSettings.GetVisibleColumns();
             var properties = typeof(OrderViewModel).GetProperties()
                 .Select(property => new { Property = property, Display = property.GetCustomAttribute<DisplayAttribute>() })
                 .Where(p => p.Display?.Name != null)

@@ -6,11 +6,8 @@ namespace Gecko
 {
     public class ImageCreator
     {
-        private readonly GeckoWebBrowser _browser;
-
         public ImageCreator(GeckoWebBrowser browser)
         {
-            _browser = browser;
         }
 
         public byte[] CanvasGetPngImage(uint width, uint height)

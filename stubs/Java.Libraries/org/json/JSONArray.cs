@@ -1,12 +1,8 @@
-// Stand-in for org.json (org.json): a JSON array read from text, holding its values in order.
-using System.Collections.Generic;
-
+// Stand-in for org.json (org.json): a JSON array read from text; the program reads none of its values, so none are kept.
 namespace org.json
 {
     public class JSONArray
     {
-        private readonly List<object> _values = new List<object>();
-
         internal JSONArray(JSONTokener x)
         {
             if (x.nextClean() != '[')
@@ -20,15 +16,11 @@ namespace org.json
             x.back();
             while (true)
             {
-                if (x.nextClean() == ',')
+                var c = x.nextClean();
+                x.back();
+                if (c != ',')
                 {
-                    x.back();
-                    _values.Add(JSONObject.NULL);
-                }
-                else
-                {
-                    x.back();
-                    _values.Add(x.nextValue());
+                    x.nextValue();
                 }
                 switch (x.nextClean())
                 {
@@ -45,17 +37,6 @@ namespace org.json
                         throw x.syntaxError("Expected a ',' or ']'");
                 }
             }
-        }
-
-        public int length()
-        {
-            return _values.Count;
-        }
-
-        /// <summary>The value at the index, or null when the index is out of range.</summary>
-        public object opt(int index)
-        {
-            return index >= 0 && index < _values.Count ? _values[index] : null;
         }
     }
 }

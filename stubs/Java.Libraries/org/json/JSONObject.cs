@@ -1,4 +1,4 @@
-// Stand-in for org.json (org.json): a JSON object read from text, holding its named values.
+// Stand-in for org.json (org.json): a JSON object read from text; the program reads none of its values, so only the keys are kept (a key may not come twice).
 using System.Collections.Generic;
 
 namespace org.json
@@ -8,7 +8,7 @@ namespace org.json
         /// <summary>The JSON null value.</summary>
         public static readonly object NULL = new JsonNull();
 
-        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+        private readonly HashSet<string> _keys = new HashSet<string>();
 
         public JSONObject(JSONTokener x)
         {
@@ -32,11 +32,11 @@ namespace org.json
                 {
                     throw x.syntaxError("Expected a ':' after a key");
                 }
-                if (_values.ContainsKey(key))
+                if (!_keys.Add(key))
                 {
                     throw x.syntaxError("Duplicate key \"" + key + "\"");
                 }
-                _values[key] = x.nextValue();
+                x.nextValue();
                 switch (x.nextClean())
                 {
                     case ';':
@@ -53,17 +53,6 @@ namespace org.json
                         throw x.syntaxError("Expected a ',' or '}'");
                 }
             }
-        }
-
-        public bool has(string key)
-        {
-            return _values.ContainsKey(key);
-        }
-
-        /// <summary>The value of the key, or null when there is none.</summary>
-        public object opt(string key)
-        {
-            return key != null && _values.TryGetValue(key, out var value) ? value : null;
         }
 
         private sealed class JsonNull

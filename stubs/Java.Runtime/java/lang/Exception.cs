@@ -11,14 +11,6 @@ namespace java.lang
         {
         }
 
-        public Exception(string message, Throwable cause) : base(message, cause)
-        {
-        }
-
-        public Exception(Throwable cause) : base(cause)
-        {
-        }
-
         public Exception(string message, System.Exception cause) : base(message, cause)
         {
         }

@@ -3,19 +3,7 @@ namespace java.lang
 {
     public class IllegalArgumentException : RuntimeException
     {
-        public IllegalArgumentException()
-        {
-        }
-
         public IllegalArgumentException(string message) : base(message)
-        {
-        }
-
-        public IllegalArgumentException(string message, Throwable cause) : base(message, cause)
-        {
-        }
-
-        public IllegalArgumentException(Throwable cause) : base(cause)
         {
         }
     }

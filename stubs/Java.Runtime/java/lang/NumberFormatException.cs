@@ -3,19 +3,7 @@ namespace java.lang
 {
     public class NumberFormatException : IllegalArgumentException
     {
-        public NumberFormatException()
-        {
-        }
-
         public NumberFormatException(string message) : base(message)
-        {
-        }
-
-        public NumberFormatException(string message, Throwable cause) : base(message, cause)
-        {
-        }
-
-        public NumberFormatException(Throwable cause) : base(cause)
         {
         }
     }

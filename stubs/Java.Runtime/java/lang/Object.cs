@@ -5,10 +5,6 @@ namespace java.lang
     {
         private readonly string _text;
 
-        public Object()
-        {
-        }
-
         private Object(string text)
         {
             _text = text;
@@ -19,9 +15,9 @@ namespace java.lang
             return text == null ? null : new Object(text);
         }
 
-        public virtual string toString()
+        public string toString()
         {
-            return _text ?? GetType().FullName + "@" + GetHashCode().ToString("x");
+            return _text;
         }
 
         public override string ToString()

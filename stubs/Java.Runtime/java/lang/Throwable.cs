@@ -11,14 +11,6 @@ namespace java.lang
         {
         }
 
-        public Throwable(string message, Throwable cause) : base(message, cause)
-        {
-        }
-
-        public Throwable(Throwable cause) : base(cause?.ToString(), cause)
-        {
-        }
-
         // IKVM maps Throwable onto System.Exception, so any .NET exception can be a cause.
         public Throwable(string message, System.Exception cause) : base(message, cause)
         {
@@ -31,11 +23,6 @@ namespace java.lang
         public virtual string getMessage()
         {
             return Message;
-        }
-
-        public virtual Throwable getCause()
-        {
-            return InnerException as Throwable;
         }
 
         public virtual string toString()

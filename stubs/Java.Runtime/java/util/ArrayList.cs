@@ -12,6 +12,15 @@ namespace java.util
         {
         }
 
+        /// <summary>A list of the given elements, in their order (Java's ArrayList(Collection)).</summary>
+        public ArrayList(IEnumerable elements)
+        {
+            foreach (var element in elements)
+            {
+                _items.Add(element);
+            }
+        }
+
         public virtual object get(int index)
         {
             if (index < 0 || index >= _items.Count)

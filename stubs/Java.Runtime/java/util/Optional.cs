@@ -17,15 +17,6 @@ namespace java.util
             return Empty;
         }
 
-        public static Optional of(object value)
-        {
-            if (value == null)
-            {
-                throw new java.lang.NullPointerException();
-            }
-            return new Optional(value);
-        }
-
         public static Optional ofNullable(object value)
         {
             return value == null ? Empty : new Optional(value);

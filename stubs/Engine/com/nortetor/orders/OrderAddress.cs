@@ -17,9 +17,7 @@ namespace com.nortetor.orders
         private DBString _countryString = DBString.UNSET;
         private DBString _phone = DBString.UNSET;
         private DBString _email = DBString.UNSET;
-        private DBString _url = DBString.UNSET;
         private DBBoolean _residential = DBBoolean.UNSET;
-        private DBBoolean _validated = DBBoolean.UNSET;
 
         public DBString getNameFirst() => _nameFirst;
         public void setNameFirst(DBString value) => _nameFirst = value ?? DBString.UNSET;
@@ -69,13 +67,11 @@ namespace com.nortetor.orders
         public DBString getEmail() => _email;
         public void setEmail(DBString value) => _email = value ?? DBString.UNSET;
 
-        public DBString getUrl() => _url;
+        /// <summary>Where the cloud order service keeps the address; the stand-in reaches no service, so it stays unset.</summary>
+        public DBString getUrl() => DBString.UNSET;
 
         public DBBoolean getResidential() => _residential;
         public void setResidential(DBBoolean value) => _residential = value ?? DBBoolean.UNSET;
-
-        public DBBoolean getValidated() => _validated;
-        public void setValidated(DBBoolean value) => _validated = value ?? DBBoolean.UNSET;
 
         /// <summary>True when no name, company, street, city, state, zip, country, phone or e-mail is filled in.</summary>
         public bool isEmpty() => Array.TrueForAll(VisibleFields(), field => field.isEmpty());

@@ -3,12 +3,10 @@ namespace com.nortetor.orders
 {
     public class TaxIdType
     {
-        public readonly string code;
         public readonly string description;
 
         public TaxIdType(string code, string description)
         {
-            this.code = code;
             this.description = description;
         }
 

@@ -3,11 +3,10 @@ namespace com.easypost.model
 {
     public class ScanForm
     {
-        private string _formUrl;
-
+        /// <summary>The form's address is given by EasyPost, which the stand-in never reaches: none.</summary>
         public string getFormUrl()
         {
-            return _formUrl;
+            return null;
         }
     }
 }

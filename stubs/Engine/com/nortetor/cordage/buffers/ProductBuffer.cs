@@ -8,19 +8,10 @@ namespace com.nortetor.cordage.buffers
     {
         private readonly ConcurrentDictionary<string, Product> _products = new ConcurrentDictionary<string, Product>();
 
-        public Product get(string sku) => _products.TryGetValue(sku, out var product) ? product : null;
         public void put(string sku, Product product) => _products[sku] = product;
         public void clear() => _products.Clear();
 
         /// <summary>A list of the products, taken now.</summary>
-        public java.util.ArrayList getProductsCopy()
-        {
-            var list = new java.util.ArrayList();
-            foreach (var product in _products.Values)
-            {
-                list.add(product);
-            }
-            return list;
-        }
+        public java.util.ArrayList getProductsCopy() => new java.util.ArrayList(_products.Values);
     }
 }

@@ -6,9 +6,5 @@ namespace com.nortetor.cordage.caching
         public CachingFailedException(string message) : base(message)
         {
         }
-
-        public CachingFailedException(string message, java.lang.Throwable cause) : base(message, cause)
-        {
-        }
     }
 }

@@ -6,9 +6,5 @@ namespace com.nortetor.cordage.caching
         public NotSupportedCachingException(string message) : base(message)
         {
         }
-
-        public NotSupportedCachingException(string message, java.lang.Throwable cause) : base(message, cause)
-        {
-        }
     }
 }

@@ -213,7 +213,22 @@ namespace com.nortetor.cordage.config
         }
 
         /// <summary>A stored list; its elements are read as elementType.</summary>
-        protected java.util.List getList(string key, Type elementType)
+        protected java.util.List getList(string key, Type elementType) => readList(key, element => fromJson(element, elementType));
+
+        /// <summary>A shipping module's accounts: each stored one is made by create and given its stored values.</summary>
+        internal java.util.List getAccounts(string key, Func<object> create) => readList(key, element =>
+        {
+            var account = create();
+            if (account == null)
+            {
+                return NotConverted;
+            }
+            accountFromJson(element, account);
+            return account;
+        });
+
+        /// <summary>The list under key: what was set, else the stored elements read by read (NotConverted leaves one out).</summary>
+        private java.util.List readList(string key, Func<JToken, object> read)
         {
             lock (sync)
             {
@@ -226,37 +241,10 @@ namespace com.nortetor.cordage.config
                 {
                     foreach (var element in array)
                     {
-                        var item = fromJson(element, elementType);
+                        var item = read(element);
                         if (item != NotConverted)
                         {
                             list.add(item);
-                        }
-                    }
-                }
-                values[key] = list;
-                return list;
-            }
-        }
-
-        /// <summary>A shipping module's accounts: each stored one is made by create and given its stored values.</summary>
-        internal java.util.List getAccounts(string key, Func<object> create)
-        {
-            lock (sync)
-            {
-                if (values.TryGetValue(key, out var value))
-                {
-                    return (java.util.List)value;
-                }
-                var list = new java.util.ArrayList();
-                if (stored.TryGetValue(key, out var token) && token is JArray array)
-                {
-                    foreach (var element in array)
-                    {
-                        var account = create();
-                        if (account != null)
-                        {
-                            accountFromJson(element, account);
-                            list.add(account);
                         }
                     }
                 }

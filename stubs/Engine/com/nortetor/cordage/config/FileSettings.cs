@@ -14,11 +14,6 @@ namespace com.nortetor.cordage.config
             this.path = path;
         }
 
-        public string getPath()
-        {
-            return path;
-        }
-
         /// <summary>The stored values; none when the file does not exist or is empty.</summary>
         internal JObject read()
         {

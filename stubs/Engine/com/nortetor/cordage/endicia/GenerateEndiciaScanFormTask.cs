@@ -6,13 +6,8 @@ namespace com.nortetor.cordage.endicia
 {
     public class GenerateEndiciaScanFormTask
     {
-        private readonly EndiciaShipModule module;
-        private readonly LocalDailyShippedOrdersProvider shippedOrders;
-
         public GenerateEndiciaScanFormTask(EndiciaShipModule module, LocalDailyShippedOrdersProvider shippedOrders)
         {
-            this.module = module;
-            this.shippedOrders = shippedOrders;
         }
 
         public BackgroundTask asBackgroundTask() => new BackgroundTask(run);

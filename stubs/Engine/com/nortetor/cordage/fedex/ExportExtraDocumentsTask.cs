@@ -5,11 +5,8 @@ namespace com.nortetor.cordage.fedex
 {
     public class ExportExtraDocumentsTask
     {
-        private readonly long[] _orderIds;
-
         public ExportExtraDocumentsTask(long[] orderIds)
         {
-            _orderIds = orderIds;
         }
 
         public BackgroundTask asBackgroundTask() => new BackgroundTask(run);

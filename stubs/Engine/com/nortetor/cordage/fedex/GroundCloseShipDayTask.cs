@@ -5,11 +5,8 @@ namespace com.nortetor.cordage.fedex
 {
     public class GroundCloseShipDayTask
     {
-        private readonly FedExShipModule _module;
-
         public GroundCloseShipDayTask(FedExShipModule module)
         {
-            _module = module;
         }
 
         public BackgroundTask asBackgroundTask() => new BackgroundTask(run);

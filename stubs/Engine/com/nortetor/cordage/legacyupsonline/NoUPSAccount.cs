@@ -7,14 +7,11 @@ namespace com.nortetor.cordage.legacyupsonline
     {
         private static NoUPSAccount instance;
 
-        private readonly NoneShipModule _module;
-
-        private NoUPSAccount(NoneShipModule module)
+        private NoUPSAccount()
         {
-            _module = module;
         }
 
-        /// <summary>The one placeholder account, made for the first module handed in.</summary>
-        public static NoUPSAccount getInstance(NoneShipModule module) => instance ?? (instance = new NoUPSAccount(module));
+        /// <summary>The one placeholder account, whatever module is handed in.</summary>
+        public static NoUPSAccount getInstance(NoneShipModule module) => instance ?? (instance = new NoUPSAccount());
     }
 }

@@ -44,19 +44,11 @@ namespace com.nortetor.cordage.legacyupsonline
         /// </summary>
         public RegistrationService.RegisterResult updateAccountWithInvoiceData(InvoiceData invoiceData) => null;
 
+        /// <summary>The invoice UPS is asked about; nothing reads it, as UPS is never asked.</summary>
         public class InvoiceData
         {
-            public readonly string invoice;
-            public readonly string invoiceDate;
-            public readonly string invoiceAmount;
-            public readonly string controlId;
-
             public InvoiceData(string invoice, string invoiceDate, string invoiceAmount, string controlId)
             {
-                this.invoice = invoice;
-                this.invoiceDate = invoiceDate;
-                this.invoiceAmount = invoiceAmount;
-                this.controlId = controlId;
             }
         }
     }

@@ -6,15 +6,11 @@ namespace com.nortetor.cordage.logging
 {
     public static class RSLogger
     {
-        private static java.nio.file.Path _properties;
-        private static string _logsDirectory;
         private static bool _advancedLogging;
 
-        /// <summary>Takes the logging properties file and the folder the logs go to.</summary>
+        /// <summary>Takes the logging properties file and the folder the logs go to; the stand-in engine writes no logs of its own.</summary>
         public static void initLogging(java.nio.file.Path properties, string logsDirectory)
         {
-            _properties = properties;
-            _logsDirectory = logsDirectory;
         }
 
         public static bool isAdvancedLoggingEnabled() => _advancedLogging;

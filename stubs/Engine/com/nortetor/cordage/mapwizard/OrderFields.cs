@@ -153,7 +153,7 @@ namespace com.nortetor.cordage.mapwizard
             var formats = string.IsNullOrWhiteSpace(dateFormat)
                 ? new string[0]
                 : new[] { dateFormat.Replace("aa", "tt"), System.Text.RegularExpressions.Regex.Replace(dateFormat.Replace("aa", "tt"), "y+", "yyyy") };
-            var date = default(DateTime);
+            DateTime date;
             if (!(formats.Length > 0 && DateTime.TryParseExact(value, formats, CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces, out date))
                 && !DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces, out date))
             {

@@ -5,24 +5,22 @@ namespace com.nortetor.cordage.orders
 {
     public sealed class BillingStatus
     {
-        public static readonly BillingStatus PENDING = new BillingStatus(0, "PENDING", "pending", "Pending");
-        public static readonly BillingStatus PAID = new BillingStatus(1, "PAID", "paid", "Paid");
-        public static readonly BillingStatus PARTIALLY_PAID = new BillingStatus(2, "PARTIALLY_PAID", "partially_paid", "Partially Paid");
-        public static readonly BillingStatus REFUNDED = new BillingStatus(3, "REFUNDED", "refunded", "Refunded");
-        public static readonly BillingStatus PARTIALLY_REFUNDED = new BillingStatus(4, "PARTIALLY_REFUNDED", "partially_refunded", "Partially Refunded");
-        public static readonly BillingStatus CANCELLED = new BillingStatus(5, "CANCELLED", "cancelled", "Cancelled");
-        public static readonly BillingStatus UNKNOWN = new BillingStatus(6, "UNKNOWN", "unknown", "Unknown");
+        public static readonly BillingStatus PENDING = new BillingStatus("PENDING", "pending", "Pending");
+        public static readonly BillingStatus PAID = new BillingStatus("PAID", "paid", "Paid");
+        public static readonly BillingStatus PARTIALLY_PAID = new BillingStatus("PARTIALLY_PAID", "partially_paid", "Partially Paid");
+        public static readonly BillingStatus REFUNDED = new BillingStatus("REFUNDED", "refunded", "Refunded");
+        public static readonly BillingStatus PARTIALLY_REFUNDED = new BillingStatus("PARTIALLY_REFUNDED", "partially_refunded", "Partially Refunded");
+        public static readonly BillingStatus CANCELLED = new BillingStatus("CANCELLED", "cancelled", "Cancelled");
+        public static readonly BillingStatus UNKNOWN = new BillingStatus("UNKNOWN", "unknown", "Unknown");
 
         private static readonly BillingStatus[] All = { PENDING, PAID, PARTIALLY_PAID, REFUNDED, PARTIALLY_REFUNDED, CANCELLED, UNKNOWN };
 
-        private readonly int _ordinal;
         private readonly string _name;
         private readonly string _id;
         private readonly string _displayName;
 
-        private BillingStatus(int ordinal, string name, string id, string displayName)
+        private BillingStatus(string name, string id, string displayName)
         {
-            _ordinal = ordinal;
             _name = name;
             _id = id;
             _displayName = displayName;
@@ -31,8 +29,6 @@ namespace com.nortetor.cordage.orders
         public static BillingStatus[] values() => (BillingStatus[])All.Clone();
         public static string[] getDisplayNames() => All.Select(status => status._displayName).ToArray();
 
-        public int ordinal() => _ordinal;
-        public string name() => _name;
         public string getId() => _id;
         public string getDisplayName() => _displayName;
         public override string ToString() => _name;

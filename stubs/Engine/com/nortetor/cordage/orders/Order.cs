@@ -71,7 +71,6 @@ namespace com.nortetor.cordage.orders
         public string getId() => _id;
         public void setId(string id) { _id = id; changed(); }
 
-        public DBType getOrderNumber() => _orderNumber;
         public void setOrderNumber(DBType orderNumber) { _orderNumber = orderNumber; changed(); }
         public void setOrderNumberString(DBType orderNumber) { _orderNumberString = orderNumber; changed(); }
 
@@ -258,19 +257,19 @@ namespace com.nortetor.cordage.orders
         }
 
         public OrderBox getBox(int index) => _boxes[index];
-        public java.util.List getBoxesBag() => toList(_boxes);
+        public java.util.List getBoxesBag() => new java.util.ArrayList(_boxes);
         public OrderBox[] getVisibleBoxes() => _boxes.ToArray();
 
         public java.util.List getItemsBag()
         {
-            return toList(_boxes.SelectMany(box => box.getItems()));
+            return new java.util.ArrayList(_boxes.SelectMany(box => box.getItems()));
         }
 
         /// <summary>The relations (OrderRelation) to the orders this one was split or combined from.</summary>
-        public java.util.List getParentRelations() => toList(_parentRelations);
+        public java.util.List getParentRelations() => new java.util.ArrayList(_parentRelations);
 
         /// <summary>The relations (OrderRelation) to the orders split or combined from this one.</summary>
-        public java.util.List getChildRelations() => toList(_childRelations);
+        public java.util.List getChildRelations() => new java.util.ArrayList(_childRelations);
 
         public bool isParentRelation(OrderRelationType type)
         {
@@ -279,17 +278,7 @@ namespace com.nortetor.cordage.orders
 
         public java.util.List getChildOrderIds(OrderRelationType type)
         {
-            return toList(_childRelations.Where(relation => relation.getRelationType() == type).Select(relation => (object)relation.getOrderId()));
-        }
-
-        private static java.util.List toList<T>(IEnumerable<T> values)
-        {
-            var list = new java.util.ArrayList();
-            foreach (var value in values)
-            {
-                list.add(value);
-            }
-            return list;
+            return new java.util.ArrayList(_childRelations.Where(relation => relation.getRelationType() == type).Select(relation => relation.getOrderId()));
         }
 
         public bool isOrderDirty() => _dirty;

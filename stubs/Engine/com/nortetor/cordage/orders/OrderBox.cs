@@ -142,12 +142,7 @@ namespace com.nortetor.cordage.orders
 
         public OrderItem getItem(int index) => _items[index];
         public OrderItem[] getItems() => _items.ToArray();
-        public java.util.List getItemsBag()
-        {
-            var bag = new java.util.ArrayList();
-            _items.ForEach(item => bag.add(item));
-            return bag;
-        }
+        public java.util.List getItemsBag() => new java.util.ArrayList(_items);
 
         public int getItemQuantityCount()
         {

@@ -13,7 +13,6 @@ namespace com.nortetor.cordage.orders
             _name = name;
         }
 
-        public string name() => _name;
         public bool equals(object other) => ReferenceEquals(this, other);
         public override string ToString() => _name;
     }

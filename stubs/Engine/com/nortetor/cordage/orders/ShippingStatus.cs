@@ -3,20 +3,18 @@ namespace com.nortetor.cordage.orders
 {
     public sealed class ShippingStatus
     {
-        public static readonly ShippingStatus UNFULFILLED = new ShippingStatus(0, "UNFULFILLED", "unfulfilled", "Unfulfilled");
-        public static readonly ShippingStatus FULFILLED = new ShippingStatus(1, "FULFILLED", "fulfilled", "Fulfilled");
-        public static readonly ShippingStatus PARTIALLY_FULFILLED = new ShippingStatus(2, "PARTIALLY_FULFILLED", "partially_fulfilled", "Partially Fulfilled");
+        public static readonly ShippingStatus UNFULFILLED = new ShippingStatus("UNFULFILLED", "unfulfilled", "Unfulfilled");
+        public static readonly ShippingStatus FULFILLED = new ShippingStatus("FULFILLED", "fulfilled", "Fulfilled");
+        public static readonly ShippingStatus PARTIALLY_FULFILLED = new ShippingStatus("PARTIALLY_FULFILLED", "partially_fulfilled", "Partially Fulfilled");
 
         private static readonly ShippingStatus[] All = { UNFULFILLED, FULFILLED, PARTIALLY_FULFILLED };
 
-        private readonly int _ordinal;
         private readonly string _name;
         private readonly string _id;
         private readonly string _displayName;
 
-        private ShippingStatus(int ordinal, string name, string id, string displayName)
+        private ShippingStatus(string name, string id, string displayName)
         {
-            _ordinal = ordinal;
             _name = name;
             _id = id;
             _displayName = displayName;
@@ -24,7 +22,6 @@ namespace com.nortetor.cordage.orders
 
         public static ShippingStatus[] values() => (ShippingStatus[])All.Clone();
 
-        public int ordinal() => _ordinal;
         public string name() => _name;
         public string getId() => _id;
         public string getDisplayName() => _displayName;

@@ -3,10 +3,14 @@ namespace com.nortetor.cordage.packagings
 {
     public abstract class PackagingChangedNotificationsManager
     {
-        private bool _observing;
+        // The stand-in gathers no changes, so observing changes nothing.
+        public void observe()
+        {
+        }
 
-        public void observe() => _observing = true;
-        public void stopObserving() => _observing = false;
+        public void stopObserving()
+        {
+        }
 
         /// <summary>Drops changes gathered but not handed on yet; the stand-in gathers none.</summary>
         public void reset()

@@ -5,16 +5,11 @@ namespace com.nortetor.cordage.plugins
 {
     public class ShipperPostageAccount : Account
     {
-        private ShippingModule _module;
+        private readonly ShippingModule _module;
         private string _name;
         private string _username;
         private string _password;
-        private AccountState _state;
         private readonly string _internalId = System.Guid.NewGuid().ToString("N");
-
-        public ShipperPostageAccount()
-        {
-        }
 
         public ShipperPostageAccount(ShippingModule module)
         {
@@ -32,6 +27,6 @@ namespace com.nortetor.cordage.plugins
         public virtual void setPassword(string password) => _password = password;
 
         // The state moves to UPDATED only when the carrier answers a balance request; the stand-in reaches none.
-        public virtual AccountState getState() => _state;
+        public virtual AccountState getState() => null;
     }
 }

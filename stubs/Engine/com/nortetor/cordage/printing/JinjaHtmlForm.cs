@@ -11,12 +11,9 @@ namespace com.nortetor.cordage.printing
     {
         private const string NoRenderer = "Rendering HTML form templates needs the shipping engine's template renderer, which the stand-in does not have.";
 
-        private readonly Path _path;
-
         /// <summary>The form's settings (name, size, orientation, type) come from the template; the stand-in reads none.</summary>
         public JinjaHtmlForm(Path path)
         {
-            _path = path;
         }
 
         public DBString getName() => DBString.UNSET;
@@ -44,7 +41,6 @@ namespace com.nortetor.cordage.printing
                 _name = name;
             }
 
-            public string name() => _name;
             public override string ToString() => _name;
         }
 
@@ -60,7 +56,6 @@ namespace com.nortetor.cordage.printing
                 _name = name;
             }
 
-            public string name() => _name;
             public override string ToString() => _name;
         }
 

@@ -9,13 +9,12 @@ namespace com.nortetor.cordage.readycloud
 {
     public class ProductFileService
     {
-        private readonly string _path;
         private readonly Dictionary<string, List<Product>> _products = new Dictionary<string, List<Product>>();
         private long _lastUpdatedMillis;
 
+        // The cache is kept in memory, so the folder it would be written to is not used.
         public ProductFileService(string path)
         {
-            _path = path;
         }
 
         private List<Product> productsOf(string organizationId)
@@ -24,16 +23,6 @@ namespace com.nortetor.cordage.readycloud
             {
                 return _products.TryGetValue(organizationId ?? "", out var products) ? products.ToList() : new List<Product>();
             }
-        }
-
-        private static java.util.List toList(IEnumerable<Product> products)
-        {
-            var list = new java.util.ArrayList();
-            foreach (var product in products)
-            {
-                list.add(product);
-            }
-            return list;
         }
 
         public void save(string organizationId, java.util.List products)
@@ -45,8 +34,8 @@ namespace com.nortetor.cordage.readycloud
             }
         }
 
-        public java.util.List load(string organizationId) => toList(productsOf(organizationId));
-        public java.util.List getProducts(string organizationId) => toList(productsOf(organizationId));
+        public java.util.List load(string organizationId) => new java.util.ArrayList(productsOf(organizationId));
+        public java.util.List getProducts(string organizationId) => new java.util.ArrayList(productsOf(organizationId));
 
         public void reset(string organizationId)
         {

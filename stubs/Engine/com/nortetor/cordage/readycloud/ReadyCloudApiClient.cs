@@ -9,9 +9,6 @@ namespace com.nortetor.cordage.readycloud
         private static string _schema = "https";
         private static string _host = "cloud.invalid";
         private static java.lang.Integer _port;
-        private static bool _testMode;
-        private static bool _experimentalMode;
-        private static bool _exportLabels;
 
         public static void setEndPoint(string schema, string host, java.lang.Integer port)
         {
@@ -30,9 +27,18 @@ namespace com.nortetor.cordage.readycloud
         /// <summary>The program's client key at the service; the stand-in is registered nowhere, so there is none.</summary>
         public static string getClientKey() => null;
 
-        public static void setTestMode(bool testMode) => _testMode = testMode;
-        public static void setExperimentalMode(bool experimentalMode) => _experimentalMode = experimentalMode;
-        public static void setExportLabels(bool exportLabels) => _exportLabels = exportLabels;
+        // The modes shape requests to the service, which the stand-in never sends.
+        public static void setTestMode(bool testMode)
+        {
+        }
+
+        public static void setExperimentalMode(bool experimentalMode)
+        {
+        }
+
+        public static void setExportLabels(bool exportLabels)
+        {
+        }
 
         public static class Organizations
         {

@@ -40,8 +40,6 @@ namespace com.nortetor.cordage.shipping
                 _name = name;
             }
 
-            public string name() => _name;
-
             public override string ToString() => _name;
         }
     }

@@ -6,13 +6,8 @@ namespace com.nortetor.cordage.stamps
 {
     public class StampsGenerateScanFormTask
     {
-        private readonly StampsShipModule _module;
-        private readonly LocalDailyShippedOrdersProvider _shippedOrders;
-
         public StampsGenerateScanFormTask(StampsShipModule module, LocalDailyShippedOrdersProvider shippedOrders)
         {
-            _module = module;
-            _shippedOrders = shippedOrders;
         }
 
         public BackgroundTask asBackgroundTask() => new BackgroundTask(run);

@@ -21,47 +21,21 @@ namespace com.nortetor.cordage.stamps
             throw new StampsException(Unreachable);
         }
 
+        // registerAccount reaches no server, so these settings are taken and never read: nothing is kept.
+
         public class CredentialsSettings
         {
-            public readonly string username;
-            public readonly string password;
-            public readonly StampsSignUpOptions.StampsSecurityQuestion securityQuestion1;
-            public readonly string answer1;
-            public readonly StampsSignUpOptions.StampsSecurityQuestion securityQuestion2;
-            public readonly string answer2;
-
             public CredentialsSettings(string username, string password, StampsSignUpOptions.StampsSecurityQuestion securityQuestion1, string answer1,
                 StampsSignUpOptions.StampsSecurityQuestion securityQuestion2, string answer2)
             {
-                this.username = username;
-                this.password = password;
-                this.securityQuestion1 = securityQuestion1;
-                this.answer1 = answer1;
-                this.securityQuestion2 = securityQuestion2;
-                this.answer2 = answer2;
             }
         }
 
         public class CreditCardSettings
         {
-            public readonly OrderAddress billingAddress;
-            public readonly string number;
-            public readonly string securityCode;
-            public readonly StampsSignUpOptions.StampsCreditCardType type;
-            public readonly string holderName;
-            public readonly string expirationMonth;
-            public readonly string expirationYear;
-
             public CreditCardSettings(OrderAddress billingAddress, string number, string securityCode, StampsSignUpOptions.StampsCreditCardType type,
                 string holderName, string expirationMonth, string expirationYear)
             {
-                this.billingAddress = billingAddress;
-                this.number = number;
-                this.securityCode = securityCode;
-                this.type = type;
-                this.holderName = holderName;
-                this.expirationMonth = expirationMonth;
-                this.expirationYear = expirationYear;
             }
         }
 

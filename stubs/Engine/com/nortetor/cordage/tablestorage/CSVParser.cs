@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 
 namespace com.nortetor.cordage.tablestorage
@@ -53,15 +54,7 @@ namespace com.nortetor.cordage.tablestorage
         {
         }
 
-        public override java.util.List getColumns()
-        {
-            var columns = new java.util.ArrayList();
-            foreach (var name in _header)
-            {
-                columns.add(new TableColumn(name, "string"));
-            }
-            return columns;
-        }
+        public override java.util.List getColumns() => new java.util.ArrayList(_header.Select(name => new TableColumn(name, "string")));
 
         public override int getNumberOfRows() => _rows.Count;
 

@@ -75,12 +75,7 @@ namespace com.nortetor.cordage.tablestorage
         }
 
         /// <summary>The columns an export writes (a java.util.List of strings), in sequence.</summary>
-        public java.util.List getColumnTags()
-        {
-            var tags = new java.util.ArrayList();
-            _sequence.ForEach(c => tags.add(c));
-            return tags;
-        }
+        public java.util.List getColumnTags() => new java.util.ArrayList(_sequence);
 
         /// <summary>The order's value of the field linked to the column (an item field: the first item); null when none.</summary>
         public string getValue(Order order, string column)

@@ -17,12 +17,10 @@ namespace com.nortetor.cordage.tablestorage
 
         public java.util.List getMaps()
         {
-            var list = new java.util.ArrayList();
             lock (_maps)
             {
-                _maps.ForEach(map => list.add(map));
+                return new java.util.ArrayList(_maps);
             }
-            return list;
         }
 
         /// <summary>Adds the map, replacing a map of the same name.</summary>

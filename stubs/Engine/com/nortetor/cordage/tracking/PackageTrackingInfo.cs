@@ -6,7 +6,6 @@ namespace com.nortetor.cordage.tracking
 {
     public class PackageTrackingInfo
     {
-        private readonly OrderBox _box;
         private readonly java.util.List _trackingEventTemplates = new java.util.ArrayList();
         private DBString _customerName = DBString.UNSET;
         private DBLong _orderNumber = DBLong.UNSET;
@@ -17,7 +16,6 @@ namespace com.nortetor.cordage.tracking
 
         public PackageTrackingInfo(OrderBox box)
         {
-            _box = box;
         }
 
         public DBString getCustomerName() => _customerName;

@@ -5,7 +5,6 @@ namespace com.nortetor.cordage.tracking
     {
         private string _status;
         private java.util.Date _date;
-        private string _address;
 
         public string getStatus() => _status;
         public void setStatus(string status) => _status = status;
@@ -13,6 +12,7 @@ namespace com.nortetor.cordage.tracking
         public java.util.Date getDate() => _date;
         public void setDate(java.util.Date date) => _date = date;
 
-        public string getAddress() => _address;
+        /// <summary>Where the event happened, as the carrier tells it; the stand-in asks no carrier: none.</summary>
+        public string getAddress() => null;
     }
 }

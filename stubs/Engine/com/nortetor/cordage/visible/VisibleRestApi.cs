@@ -3,11 +3,8 @@ namespace com.nortetor.cordage.visible
 {
     public class VisibleRestApi
     {
-        private readonly VisibleAccount _account;
-
         public VisibleRestApi(VisibleAccount account)
         {
-            _account = account;
         }
 
         /// <summary>Checking the sign-in reaches Visible: throws, the account is never accepted.</summary>

@@ -3,19 +3,12 @@ namespace com.nortetor.orders.box
 {
     public static class OrderBoxShipOptions
     {
-        /// <summary>A kind of payment accepted for cash on delivery.</summary>
+        /// <summary>A kind of payment accepted for cash on delivery; they come from the carrier, so the stand-in has none.</summary>
         public sealed class CodAcceptablePayment
         {
-            private readonly string _name;
-
-            private CodAcceptablePayment(string name)
+            private CodAcceptablePayment()
             {
-                _name = name;
             }
-
-            public string name() => _name;
-
-            public override string ToString() => _name;
         }
     }
 }

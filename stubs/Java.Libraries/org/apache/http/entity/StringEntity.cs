@@ -1,6 +1,4 @@
 // Stand-in for Apache HttpClient/HttpCore (org.apache.http.entity): a body made of a string (UTF-8 bytes).
-using org.apache.http;
-
 namespace org.apache.http.entity
 {
     public class StringEntity : HttpEntity

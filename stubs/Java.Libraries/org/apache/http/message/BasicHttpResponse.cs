@@ -1,16 +1,8 @@
-// Stand-in for Apache HttpClient/HttpCore (org.apache.http.message): a response held in memory: status and body.
-using org.apache.http;
-
+// Stand-in for Apache HttpClient/HttpCore (org.apache.http.message): a response held in memory; the stand-in engine reads none back.
 namespace org.apache.http.message
 {
     public class BasicHttpResponse
     {
-        private readonly StatusLine _statusLine;
-        private readonly ProtocolVersion _version;
-        private readonly int _code;
-        private readonly string _reason;
-        private HttpEntity _entity;
-
         public BasicHttpResponse(StatusLine statusline, ReasonPhraseCatalog catalog, java.util.Locale locale)
             : this(statusline)
         {
@@ -18,7 +10,10 @@ namespace org.apache.http.message
 
         public BasicHttpResponse(StatusLine statusline)
         {
-            _statusLine = statusline ?? throw new java.lang.IllegalArgumentException("Status line may not be null");
+            if (statusline == null)
+            {
+                throw new java.lang.IllegalArgumentException("Status line may not be null");
+            }
         }
 
         public BasicHttpResponse(ProtocolVersion ver, int code, string reason)
@@ -27,14 +22,10 @@ namespace org.apache.http.message
             {
                 throw new java.lang.IllegalArgumentException("Status code may not be negative");
             }
-            _version = ver;
-            _code = code;
-            _reason = reason;
         }
 
         public void setEntity(HttpEntity entity)
         {
-            _entity = entity;
         }
     }
 }

@@ -5,11 +5,8 @@ namespace org.apache.pdfbox.rendering
 {
     public class PDFRenderer
     {
-        private readonly PDDocument _document;
-
         public PDFRenderer(PDDocument document)
         {
-            _document = document;
         }
 
         public java.awt.image.BufferedImage renderImage(int pageIndex)

@@ -1,5 +1,5 @@
-// Stand-in for MahApps.Metro: the program imports the namespace MahApps.Metro.Controls.Dialogs but
-// uses none of its types; this internal type only makes the namespace exist.
+// Stand-in for MahApps.Metro: the program imports the namespaces MahApps.Metro.Controls and
+// MahApps.Metro.Controls.Dialogs but uses none of their types; this internal type makes both exist.
 namespace MahApps.Metro.Controls.Dialogs
 {
     internal static class DialogsNamespace

@@ -3,11 +3,8 @@ namespace com.nortetor.cordage.asendia.ws
 {
     public class AsendiaApi
     {
-        private readonly AsendiaAccount account;
-
         public AsendiaApi(AsendiaAccount account)
         {
-            this.account = account;
         }
 
         /// <summary>Asks Asendia whether the account signs in; the stand-in cannot ask and throws.</summary>

@@ -3,11 +3,8 @@ namespace com.nortetor.cordage.dhl.de
 {
     public class DhlDeApi
     {
-        private readonly DhlDeAccount account;
-
         public DhlDeApi(DhlDeAccount account)
         {
-            this.account = account;
         }
 
         /// <summary>The service version, which only a signed-in account gets; the stand-in cannot ask and throws.</summary>

@@ -3,12 +3,9 @@ namespace com.nortetor.cordage.easypost.ws
 {
     public class EasyPostApi
     {
-        private readonly EasyPostAccount account;
-
         /// <summary>The real service reads the account's carrier account ids here; the stand-in leaves them as they are.</summary>
         public EasyPostApi(EasyPostAccount account)
         {
-            this.account = account;
         }
 
         /// <summary>Scan forms (manifests) for the shipped orders; none, as EasyPost cannot be reached.</summary>

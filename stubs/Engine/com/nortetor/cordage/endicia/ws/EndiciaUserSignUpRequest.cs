@@ -7,50 +7,25 @@ namespace com.nortetor.cordage.endicia.ws
 {
     public class EndiciaUserSignUpRequest
     {
+        // EndiciaService.signUp reaches no server, so these settings are taken and never read: nothing is kept.
+
         public class SecuritySettings
         {
-            private readonly string passPhrase;
-            private readonly string password;
-            private readonly string securityQuestion;
-            private readonly string answer;
-
             public SecuritySettings(string passPhrase, string password, string securityQuestion, string answer)
             {
-                this.passPhrase = passPhrase;
-                this.password = password;
-                this.securityQuestion = securityQuestion;
-                this.answer = answer;
             }
         }
 
         public class PaymentSettings
         {
-            private readonly string creditCardNumber;
-            private readonly CreditCardType creditCardType;
-            private readonly string expirationMonth;
-            private readonly string expirationYear;
-            private readonly OrderAddress billingAddress;
-            private readonly PaymentType paymentType;
-            private readonly string checkingAccountNumber;
-            private readonly string routingNumber;
-            private readonly BillingType billingType;
-            private string contractId;
-
             public PaymentSettings(string creditCardNumber, CreditCardType creditCardType, string expirationMonth, string expirationYear,
                 OrderAddress billingAddress, PaymentType paymentType, string checkingAccountNumber, string routingNumber, BillingType billingType)
             {
-                this.creditCardNumber = creditCardNumber;
-                this.creditCardType = creditCardType;
-                this.expirationMonth = expirationMonth;
-                this.expirationYear = expirationYear;
-                this.billingAddress = billingAddress;
-                this.paymentType = paymentType;
-                this.checkingAccountNumber = checkingAccountNumber;
-                this.routingNumber = routingNumber;
-                this.billingType = billingType;
             }
 
-            public void setContractId(string value) => contractId = value;
+            public void setContractId(string value)
+            {
+            }
         }
 
         public sealed class PaymentType

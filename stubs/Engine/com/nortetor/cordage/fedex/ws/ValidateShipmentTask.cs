@@ -5,13 +5,8 @@ namespace com.nortetor.cordage.fedex.ws
 {
     public class ValidateShipmentTask
     {
-        private readonly FedExShipModule _module;
-        private readonly long _orderId;
-
         public ValidateShipmentTask(FedExShipModule module, long orderId)
         {
-            _module = module;
-            _orderId = orderId;
         }
 
         public BackgroundTask asBackgroundTask() => new BackgroundTask(run);

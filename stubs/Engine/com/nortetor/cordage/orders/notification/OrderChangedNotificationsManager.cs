@@ -3,10 +3,14 @@ namespace com.nortetor.cordage.orders.notification
 {
     public abstract class OrderChangedNotificationsManager
     {
-        private bool _observing;
+        // The stand-in gathers no changes, so observing changes nothing.
+        public void observe()
+        {
+        }
 
-        public void observe() => _observing = true;
-        public void stopObserving() => _observing = false;
+        public void stopObserving()
+        {
+        }
 
         /// <summary>Drops changes gathered but not handed on yet; the stand-in gathers none.</summary>
         public void reset()

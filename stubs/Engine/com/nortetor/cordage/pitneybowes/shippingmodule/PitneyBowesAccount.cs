@@ -10,7 +10,6 @@ namespace com.nortetor.cordage.pitneybowes.shippingmodule
         private bool _deliveryConfirmation;
         private bool _strictAddressValidation;
         private bool _testMode;
-        private bool _testEnvironment;
 
         public PitneyBowesAccount(PitneyBowesShipModule module) : base(module)
         {
@@ -30,7 +29,9 @@ namespace com.nortetor.cordage.pitneybowes.shippingmodule
         public bool isTestMode() => _testMode;
         public void setTestMode(bool testMode) => _testMode = testMode;
 
-        /// <summary>Whether the account works against the carrier's sandbox service.</summary>
-        public void setTestEnvironment(bool testEnvironment) => _testEnvironment = testEnvironment;
+        /// <summary>Whether the account works against the carrier's sandbox service; the stand-in reaches neither service.</summary>
+        public void setTestEnvironment(bool testEnvironment)
+        {
+        }
     }
 }

@@ -20,15 +20,10 @@ namespace com.nortetor.cordage.plugins.automation
         /// <summary>A copy of the recipes (Recipe elements) in the order they were added.</summary>
         public java.util.List getRecipes()
         {
-            var list = new java.util.ArrayList();
             lock (_recipes)
             {
-                foreach (var recipe in _recipes)
-                {
-                    list.add(recipe);
-                }
+                return new java.util.ArrayList(_recipes);
             }
-            return list;
         }
 
         public Recipe getRecipeByName(string name)

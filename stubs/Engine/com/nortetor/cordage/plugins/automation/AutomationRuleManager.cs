@@ -58,15 +58,10 @@ namespace com.nortetor.cordage.plugins.automation
         /// <summary>A copy of the rules (AutomationRule elements) in their running order.</summary>
         public java.util.List getRules()
         {
-            var list = new java.util.ArrayList();
             lock (_rules)
             {
-                foreach (var rule in _rules)
-                {
-                    list.add(rule);
-                }
+                return new java.util.ArrayList(_rules);
             }
-            return list;
         }
 
         /// <summary>Runs a rule on an order by hand (its hotkey): when its filters accept the order, its actions change it.</summary>

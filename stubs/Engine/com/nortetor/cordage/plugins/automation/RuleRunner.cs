@@ -3,7 +3,6 @@ using System;
 using System.Linq;
 using com.nortetor.cordage.orders;
 using com.nortetor.cordage.plugins.automation.enums;
-using com.nortetor.cordage.plugins.automation.wizard.action;
 using com.nortetor.cordage.plugins.automation.wizard.action.box;
 using com.nortetor.cordage.plugins.automation.wizard.action.item;
 using com.nortetor.cordage.plugins.automation.wizard.action.order;
@@ -111,9 +110,7 @@ namespace com.nortetor.cordage.plugins.automation
                         break;
                     }
                     if (tags.getCommand() == SetTagsOrderAction.ActionCommand.SET) order.setTags(new string[0]);
-                    var list = new java.util.ArrayList();
-                    names.ForEach(t => list.add(t));
-                    order.addTags(list);
+                    order.addTags(new java.util.ArrayList(names));
                     break;
             }
         }

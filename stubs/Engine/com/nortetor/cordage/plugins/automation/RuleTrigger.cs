@@ -7,8 +7,6 @@ namespace com.nortetor.cordage.plugins.automation
         public static readonly RuleTrigger BEFORE_SHIPPING = new RuleTrigger("BEFORE_SHIPPING", "Before shipping");
         public static readonly RuleTrigger INCOMING_ORDER_IN_VIEW = new RuleTrigger("INCOMING_ORDER_IN_VIEW", "Incoming order in the view");
 
-        private static readonly RuleTrigger[] All = { MANUAL, BEFORE_SHIPPING, INCOMING_ORDER_IN_VIEW };
-
         private readonly string _name;
         private readonly string _displayName;
 
@@ -18,9 +16,6 @@ namespace com.nortetor.cordage.plugins.automation
             _displayName = displayName;
         }
 
-        public static RuleTrigger[] values() => (RuleTrigger[])All.Clone();
-
-        public string name() => _name;
         public string getDisplayName() => _displayName;
         public override string ToString() => _name;
     }

@@ -50,7 +50,6 @@ namespace com.nortetor.cordage.plugins.genie
 
             internal int Bit { get; }
 
-            public string name() => _name;
             public override string ToString() => _name;
         }
     }

@@ -10,12 +10,10 @@ namespace com.nortetor.cordage.plugins.ordermaps
     {
         public virtual java.util.List getMaps()
         {
-            var list = new java.util.ArrayList();
             lock (Maps)
             {
-                Maps.ForEach(map => list.add(map));
+                return new java.util.ArrayList(Maps);
             }
-            return list;
         }
 
         /// <summary>A free name for a copy of a map: "name copy", then "name copy 2", ...</summary>

@@ -9,8 +9,6 @@ namespace com.nortetor.cordage.readycloud.models
     public class Contact : ModelEntry
     {
         private readonly List<OrderAddress> _addresses = new List<OrderAddress>();
-        private DBLong _readyCloudId = DBLong.UNSET;
-        private DBString _url = DBString.UNSET;
         private DBString _firstName = DBString.UNSET;
         private DBString _lastName = DBString.UNSET;
         private DBString _description = DBString.UNSET;
@@ -20,8 +18,10 @@ namespace com.nortetor.cordage.readycloud.models
         {
         }
 
-        public DBLong getReadyCloudId() => _readyCloudId;
-        public DBString getUrl() => _url;
+        // The contact's id and address at the cloud service; the stand-in reaches no service, so they stay unset.
+        public DBLong getReadyCloudId() => DBLong.UNSET;
+        public DBString getUrl() => DBString.UNSET;
+
         public DBString getFirstName() => _firstName;
         public void setFirstName(DBString firstName) => _firstName = firstName;
         public DBString getLastName() => _lastName;

@@ -5,24 +5,13 @@ namespace com.nortetor.cordage.readycloud.models
 {
     public class Organization
     {
-        private readonly DBLong _readyCloudId = DBLong.UNSET;
-        private readonly DBType _name = DBString.UNSET;
-        private DBType _url = DBString.UNSET;
+        // The organization's id and name come from the cloud service; the stand-in reaches no service, so they stay unset.
+        public DBLong getReadyCloudId() => DBLong.UNSET;
+        public DBType getName() => DBString.UNSET;
 
-        public Organization()
+        /// <summary>The address requests for the organization go to; the stand-in sends none, so it is not kept.</summary>
+        public void setUrl(DBType url)
         {
         }
-
-        public Organization(DBLong readyCloudId, DBType name, DBType url)
-        {
-            _readyCloudId = readyCloudId;
-            _name = name;
-            _url = url;
-        }
-
-        public DBLong getReadyCloudId() => _readyCloudId;
-        public DBType getName() => _name;
-        public DBType getUrl() => _url;
-        public void setUrl(DBType url) => _url = url;
     }
 }

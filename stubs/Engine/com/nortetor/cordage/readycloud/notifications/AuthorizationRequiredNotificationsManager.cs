@@ -3,10 +3,14 @@ namespace com.nortetor.cordage.readycloud.notifications
 {
     public abstract class AuthorizationRequiredNotificationsManager
     {
-        private bool _observing;
+        // The stand-in reaches no service, so there is nothing to observe.
+        public void observe()
+        {
+        }
 
-        public void observe() => _observing = true;
-        public void stopObserving() => _observing = false;
+        public void stopObserving()
+        {
+        }
 
         /// <summary>Called when the cloud service refuses the session; the stand-in reaches no service, so never.</summary>
         protected abstract void handler();

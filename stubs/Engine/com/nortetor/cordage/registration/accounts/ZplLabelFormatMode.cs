@@ -25,7 +25,6 @@ namespace com.nortetor.cordage.registration.accounts
 
         public static ZplLabelFormatMode[] values() => (ZplLabelFormatMode[])All.Clone();
 
-        public string name() => _name;
         public string getDisplayName() => _displayName;
         public string getTooltip() => _tooltip;
         public override string ToString() => _name;

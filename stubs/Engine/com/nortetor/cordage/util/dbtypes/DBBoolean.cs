@@ -1,6 +1,4 @@
 // Stand-in for the shipping engine (com.nortetor.*): a yes/no value that may be unset.
-using System;
-
 namespace com.nortetor.cordage.util.dbtypes
 {
     public sealed class DBBoolean : DBType

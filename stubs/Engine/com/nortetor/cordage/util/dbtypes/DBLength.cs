@@ -73,21 +73,19 @@ namespace com.nortetor.cordage.util.dbtypes
 
         public sealed class Unit
         {
-            public static readonly Unit IN = new Unit("IN", 0, "in", "Inches", 25.4m, 2, "inch", "inches", "\"");
-            public static readonly Unit CM = new Unit("CM", 1, "cm", "Centimeters", 10m, 1, "centimeter", "centimetre", "centimetres");
+            public static readonly Unit IN = new Unit("IN", "in", "Inches", 25.4m, 2, "inch", "inches", "\"");
+            public static readonly Unit CM = new Unit("CM", "cm", "Centimeters", 10m, 1, "centimeter", "centimetre", "centimetres");
 
             private static readonly Unit[] All = { IN, CM };
 
             private readonly string _name;
-            private readonly int _ordinal;
             private readonly string _abbreviation;
             private readonly string _displayName;
             private readonly string[] _aliases;
 
-            private Unit(string name, int ordinal, string abbreviation, string displayName, decimal millimetresPerUnit, int decimals, params string[] aliases)
+            private Unit(string name, string abbreviation, string displayName, decimal millimetresPerUnit, int decimals, params string[] aliases)
             {
                 _name = name;
-                _ordinal = ordinal;
                 _abbreviation = abbreviation;
                 _displayName = displayName;
                 MillimetresPerUnit = millimetresPerUnit;
@@ -101,9 +99,6 @@ namespace com.nortetor.cordage.util.dbtypes
 
             public static Unit[] values() => (Unit[])All.Clone();
 
-            public static Unit valueOf(string name) =>
-                All.FirstOrDefault(u => u._name == name) ?? throw new java.lang.IllegalArgumentException("No length unit " + name);
-
             /// <summary>A unit written after a number: name, abbreviation, display name or a usual spelling, in any case, with or without a dot.</summary>
             internal static Unit ofText(string text)
             {
@@ -112,15 +107,7 @@ namespace com.nortetor.cordage.util.dbtypes
                     .Any(alias => string.Equals(alias, key, StringComparison.OrdinalIgnoreCase) || string.Equals(alias + "s", key, StringComparison.OrdinalIgnoreCase)));
             }
 
-            public string name() => _name;
-
-            public int ordinal() => _ordinal;
-
             public string getAbbreviation() => _abbreviation;
-
-            public string getDisplayName() => _displayName;
-
-            public string toString() => _name;
 
             public override string ToString() => _name;
         }

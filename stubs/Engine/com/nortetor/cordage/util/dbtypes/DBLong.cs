@@ -16,9 +16,6 @@ namespace com.nortetor.cordage.util.dbtypes
 
         public static DBLong of(long value) => new DBLong(value);
 
-        /// <summary>Null gives an unset value.</summary>
-        public static DBLong of(java.lang.Long value) => value == null ? UNSET : new DBLong(value.longValue());
-
         /// <summary>Null or blank text gives an unset value; text that is not a whole number throws NumberFormatException.</summary>
         public static DBLong of(string value)
         {

@@ -98,23 +98,21 @@ namespace com.nortetor.cordage.util.dbtypes
 
         public sealed class Unit
         {
-            public static readonly Unit LB = new Unit("LB", 0, "lbs", "Pounds", 453.59237m, 2, "lb", "pound");
-            public static readonly Unit OZ = new Unit("OZ", 1, "oz", "Ounces", 28.349523125m, 1, "ounce");
-            public static readonly Unit KG = new Unit("KG", 2, "kg", "Kilograms", 1000m, 3, "kilogram", "kgs");
-            public static readonly Unit G = new Unit("G", 3, "g", "Grams", 1m, 0, "gram", "gr");
+            public static readonly Unit LB = new Unit("LB", "lbs", "Pounds", 453.59237m, 2, "lb", "pound");
+            public static readonly Unit OZ = new Unit("OZ", "oz", "Ounces", 28.349523125m, 1, "ounce");
+            public static readonly Unit KG = new Unit("KG", "kg", "Kilograms", 1000m, 3, "kilogram", "kgs");
+            public static readonly Unit G = new Unit("G", "g", "Grams", 1m, 0, "gram", "gr");
 
             private static readonly Unit[] All = { LB, OZ, KG, G };
 
             private readonly string _name;
-            private readonly int _ordinal;
             private readonly string _abbreviation;
             private readonly string _displayName;
             private readonly string[] _aliases;
 
-            private Unit(string name, int ordinal, string abbreviation, string displayName, decimal gramsPerUnit, int decimals, params string[] aliases)
+            private Unit(string name, string abbreviation, string displayName, decimal gramsPerUnit, int decimals, params string[] aliases)
             {
                 _name = name;
-                _ordinal = ordinal;
                 _abbreviation = abbreviation;
                 _displayName = displayName;
                 GramsPerUnit = gramsPerUnit;
@@ -135,9 +133,6 @@ namespace com.nortetor.cordage.util.dbtypes
             public static Unit ofDisplayName(string displayName) =>
                 All.FirstOrDefault(u => string.Equals(u._displayName, displayName, StringComparison.OrdinalIgnoreCase));
 
-            public static Unit valueOf(string name) =>
-                All.FirstOrDefault(u => u._name == name) ?? throw new java.lang.IllegalArgumentException("No weight unit " + name);
-
             /// <summary>A unit written after a number: name, abbreviation, display name or a usual spelling, in any case, singular or plural, with or without a dot.</summary>
             internal static Unit ofText(string text)
             {
@@ -148,13 +143,9 @@ namespace com.nortetor.cordage.util.dbtypes
 
             public string name() => _name;
 
-            public int ordinal() => _ordinal;
-
             public string getAbbreviation() => _abbreviation;
 
             public string getDisplayName() => _displayName;
-
-            public string toString() => _name;
 
             public override string ToString() => _name;
         }

@@ -1,6 +1,4 @@
 // Stand-in for Apache HttpClient/HttpCore (org.apache.http.impl.client): the base of HTTP clients: execute runs the subclass's doExecute.
-using org.apache.http;
-
 namespace org.apache.http.impl.client
 {
     public abstract class CloseableHttpClient

@@ -3,13 +3,8 @@ namespace com.nortetor.cordage.dhl.de.eu
 {
     public class DhlDeEuApi
     {
-        private readonly DhlDeAccount account;
-        private readonly DhlDeShipModule module;
-
         public DhlDeEuApi(DhlDeAccount account, DhlDeShipModule module)
         {
-            this.account = account;
-            this.module = module;
         }
 
         /// <summary>An access token for the account; the stand-in cannot ask for one and throws.</summary>

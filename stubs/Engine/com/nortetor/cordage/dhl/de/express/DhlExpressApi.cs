@@ -3,11 +3,8 @@ namespace com.nortetor.cordage.dhl.de.express
 {
     public class DhlExpressApi
     {
-        private readonly DhlDeAccount account;
-
         public DhlExpressApi(DhlDeAccount account)
         {
-            this.account = account;
         }
 
         /// <summary>Asks DHL Express whether the account signs in; the stand-in cannot ask and throws.</summary>

@@ -5,22 +5,20 @@ namespace com.nortetor.cordage.insurance.insureshield.ws
 {
     public class ClaimDetails
     {
-        private DBString _trackingNumber = DBString.UNSET;
-        private DBDate _shipDate = DBDate.UNSET;
         private DBDate _lossDate = DBDate.UNSET;
         private LossCause _lossCause;
         private CommodityType _commodity;
         private DBString _quantity = DBString.UNSET;
         private DBMoney _merchandiseAmount = DBMoney.UNSET;
-        private DBMoney _shippingAmount = DBMoney.UNSET;
         private DBString _merchandiseDescription = DBString.UNSET;
         private DBString _damageDescription = DBString.UNSET;
         private DBBoolean _repairable = DBBoolean.UNSET;
         private DBString _additionalNotes = DBString.UNSET;
 
-        public DBString getTrackingNumber() => _trackingNumber;
+        // The shipment's tracking number, ship date and shipping amount come from the insurer, which the stand-in never asks.
+        public DBString getTrackingNumber() => DBString.UNSET;
 
-        public DBDate getShipDate() => _shipDate;
+        public DBDate getShipDate() => DBDate.UNSET;
 
         public DBDate getLossDate() => _lossDate;
         public void setLossDate(DBDate value) => _lossDate = value ?? DBDate.UNSET;
@@ -37,7 +35,7 @@ namespace com.nortetor.cordage.insurance.insureshield.ws
         public DBMoney getMerchandiseAmount() => _merchandiseAmount;
         public void setMerchandiseAmount(DBMoney value) => _merchandiseAmount = value ?? DBMoney.UNSET;
 
-        public DBMoney getShippingAmount() => _shippingAmount;
+        public DBMoney getShippingAmount() => DBMoney.UNSET;
 
         public DBString getMerchandiseDescription() => _merchandiseDescription;
         public void setMerchandiseDescription(DBString value) => _merchandiseDescription = value ?? DBString.UNSET;

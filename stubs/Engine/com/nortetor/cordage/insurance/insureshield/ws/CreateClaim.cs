@@ -6,7 +6,6 @@ namespace com.nortetor.cordage.insurance.insureshield.ws
     public class CreateClaim
     {
         private readonly ClaimDetails _claimDetails;
-        private DBString _policyNumber = DBString.UNSET;
 
         public CreateClaim()
         {
@@ -20,6 +19,7 @@ namespace com.nortetor.cordage.insurance.insureshield.ws
         /// <summary>Null on a blank claim.</summary>
         public ClaimDetails getClaimDetails() => _claimDetails;
 
-        public DBString getPolicyNumber() => _policyNumber;
+        /// <summary>The policy number comes from the insurer, which the stand-in never asks: unset.</summary>
+        public DBString getPolicyNumber() => DBString.UNSET;
     }
 }

@@ -36,7 +36,7 @@ namespace com.nortetor.cordage.plugins.automation.wizard
             typeof(SetDescriptionItemAction), typeof(SetUnitPriceItemAction), typeof(SetUnitWeightItemAction));
 
         /// <summary>The filter kinds (FilterMeta) the wizard offers, the logical ones first.</summary>
-        public static readonly java.util.List availableFilters = ToList(new[]
+        public static readonly java.util.List availableFilters = new java.util.ArrayList(new[]
         {
             AllOfThemFilter.META, AnyOfThemFilter.META, WeightOrderFilter.META, ShipToCountryOrderFilter.META,
             ShippingStatusOrderFilter.META, UnitPriceItemFilter.META,
@@ -51,25 +51,7 @@ namespace com.nortetor.cordage.plugins.automation.wizard
         private string _hotkey;
         private bool _ruleEnabled = true;
 
-        private static java.util.List Classes(params System.Type[] types)
-        {
-            var list = new java.util.ArrayList();
-            foreach (var type in types)
-            {
-                list.add((java.lang.Class)type);
-            }
-            return list;
-        }
-
-        private static java.util.List ToList<T>(IEnumerable<T> values)
-        {
-            var list = new java.util.ArrayList();
-            foreach (var value in values)
-            {
-                list.add(value);
-            }
-            return list;
-        }
+        private static java.util.List Classes(params System.Type[] types) => new java.util.ArrayList(types.Select(type => (java.lang.Class)type));
 
         /// <summary>Makes the action of the given kind (its class's simple name) with the value.</summary>
         public static Action makeAction(string name, string value)
@@ -155,7 +137,7 @@ namespace com.nortetor.cordage.plugins.automation.wizard
         public void addFilter(Filter filter) => _filters.Add(filter);
         public Filter[] getFilters() => _filters.ToArray();
         public void addAction(Action action) => _actions.Add(action);
-        public java.util.List getActions() => ToList(_actions);
+        public java.util.List getActions() => new java.util.ArrayList(_actions);
         public void addTrigger(RuleTrigger trigger) => _trigger = trigger;
         public RuleTrigger getTrigger() => _trigger;
         public string getRuleUUID() => _ruleUUID;

@@ -18,7 +18,6 @@ namespace com.nortetor.cordage.plugins.modules.reports.packingslip
             _displayName = displayName;
         }
 
-        public string name() => _name;
         public string getDisplayName() => _displayName;
         public override string ToString() => _name;
     }

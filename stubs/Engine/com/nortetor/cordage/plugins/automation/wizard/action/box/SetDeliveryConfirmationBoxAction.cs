@@ -14,20 +14,10 @@ namespace com.nortetor.cordage.plugins.automation.wizard.action.box
         };
 
         /// <summary>The delivery confirmations the action can set (SupportedValue elements).</summary>
-        public static readonly java.util.List SUPPORTED_VALUES = ToList();
+        public static readonly java.util.List SUPPORTED_VALUES = new java.util.ArrayList(All);
 
         public SetDeliveryConfirmationBoxAction(string value) : base(value)
         {
-        }
-
-        private static java.util.List ToList()
-        {
-            var list = new java.util.ArrayList();
-            foreach (var value in All)
-            {
-                list.add(value);
-            }
-            return list;
         }
 
         public override string getDisplayValue()

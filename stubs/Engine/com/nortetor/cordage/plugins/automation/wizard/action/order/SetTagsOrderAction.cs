@@ -29,7 +29,6 @@ namespace com.nortetor.cordage.plugins.automation.wizard.action.order
                 _name = name;
             }
 
-            public string name() => _name;
             public override string ToString() => _name;
         }
     }

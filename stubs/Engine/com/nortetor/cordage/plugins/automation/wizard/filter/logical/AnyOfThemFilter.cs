@@ -19,14 +19,6 @@ namespace com.nortetor.cordage.plugins.automation.wizard.filter.logical
         public override FilterMeta getMeta() => META;
 
         /// <summary>The joined filters (Filter elements).</summary>
-        public java.util.List getFilters()
-        {
-            var list = new java.util.ArrayList();
-            foreach (var filter in _filters)
-            {
-                list.add(filter);
-            }
-            return list;
-        }
+        public java.util.List getFilters() => new java.util.ArrayList(_filters);
     }
 }

@@ -19,14 +19,6 @@ namespace com.nortetor.cordage.plugins.automation.wizard.filter.order
         public override FilterMeta getMeta() => META;
         public override string getValue() => string.Join(",", _viewUrls);
 
-        public java.util.List getViewUrls()
-        {
-            var list = new java.util.ArrayList();
-            foreach (var url in _viewUrls)
-            {
-                list.add(url);
-            }
-            return list;
-        }
+        public java.util.List getViewUrls() => new java.util.ArrayList(_viewUrls);
     }
 }
