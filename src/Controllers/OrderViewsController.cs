@@ -91,14 +91,13 @@ namespace ReadyShipper.Controllers {
 		}
 
 		public OrderViewFolder Add(string name, string url) {
-			var newViewFolder = new OrderViewFolder(name, url);
-
-			// Duplicates are found by OrderViewFolder equality. The returned instance is then the
-			// new one, not the stored one.
-			if (Views.Contains(newViewFolder)) {
-				return newViewFolder;
+			// A known view is looked up by its url, so no second folder is built for it.
+			var knownViewFolder = Views.FirstOrDefault(view => view.Url == url);
+			if (knownViewFolder != null) {
+				return knownViewFolder;
 			}
 
+			var newViewFolder = new OrderViewFolder(name, url);
 			Views.Add(newViewFolder);
  			ViewAdded?.Invoke(this, newViewFolder);
 
