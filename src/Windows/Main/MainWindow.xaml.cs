@@ -268,7 +268,7 @@ namespace ReadyShipper.Windows.Main
 
             return generatedProduct;
         }
-        private void _menuItemGenerateProduct_Click(object sender, RoutedEventArgs e)
+        private async void _menuItemGenerateProduct_Click(object sender, RoutedEventArgs e)
         {
             if (ViewModel.SelectedProductFolder == null)
             {
@@ -291,9 +291,9 @@ namespace ReadyShipper.Windows.Main
                 }
             }
             index++;
-            // Blocks the UI thread until the save completes, so the table refresh below sees the
-            // new product.
-            ProductController.Instance.SaveAsync(GenerateProduct(index), null).Wait();
+            // Awaited without blocking the UI thread, so the table refresh below sees the new
+            // product.
+            await ProductController.Instance.SaveAsync(GenerateProduct(index), null);
 
             RefreshProductTable();
         }
@@ -322,15 +322,15 @@ namespace ReadyShipper.Windows.Main
             viewMode.Count = 2261;
             viewMode.LoadedCount = 2260;
 
-            GlobalProgressIndicationDialog.Instance.ShowDialog();
-
-            // The dialog is closed after 5 seconds from a continuation on a pool thread, not on
-            // the UI thread.
+            // Started before the modal ShowDialog, the timer hides the dialog after 5 seconds on
+            // the UI thread, as Unlock does: the shared dialog turns Close into a cancel request.
             Task.Run(() => Task.Delay(TimeSpan.FromSeconds(5)))
                 .ContinueWith(t =>
                 {
-                    GlobalProgressIndicationDialog.Instance.Close();
+                    InUIthread(w => GlobalProgressIndicationDialog.Instance.Hide());
                 });
+
+            GlobalProgressIndicationDialog.Instance.ShowDialog();
         }
 
         private async void ExportSupportData_OnClick(object sender, RoutedEventArgs e)
