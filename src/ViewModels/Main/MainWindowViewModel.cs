@@ -572,7 +572,10 @@ namespace ReadyShipper.ViewModels.Main
 
             var knownProducts = AllProductsFolder.SkuToProductDictionary();
             var importedProducts = new ConcurrentDictionary<string, Product>();
+            var savedCount = 0;
 
+            // A folder whose size is already known raises no size change, so its count is set here.
+            ImportProductsProgress.Reset(folder.ItemsCount ?? 0);
             await CreateForEachOrderBuilder(folder)
                 .SetFolderSizeChangedAction(count => ImportProductsProgress.Reset(count))
                 .SetActionAsync(async (index, order, cancelSource) =>
@@ -590,6 +593,7 @@ namespace ReadyShipper.ViewModels.Main
                             continue;
                         }
 
+                        Interlocked.Increment(ref savedCount);
                         _uiContext.SendIfContextExists(x =>
                         {
                             AllProductsFolder.Add(new ProductViewModel(savedProduct));
@@ -602,7 +606,7 @@ namespace ReadyShipper.ViewModels.Main
                 .SetCancellationTokenSource(cancelToken)
                 .Run();
 
-            MainWindow.AddLogWithDispatcher($"{importedProducts.Count} product(s) were imported from the orders of {folder.Title}.", SeverityLevel.Warn);
+            MainWindow.AddLogWithDispatcher($"{savedCount} product(s) were imported from the orders of {folder.Title}.", SeverityLevel.Warn);
         }
 
         #endregion
