@@ -1,7 +1,9 @@
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Input;
 using ReadyShipper.Enumerators;
 using ReadyShipper.ViewModels.Import;
+using ReadyShipper.Windows.Main;
 using ReadyShipper.Windows.MapWizard;
 
 namespace ReadyShipper.Windows.Import
@@ -34,6 +36,8 @@ namespace ReadyShipper.Windows.Import
         {
             InitializeComponent();
             DataContext = ViewModel = new ImportViewModel();
+            // Escape on the keyed-import page goes back to the maps; the page lives in this window.
+            InputBindings.Add(new KeyBinding(MainWindow.GoToKeyedImportPageBackCommand, Key.Escape, ModifierKeys.None) { CommandParameter = MainWindow.Instance });
         }
 
         public static ImportOrderWindow Instance => _instance ?? (_instance = new ImportOrderWindow());

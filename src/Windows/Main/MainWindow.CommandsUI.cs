@@ -393,7 +393,8 @@ namespace ReadyShipper.Windows.Main
 
         private void GoToKeyedImportPageBack()
         {
-            ImportOrderWindow.Instance.Show(ImportMapWizardPages.MapsPage);
+            // Show would only focus the import window, which is open on the keyed-import page.
+            ImportOrderWindow.Instance.NavigateToMainPage();
         }
         #endregion key navigation
 

@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using com.nortetor.cordage.notificationcenter;
@@ -140,7 +139,6 @@ namespace ReadyShipper.Windows.Main
             InspectorPanel.SetBinding(InspectorControl.ModeProperty, new Binding(nameof(MainWindowViewModel.InspectorMode)) { Source = ViewModel });
 
             BuildOrderColumns(ViewSettingsViewModelFactory.OfOrder(null));
-            InputBindings.Add(new KeyBinding(GoToKeyedImportPageBackCommand, Key.Escape, ModifierKeys.None) { CommandParameter = this });
 
             _mainGridResfreshingSubject.Subscribe(v => PerformMainGridRefreshing().Wait());
             SubscribeEvents();
