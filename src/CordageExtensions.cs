@@ -149,6 +149,24 @@ namespace ReadyShipper
                        ? (DateTime?) null
                        : valueToCheck.ToNativeDateTime();
         }
+
+        /// <summary>
+        /// Returns null or the time of day ("HH:mm:ss") as a TimeSpan if original value is null or unset
+        /// </summary>
+        public static TimeSpan? ToNativeNullableTimeSpan(this DBTimeOfDay valueToCheck)
+        {
+            return valueToCheck is null || !valueToCheck.isSet()
+                       ? (TimeSpan?) null
+                       : TimeSpan.Parse(valueToCheck.toString(), CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Converts a nullable TimeSpan to a time of day of its hours, minutes and seconds, unset for null
+        /// </summary>
+        public static DBTimeOfDay ToCordageTimeOfDay(this TimeSpan? value)
+        {
+            return value.HasValue ? DBTimeOfDay.of(value.Value.Hours, value.Value.Minutes, value.Value.Seconds) : DBTimeOfDay.UNSET;
+        }
         
         /// <summary>
         /// Executes ToString with preferred unit or default if original value is null or unset

@@ -139,9 +139,27 @@ namespace ReadyShipper.Model
 			_methods.Add(o => o.FedExEmailNotificationsNotifyOtherEmail, FedExFieldDescriptions.EmailNotificationsNotifyOtherEmail);
 			_methods.Add(o => o.UspsBypassAddressValidation, UspsFieldDescriptions.BypassAddressValidation);
 			_methods.Add(o => o.DhlCustomsDeclarable, DhlFieldDescriptions.Order.CustomsDeclarable);
+			_methods.Add(o => o.UpsInternationalCommercialInvoiceContentType, UpsFieldDescriptions.InternationalCommercialInvoiceContentType);
+			_methods.Add(o => o.UpsInternationalSEDFilingOption, UpsFieldDescriptions.InternationalSEDFilingOption);
+			_methods.Add(o => o.UpsInternationalSEDInBondCode, UpsFieldDescriptions.InternationalSEDInBondCode);
+			_methods.Add(o => o.UpsInternationalSEDLicenseExceptionCode, UpsFieldDescriptions.InternationalSEDLicenseExceptionCode);
+			_methods.Add(o => o.UpsOnCallPickupLocation, UpsFieldDescriptions.OnCallPickupLocation);
+			_methods.Add(o => o.UpsOnCallPickupSuiteOrRoom, UpsFieldDescriptions.OnCallPickupSuiteOrRoom);
+			_methods.Add(o => o.UpsOnCallPickupFloor, UpsFieldDescriptions.OnCallPickupFloor);
+			_methods.Add(o => o.UpsOnCallPickupContactName, UpsFieldDescriptions.OnCallPickupContactName);
+			_methods.Add(o => o.UpsOnCallPickupContactPhone, UpsFieldDescriptions.OnCallPickupContactPhone);
+			_methods.Add(o => o.UpsSaturdayDelivery, UpsFieldDescriptions.SaturdayDelivery);
+			_methods.Add(o => o.UpsQuantumViewOverride, UpsFieldDescriptions.QuantumViewOverride);
+			_methods.Add(o => o.UpsQuantumViewNotificationEmails, UpsFieldDescriptions.QuantumViewNotificationEmails);
 			_methods.Add(o => o.FedExInternationalExportLicenseDate,
 				s => FedExFieldDescriptions.InternationalExportLicenseDate.GetValue<NativeDBDate>(s, false)?.CordageValue.ToNativeNullableDateTime(),
 				(s, v) => FedExFieldDescriptions.InternationalExportLicenseDate.SetValue(s, v.HasValue ? DBDate.of(v.Value.ToJodaDateTime()) : DBDate.UNSET));
+			_methods.Add(o => o.UpsOnCallPickupEarliestTimeReady,
+				s => UpsFieldDescriptions.OnCallPickupEarliestTimeReady.GetValue<DBTimeOfDay>(s, false).ToNativeNullableTimeSpan(),
+				(s, v) => UpsFieldDescriptions.OnCallPickupEarliestTimeReady.SetValue(s, v.ToCordageTimeOfDay()));
+			_methods.Add(o => o.UpsOnCallPickupLatestTimeReady,
+				s => UpsFieldDescriptions.OnCallPickupLatestTimeReady.GetValue<DBTimeOfDay>(s, false).ToNativeNullableTimeSpan(),
+				(s, v) => UpsFieldDescriptions.OnCallPickupLatestTimeReady.SetValue(s, v.ToCordageTimeOfDay()));
 		}
 
 		public Order()
@@ -289,6 +307,21 @@ namespace ReadyShipper.Model
 		public bool? UspsBypassAddressValidation { get => GetCordageField<bool?>(); set => Set(value); }
 		public bool? DhlCustomsDeclarable { get => GetCordageField<bool?>(); set => Set(value); }
 		public DateTime? FedExInternationalExportLicenseDate { get => GetCordageField<DateTime?>(); set => Set(value); }
+
+		public string UpsInternationalCommercialInvoiceContentType { get => GetCordageField<string>(); set => Set(value); }
+		public string UpsInternationalSEDFilingOption { get => GetCordageField<string>(); set => Set(value); }
+		public string UpsInternationalSEDInBondCode { get => GetCordageField<string>(); set => Set(value); }
+		public string UpsInternationalSEDLicenseExceptionCode { get => GetCordageField<string>(); set => Set(value); }
+		public TimeSpan? UpsOnCallPickupEarliestTimeReady { get => GetCordageField<TimeSpan?>(); set => Set(value); }
+		public TimeSpan? UpsOnCallPickupLatestTimeReady { get => GetCordageField<TimeSpan?>(); set => Set(value); }
+		public string UpsOnCallPickupLocation { get => GetCordageField<string>(); set => Set(value); }
+		public string UpsOnCallPickupSuiteOrRoom { get => GetCordageField<string>(); set => Set(value); }
+		public string UpsOnCallPickupFloor { get => GetCordageField<string>(); set => Set(value); }
+		public string UpsOnCallPickupContactName { get => GetCordageField<string>(); set => Set(value); }
+		public string UpsOnCallPickupContactPhone { get => GetCordageField<string>(); set => Set(value); }
+		public bool? UpsSaturdayDelivery { get => GetCordageField<bool?>(); set => Set(value); }
+		public bool? UpsQuantumViewOverride { get => GetCordageField<bool?>(); set => Set(value); }
+		public string UpsQuantumViewNotificationEmails { get => GetCordageField<string>(); set => Set(value); }
 
 		#endregion
 

@@ -127,6 +127,17 @@ namespace Shipping.Tests
             Assert.Throws<ArgumentNullException>(() => DBDate.UNSET.ToNativeDateTime());
         }
 
+        // Job: a UPS on-call pickup time typed in the inspector goes into the engine and is read back.
+        [Fact]
+        public void TimeSpan_ThroughDBTimeOfDay_ComesBackAndNullStaysUnset()
+        {
+            var ready = new TimeSpan(9, 30, 15);
+
+            Assert.Equal(ready, ((TimeSpan?)ready).ToCordageTimeOfDay().ToNativeNullableTimeSpan());
+            Assert.False(((TimeSpan?)null).ToCordageTimeOfDay().isSet());
+            Assert.Null(DBTimeOfDay.UNSET.ToNativeNullableTimeSpan());
+        }
+
         // Job: a field value crosses from .NET into the engine and back (FieldDescription, address fields).
         [Fact]
         public void ToCordageTypeThenToNativeType_GivesTheValueBack()

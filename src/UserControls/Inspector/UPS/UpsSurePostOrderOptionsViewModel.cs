@@ -5,9 +5,10 @@ using ReadyShipper.ViewModels.Inspector.Sections;
 namespace ReadyShipper.UserControls.Inspector.UPS
 {
     /// <summary>
-    /// UPS SurePost options of the selected orders, shown for UPS orders shipped by SurePost.
+    /// UPS SurePost options of the selected orders, shown for UPS orders shipped by SurePost: the
+    /// UPS options, in the same view.
     /// </summary>
-    public class UpsSurePostOrderOptionsViewModel : InspectorOrderSectionViewModel
+    public class UpsSurePostOrderOptionsViewModel : UpsOrderOptionsViewModel
     {
         public UpsSurePostOrderOptionsViewModel(BulkObservableCollection<Order> orders, ConcurrentBulkObservableCollection<IssueRootViewModel> issues)
             : base(orders, issues)

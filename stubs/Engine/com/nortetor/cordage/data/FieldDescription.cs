@@ -1,4 +1,4 @@
-// Stand-in for the shipping engine (com.nortetor.*): describes one editable field of an order or box (its property and parent field).
+// Stand-in for the shipping engine (com.nortetor.*): describes one editable field of an order or box (its property, parent field and choice list).
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
@@ -13,11 +13,14 @@ namespace com.nortetor.cordage.data
 
         private readonly string _propertyName;
         private readonly FieldDescription _parent;
+        private readonly object[] _options;
 
-        public FieldDescription(string propertyName, FieldDescription parent = null)
+        /// <summary>A field of the entry (or of the parent field's value); options, its choice list, if it has one.</summary>
+        public FieldDescription(string propertyName, FieldDescription parent = null, params object[] options)
         {
             _propertyName = propertyName;
             _parent = parent;
+            _options = options;
         }
 
         public string getName() => _propertyName;
@@ -41,8 +44,8 @@ namespace com.nortetor.cordage.data
 
         public bool isEnabled(object entry) => true;
 
-        /// <summary>The values the field may take for the entry: the stand-in knows no choice lists, so none.</summary>
-        public java.util.List getOptions(object entry) => new java.util.ArrayList();
+        /// <summary>The values the field may take for the entry: its choice list, none for a field without one.</summary>
+        public java.util.List getOptions(object entry) => new java.util.ArrayList(_options);
 
         /// <summary>The value on the entry, or on the parent field's value when there is one.</summary>
         public object getValue(object entry)
@@ -86,7 +89,7 @@ namespace com.nortetor.cordage.data
         }
 
         /// <summary>A builder for a changed copy of this description.</summary>
-        public Builder copy() => new Builder(_propertyName, _parent);
+        public Builder copy() => new Builder(_propertyName, _parent, _options);
 
         private object Owner(object entry) => _parent == null || entry == null ? entry : _parent.getValue(entry) ?? entry;
 
@@ -107,11 +110,13 @@ namespace com.nortetor.cordage.data
         {
             private readonly string _propertyName;
             private FieldDescription _parent;
+            private readonly object[] _options;
 
-            internal Builder(string propertyName, FieldDescription parent)
+            internal Builder(string propertyName, FieldDescription parent, object[] options)
             {
                 _propertyName = propertyName;
                 _parent = parent;
+                _options = options;
             }
 
             /// <summary>With a null parent the field is read and written on the order itself.</summary>
@@ -121,7 +126,7 @@ namespace com.nortetor.cordage.data
                 return this;
             }
 
-            public FieldDescription build() => new FieldDescription(_propertyName, _parent);
+            public FieldDescription build() => new FieldDescription(_propertyName, _parent, _options);
         }
     }
 }
