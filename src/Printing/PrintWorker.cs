@@ -387,8 +387,9 @@ namespace ReadyShipper.Printing
 					? PrepareRawDataToPrint(order.CordageOrder)
 					: LockAndPrepareRawDataToPrint(order);
 
-				// LockAndPrepareRawDataToPrint gives no data when the order lock yields no order.
-				if (rawData == null)
+				// LockAndPrepareRawDataToPrint gives no data when the order lock yields no order,
+				// and an order with no ZPL label gives an empty list.
+				if (rawData == null || rawData.Count == 0)
 				{
 					op.FailureCallback?.Invoke();
 					return PrintResult.Failed;
@@ -399,6 +400,10 @@ namespace ReadyShipper.Printing
 				if (result == PrintResult.Succeeded)
 				{
 					MessagePosted?.Invoke($"Order <i>{order.OrderNumber}</i> printed in ZPL format.", SeverityLevel.Warn, Brushes.Green);
+				}
+				else if (result == PrintResult.Failed)
+				{
+					PrintingFailed?.Invoke($"There was an error trying to {op.GetDescription()}.");
 				}
 
 				return result;

@@ -1,10 +1,15 @@
+using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using ReadyShipper.Enumerators;
+using ReadyShipper.Model;
+using ReadyShipper.Model.Filters;
 using ReadyShipper.Model.Folders;
 using ReadyShipper.Printing;
 using ReadyShipper.ViewModels.Folders;
+using ReadyShipper.ViewModels.Folders.Reports;
 using ReadyShipper.ViewModels.Reports;
 using Xunit;
 using static Shipping.Tests.DataTestSupport;
@@ -77,6 +82,54 @@ namespace Shipping.Tests
             folders.Remove(inbox);
 
             Assert.Equal(new CompactOrderFolder[] { allOrders }, report.BaseFolders);
+        }
+    }
+
+    /// <summary>
+    /// The report folders' queries: ReportViewModel.ApplyOptions puts the Default range into the
+    /// folder, the packing slip's folder-based ranges copy the base folder's filters into it.
+    /// </summary>
+    public class ReportFolderQueryTests
+    {
+        private static readonly DateTime Start = new DateTime(2024, 3, 2);
+        private static readonly DateTime End = new DateTime(2024, 3, 5, 23, 59, 59);
+
+        // Job: a Shipped Manifest over a date range lists the orders shipped in it.
+        [Fact]
+        public void ShipManifest_DateRange_IsOfTheShipDate()
+        {
+            var folder = Bare<ShipManifestFolderViewModel>(("<Filter>k__BackingField", NewFilter()));
+
+            folder.ApplyDateRange(Start, End);
+
+            Assert.Equal(new Dictionary<string, string> { ["shipped_at__gte"] = Utc(Start), ["shipped_at__lte"] = Utc(End) }, folder.Filter.RC.Filters);
+        }
+
+        // Job: packing slips of an Order View, then over a date range, then of an Order View again.
+        [Fact]
+        public void PackingSlip_EachRunKeepsNoFilterOfTheRunBefore()
+        {
+            var folder = Bare<PackingSlipFolderViewModel>(("<Filter>k__BackingField", NewFilter()), ("_appliedKeys", new HashSet<string>()));
+            var view = Bare<InboxFolderViewModel>(("<Filter>k__BackingField", NewFilter()));
+            view.Filter.RC.Put("status", "open");
+
+            folder.ApplyFilters(new List<CompactOrderFolder> { view });
+            folder.ApplyDateRange(Start, End);
+            var dated = new Dictionary<string, string>(folder.Filter.RC.Filters);
+            folder.ApplyFilters(new List<CompactOrderFolder> { view });
+
+            Assert.Equal(new Dictionary<string, string> { ["ordered_at__gte"] = Utc(Start), ["ordered_at__lte"] = Utc(End) }, dated);
+            Assert.Equal(new Dictionary<string, string> { ["status"] = "open" }, folder.Filter.RC.Filters);
+        }
+
+        private static FolderFilter<Order, NativeFilter<Order>, ReadyCloudOrderFilter> NewFilter()
+        {
+            return new FolderFilter<Order, NativeFilter<Order>, ReadyCloudOrderFilter>();
+        }
+
+        private static string Utc(DateTime local)
+        {
+            return local.ToUniversalTime().ToString("yyyy-MM-dd'T'HH:mm:ss'Z'");
         }
     }
 }

@@ -441,10 +441,13 @@ namespace ReadyShipper.Windows.Main
 
         private async Task ExportReportAsCsvWithDialog(string selectedFile, ReportViewModel report)
         {
+            var exportTask = report.ExportReportAsCsvAsync(selectedFile);
             await PerformActionWithInfinityProgressDialog(
                 "Report Export",
                 "Data gathering",
-                report.ExportReportAsCsvAsync(selectedFile));
+                exportTask);
+            // The dialog swallows the export's error; awaiting the export itself passes it on.
+            await exportTask;
         }
 
         public async Task<IEnumerable<ReadyShipper.Model.Order>> PerformReportPreparationAsync(CompactOrderFolder folder)
@@ -516,8 +519,8 @@ namespace ReadyShipper.Windows.Main
             Func<ReadyShipper.Model.Order, Boolean> shouldIncludeFunc)
         {
             // Keyed by the selection index so that concurrent callbacks can add safely; a
-            // duplicate index keeps its first order. A dictionary does not preserve selection
-            // order, and the filter is applied lazily when the result is enumerated.
+            // duplicate index keeps its first order. The orders are put back in selection order,
+            // and the filter is applied lazily when the result is enumerated.
             var orders = new ConcurrentDictionary<Int32, ReadyShipper.Model.Order>();
             await this.ForEachSelectedOrder<ReportOrdersLoadingViewModel>(
                 reportName,
@@ -529,7 +532,7 @@ namespace ReadyShipper.Windows.Main
                     orders.TryAdd(index, order);
                 });
 
-            return orders.Select(pair => pair.Value).Where(shouldIncludeFunc);
+            return orders.OrderBy(pair => pair.Key).Select(pair => pair.Value).Where(shouldIncludeFunc);
         }
 
         private void EmulateInvalidAuthorizationMenuItem_OnClick(object sender, RoutedEventArgs e)

@@ -223,33 +223,41 @@ namespace ReadyShipper.Windows.Main
             // The callback runs concurrently, so results go into a ConcurrentBag. The bag's order
             // is not the selection order.
             var newOrders = new ConcurrentBag<Order>();
-            await this.ForEachSelectedOrder<ViewModels.Dialogs.Progress.ReturnLabelCreationViewModel>(
-                (index, order, cancelToken, uiWrapper) =>
-                {
-                    if (cancelToken?.IsCancellationRequested == true)
-                        return;
+            try
+            {
+                BeginOperation();
+                await this.ForEachSelectedOrder<ViewModels.Dialogs.Progress.ReturnLabelCreationViewModel>(
+                    (index, order, cancelToken, uiWrapper) =>
+                    {
+                        if (cancelToken?.IsCancellationRequested == true)
+                            return;
                     
-                    if (!order.Shipped)
-                    {
-                        AddErrorLogWithDispatcher($"Order <b>{order.OrderNumber}</b> wasn't shipped yet. Skipped return label creation.");
-                        return;
-                    }
+                        if (!order.Shipped)
+                        {
+                            AddErrorLogWithDispatcher($"Order <b>{order.OrderNumber}</b> wasn't shipped yet. Skipped return label creation.");
+                            return;
+                        }
 
-                    // A global cancel request is turned into a token cancel, so the remaining
-                    // callbacks stop at the first check.
-                    if (_doCancelCommand && (!cancelToken?.IsCancellationRequested ?? false))
-                    {
-                        cancelToken?.Cancel();
-                        return;
-                    }
+                        // A global cancel request is turned into a token cancel, so the remaining
+                        // callbacks stop at the first check.
+                        if (_doCancelCommand && (!cancelToken?.IsCancellationRequested ?? false))
+                        {
+                            cancelToken?.Cancel();
+                            return;
+                        }
 
-                    var newOrder = CreateReturnLabel(order);
-                    if (newOrder == null)
-                        return;
+                        var newOrder = CreateReturnLabel(order);
+                        if (newOrder == null)
+                            return;
 
-                    newOrders.Add(newOrder);
+                        newOrders.Add(newOrder);
 
-                }, 5);
+                    }, 5);
+            }
+            finally
+            {
+                EndOperation();
+            }
 
             if (newOrders.IsEmpty)
             {

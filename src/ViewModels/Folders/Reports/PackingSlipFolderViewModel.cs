@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using ReadyShipper.Model.Folders;
 using ReadyShipper.ReadyCloud.Orders;
@@ -16,16 +17,22 @@ namespace ReadyShipper.ViewModels.Folders.Reports
         }
 
         /// <summary>
-        /// Replaces the ReadyCloud filter values taken from earlier folders with those of the given
-        /// folders; the date range of the report stays.
+        /// The report's own date range replaces the filter values taken from earlier folders.
+        /// </summary>
+        public override void ApplyDateRange(DateTime? start, DateTime? end)
+        {
+            ClearAppliedKeys();
+            base.ApplyDateRange(start, end);
+        }
+
+        /// <summary>
+        /// Replaces the ReadyCloud filter values taken from earlier folders, and the order date
+        /// range of an earlier run, with those of the given folders.
         /// </summary>
         public void ApplyFilters(List<CompactOrderFolder> folders)
         {
-            foreach (var key in _appliedKeys)
-            {
-                Filter.RC.Put(key, null);
-            }
-            _appliedKeys.Clear();
+            ClearAppliedKeys();
+            Filter.RC.PutOrderedAtGte(null).PutOrderedAtLte(null);
 
             foreach (var folder in folders)
             {
@@ -37,6 +44,15 @@ namespace ReadyShipper.ViewModels.Folders.Reports
             }
 
             Filter.RC.ApplyChanges();
+        }
+
+        private void ClearAppliedKeys()
+        {
+            foreach (var key in _appliedKeys)
+            {
+                Filter.RC.Put(key, null);
+            }
+            _appliedKeys.Clear();
         }
     }
 }

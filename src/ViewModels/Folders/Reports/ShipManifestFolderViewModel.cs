@@ -1,3 +1,4 @@
+using System;
 using ReadyShipper.ReadyCloud.Orders;
 
 namespace ReadyShipper.ViewModels.Folders.Reports
@@ -10,6 +11,16 @@ namespace ReadyShipper.ViewModels.Folders.Reports
         public ShipManifestFolderViewModel() : base("Ship Manifest")
         {
             Filter.RC.Put("shipped", "true").ApplyChanges();
+        }
+
+        /// <summary>
+        /// The range is of the ship date, not the order date.
+        /// </summary>
+        public override void ApplyDateRange(DateTime? start, DateTime? end)
+        {
+            Filter.RC.Put("shipped_at__gte", start?.ToUniversalTime().ToString("yyyy-MM-dd'T'HH:mm:ss'Z'"))
+                .Put("shipped_at__lte", end?.ToUniversalTime().ToString("yyyy-MM-dd'T'HH:mm:ss'Z'"))
+                .ApplyChanges();
         }
     }
 }

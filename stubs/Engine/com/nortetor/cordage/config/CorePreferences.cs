@@ -21,6 +21,7 @@ namespace com.nortetor.cordage.config
             { typeof(PrinterSetup), PrinterSetup.fromJson },
             { typeof(FolderDetails), FolderDetails.fromJson },
             { typeof(ShipFrom), shipFromFromJson },
+            { typeof(readycloud.Product), productFromJson },
         };
 
         private static readonly object NotConverted = new object();
@@ -157,6 +158,8 @@ namespace com.nortetor.cordage.config
                         ["alternate"] = shipFrom.isAlternate(),
                         ["address"] = beanToJson(shipFrom.getAddress()),
                     };
+                case readycloud.Product product:
+                    return beanToJson(product);
                 case DBWeight weight:
                     // In grams, so no decimals are lost to rounding in pounds.
                     return weight.isSet() ? new JValue(weight.toString(DBWeight.Unit.G) + " g") : JValue.CreateNull();
@@ -317,6 +320,13 @@ namespace com.nortetor.cordage.config
             var address = new OrderAddress();
             beanFromJson(token["address"], address);
             return new ShipFrom(DBString.of((string)token["id"]), address, (bool?)token["alternate"] ?? false);
+        }
+
+        private static object productFromJson(JToken token)
+        {
+            var product = new readycloud.Product();
+            beanFromJson(token, product);
+            return product;
         }
 
         // The DB values of an object that has both getX() and setX(..) for them, by X.

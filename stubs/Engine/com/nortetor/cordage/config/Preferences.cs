@@ -87,7 +87,7 @@ namespace com.nortetor.cordage.config
         public void setDeclaredValueFillingOption(DeclaredValueOption value) => set("declaredValueFillingOption", value);
         public DBString getDefaultContentType() => get("defaultContentType", DBString.UNSET);
         public void setDefaultContentType(DBString value) => set("defaultContentType", value);
-        public java.util.List getDefaultProducts() => getList("defaultProducts", typeof(object));
+        public java.util.List getDefaultProducts() => getList("defaultProducts", typeof(readycloud.Product));
         public void setDefaultProducts(java.util.List value) => set("defaultProducts", value);
 
         // Addresses
