@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
+using com.nortetor.cordage.config;
 using com.nortetor.cordage.mapwizard;
 using com.nortetor.cordage.odbc;
 using ReadyShipper.Enumerators;
@@ -10,6 +13,7 @@ using ReadyShipper.Odbc.Adapters;
 using ReadyShipper.ViewModels.Export;
 using Xunit;
 using CordageExportMap = com.nortetor.cordage.tablestorage.ExportOrderMap;
+using ExportOrderMapManager = com.nortetor.cordage.tablestorage.ExportOrderMapManager;
 using TableColumn = com.nortetor.cordage.tablestorage.TableColumn;
 using static Shipping.Tests.DataTestSupport;
 
@@ -58,6 +62,55 @@ namespace Shipping.Tests
             map.IsOdbc = false;
 
             Assert.Equal((false, true, false, false), (map.IsCsv, map.IsXml, map.IsOdbc, map.IsPartyPlanSolutionsXml));
+        }
+
+        // Job: a map made in the wizard is there after the settings are read again, and one saved
+        // to a map file and installed again has the same links and options.
+        [Fact]
+        public void SavedMap_IsReadBackWholeFromTheSettingsFileAndFromAMapFile()
+        {
+            var preferences = EnsurePreferences();
+            var cordageMap = new CordageExportMap();
+            var map = Wrap(cordageMap);
+            map.InitHeaders(new[] { new TableColumn("ID", "text"), new TableColumn("TOTAL", "text") });
+            map.InitMappings(FieldLists.ORDER);
+            map.Mappings.Single(m => m.Destination == "Order ID").ColumnName = "ID";
+            map.Mappings.Single(m => m.Destination == "Order Total").ColumnName = "TOTAL";
+            map.SaveMapping();
+            map.Sequence = new[] { "TOTAL", "ID" };
+            map.IsOdbc = true;
+            map.OdbcTable = "ORDERS_OUT";
+            map.IsTabDelimited = true;
+            var options = Bare<ExportOptionsViewModel>();
+            options.Map = map;
+            options.Name = "Kept Export";
+            Assert.True(options.SaveMap());
+            var settingsPath = Path.Combine(Path.GetTempPath(), $"settings7-{Guid.NewGuid():N}.json");
+            var mapPath = Path.Combine(Path.GetTempPath(), $"map-{Guid.NewGuid():N}.rsmap");
+            try
+            {
+                File.WriteAllBytes(settingsPath, preferences.getSerialized());
+                Bare<ExportMapsViewModel>().ExportMap("KeptExport.rsmap", mapPath);
+                var reread = new Preferences(new FileSettings(settingsPath)).getExportMaps().Cast<CordageExportMap>().Single(m => m.getName() == "Kept Export");
+                Assert.True(ExportOrderMapManager.getInstance().installMap(new java.io.File(mapPath)));
+                var installed = ExportOrderMapManager.getInstance().mapForName("Kept Export");
+
+                Assert.NotSame(cordageMap, installed);
+                Assert.Equal(Describe(map), Describe(Wrap(reread)));
+                Assert.Equal(Describe(map), Describe(Wrap(installed)));
+            }
+            finally
+            {
+                File.Delete(settingsPath);
+                File.Delete(mapPath);
+            }
+        }
+
+        private static string Describe(ExportOrderMap map)
+        {
+            map.InitMappings(FieldLists.ORDER);
+            return string.Join("|", map.Mappings.Select(m => m.ColumnName).Concat(map.CordageMap.getColumns().Select(c => c.name)).Concat(map.Sequence))
+                + $"|{map.Name}|{map.IsOdbc}|{map.OdbcTable}|{map.IsTabDelimited}";
         }
 
         internal static ExportOrderMap Wrap(CordageExportMap map)

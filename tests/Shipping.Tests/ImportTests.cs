@@ -1,6 +1,9 @@
+using System;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
 using com.nortetor.cordage.autoimport;
+using com.nortetor.cordage.config;
 using com.nortetor.cordage.mapwizard;
 using com.nortetor.cordage.orders;
 using OrderMapManager = com.nortetor.cordage.plugins.ordermaps.OrderMapManager;
@@ -172,6 +175,7 @@ namespace Shipping.Tests
         [Fact]
         public void SaveMap_StoresTheMapUnderItsNameAndBuiltInNamesAreRecognised()
         {
+            EnsurePreferences();
             var builtIn = new CordageOrderMap("Built-in Shop Orders") { isBuiltin = true };
             OrderMapManager.getInstance().addMap(builtIn);
             var cordageMap = new CordageOrderMap("");
@@ -189,6 +193,56 @@ namespace Shipping.Tests
             Assert.True(options.SaveMap());
             Assert.Same(cordageMap, OrderMapManager.getInstance().mapForName("Shop Orders 2"));
             Assert.Same(builtIn, OrderMapManager.getInstance().mapForName("Built-in Shop Orders"));
+        }
+
+        // Job: a map made in the wizard is there after the settings are read again, and one saved
+        // to a map file and installed again has the same links and options.
+        [Fact]
+        public void SavedMap_IsReadBackWholeFromTheSettingsFileAndFromAMapFile()
+        {
+            var preferences = EnsurePreferences();
+            var map = ImportWorkerTests.Wrap(new CordageOrderMap(""));
+            map.InitHeaders(new[] { new TableColumn("Id", "text"), new TableColumn("Sku1", "text"), new TableColumn("Sku3", "text") });
+            map.InitMappings(Fields);
+            map.Mappings.Single(m => m.Destination == "Order ID").SourceHeader = "Id";
+            map.Mappings.Single(m => m.Destination == "Item SKU").SourceHeader = "Sku1";
+            map.Mappings.Single(m => m.Destination == "Item SKU #3").SourceHeader = "Sku3";
+            map.SaveMapping();
+            map.IsTabDelimited = true;
+            map.SelectedEncoding = "ISO-8859-1";
+            map.IsUseBillIfNoShip = true;
+            var options = Bare<ImportOptionsViewModel>();
+            options.Map = map;
+            options.Name = "Kept Shop Orders";
+            Assert.True(options.SaveMap());
+            var settingsPath = Path.Combine(Path.GetTempPath(), $"settings7-{Guid.NewGuid():N}.json");
+            var mapPath = Path.Combine(Path.GetTempPath(), $"map-{Guid.NewGuid():N}.rsmap");
+            try
+            {
+                File.WriteAllBytes(settingsPath, preferences.getSerialized());
+                Bare<ImportMapsViewModel>().ExportMap("KeptShopOrders.rsmap", mapPath);
+                var reread = new Preferences(new FileSettings(settingsPath)).getOrderMaps().Cast<CordageOrderMap>().Single(m => m.getName() == "Kept Shop Orders");
+                Assert.True(((com.nortetor.cordage.plugins.ordermaps.GeneralMapManager)OrderMapManager.getInstance()).installMap(new java.io.File(mapPath)));
+                var installed = OrderMapManager.getInstance().mapForName("Kept Shop Orders");
+
+                Assert.NotSame((CordageOrderMap)map, installed);
+                Assert.Equal(Describe(map), Describe(ImportWorkerTests.Wrap(reread)));
+                Assert.Equal(Describe(map), Describe(ImportWorkerTests.Wrap(installed)));
+            }
+            finally
+            {
+                File.Delete(settingsPath);
+                File.Delete(mapPath);
+            }
+        }
+
+        private static readonly LinkDestination[] Fields = FieldLists.ORDER.Concat(FieldLists.LINE_ITEMS).ToArray();
+
+        private static string Describe(OrderMap map)
+        {
+            map.InitMappings(Fields);
+            return string.Join("|", map.Mappings.Select(m => m.SourceHeader).Concat(((CordageOrderMap)map).getColumns().Select(c => c.name)))
+                + $"|{map.Name}|{map.IsCsv}|{map.IsTabDelimited}|{map.SelectedEncoding}|{map.IsUseBillIfNoShip}";
         }
 
         [Fact]

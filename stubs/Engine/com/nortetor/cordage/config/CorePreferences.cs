@@ -21,6 +21,8 @@ namespace com.nortetor.cordage.config
             { typeof(PrinterSetup), PrinterSetup.fromJson },
             { typeof(FolderDetails), FolderDetails.fromJson },
             { typeof(ShipFrom), shipFromFromJson },
+            { typeof(com.nortetor.cordage.plugins.ordermaps.OrderMap), com.nortetor.cordage.plugins.ordermaps.OrderMap.fromJson },
+            { typeof(com.nortetor.cordage.tablestorage.ExportOrderMap), com.nortetor.cordage.tablestorage.ExportOrderMap.fromJson },
         };
 
         private static readonly object NotConverted = new object();
@@ -148,6 +150,10 @@ namespace com.nortetor.cordage.config
                     return printSetup.toJson();
                 case FolderDetails details:
                     return details.toJson();
+                case com.nortetor.cordage.plugins.ordermaps.OrderMap orderMap:
+                    return orderMap.toJson();
+                case com.nortetor.cordage.tablestorage.ExportOrderMap exportMap:
+                    return exportMap.toJson();
                 case Account account:
                     return accountToJson(account);
                 case ShipFrom shipFrom:

@@ -125,6 +125,13 @@ namespace com.nortetor.cordage.config
         public bool getFocusKeyedImportAutomatically() => get("focusKeyedImportAutomatically", false);
         public void setFocusKeyedImportAutomatically(bool value) => set("focusKeyedImportAutomatically", value);
 
+        // Import and export maps, each kept whole
+
+        public java.util.List getOrderMaps() => getList("orderMaps", typeof(com.nortetor.cordage.plugins.ordermaps.OrderMap));
+        public void setOrderMaps(java.util.List value) => set("orderMaps", value);
+        public java.util.List getExportMaps() => getList("exportMaps", typeof(com.nortetor.cordage.tablestorage.ExportOrderMap));
+        public void setExportMaps(java.util.List value) => set("exportMaps", value);
+
         // Order views and the cloud inbox
 
         public DateFilter getDateFilter() => get<DateFilter>("dateFilter", null);

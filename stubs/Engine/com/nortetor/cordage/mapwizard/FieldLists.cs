@@ -34,6 +34,12 @@ namespace com.nortetor.cordage.mapwizard
             new LinkDestination("Custom Field", 5),
         };
 
+        /// <summary>The field of that name in any list (a stored map names its fields); null when there is none.</summary>
+        public static LinkDestination forName(string name)
+        {
+            return ORDER.Concat(SHIP_TO).Concat(SHIP_FROM).Concat(BILL_TO).Concat(LINE_ITEMS).Concat(CUSTOM_FIELDS).FirstOrDefault(field => field.toString() == name);
+        }
+
         private static LinkDestination[] Address(string prefix)
         {
             return new[] { "Name", "Company", "Address 1", "Address 2", "City", "State", "Zip", "Country", "Phone", "Email" }

@@ -1,4 +1,6 @@
 // Stand-in for the shipping engine (com.nortetor.*): a map made with the map wizard (import or export), with its source type.
+using System.Linq;
+
 namespace com.nortetor.cordage.mapwizard
 {
     public class RSMap
@@ -19,6 +21,9 @@ namespace com.nortetor.cordage.mapwizard
             public static readonly MapType ODBC = new MapType("ODBC");
             public static readonly MapType XML = new MapType("XML");
             public static readonly MapType XML_PARTY_PLAN_SOLUTIONS = new MapType("XML_PARTY_PLAN_SOLUTIONS");
+
+            /// <summary>The type of that name; null when there is none.</summary>
+            public static MapType valueOf(string name) => new[] { CSV, ODBC, XML, XML_PARTY_PLAN_SOLUTIONS }.FirstOrDefault(type => type._name == name);
 
             private readonly string _name;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using com.nortetor.cordage.mapwizard;
 using com.nortetor.cordage.orders;
+using Newtonsoft.Json.Linq;
 
 namespace com.nortetor.cordage.tablestorage
 {
@@ -34,7 +35,43 @@ namespace com.nortetor.cordage.tablestorage
             return copy;
         }
 
-        public override string getSerialized() => "name=" + _name + "\ntype=" + _destinationType + "\n";
+        public override string getSerialized() => toJson().ToString();
+
+        /// <summary>The whole map (destination, links, sequence, options), as kept in the settings file and written to a map file.</summary>
+        internal JToken toJson() => new JObject
+        {
+            ["name"] = _name,
+            ["type"] = _destinationType.ToString(),
+            ["columns"] = _columns == null ? null : new JArray(_columns.Select(column => column.toJson())),
+            ["links"] = new JObject(_links.Select(link => new JProperty(link.Key.toString(), link.Value))),
+            ["sequence"] = new JArray(_sequence),
+            ["csvDelimiter"] = _csvDelimiter,
+            ["destinationHost"] = _destinationHost,
+            ["destinationLogin"] = _destinationLogin,
+            ["destinationPassword"] = _destinationPassword,
+            ["destinationTable"] = _destinationTable,
+        };
+
+        internal static object fromJson(JToken token)
+        {
+            var map = new ExportOrderMap
+            {
+                _name = (string)token["name"],
+                _destinationType = RSMap.MapType.valueOf((string)token["type"]) ?? RSMap.MapType.CSV,
+                _columns = (token["columns"] as JArray)?.Select(TableColumn.fromJson).ToArray(),
+                _sequence = token["sequence"].Select(column => (string)column).ToList(),
+                _csvDelimiter = (string)token["csvDelimiter"],
+                _destinationHost = (string)token["destinationHost"],
+                _destinationLogin = (string)token["destinationLogin"],
+                _destinationPassword = (string)token["destinationPassword"],
+                _destinationTable = (string)token["destinationTable"],
+            };
+            foreach (var link in ((JObject)token["links"]).Properties())
+            {
+                map._links[FieldLists.forName(link.Name)] = (string)link.Value;
+            }
+            return map;
+        }
 
         public string getName() => _name;
         public void setName(string name) => _name = name;

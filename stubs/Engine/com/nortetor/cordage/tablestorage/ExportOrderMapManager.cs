@@ -1,9 +1,9 @@
-// Stand-in for the shipping engine (com.nortetor.*): keeps the export maps in memory (singleton).
-using System.Collections.Generic;
+// Stand-in for the shipping engine (com.nortetor.*): keeps the export maps (singleton).
 using System.IO;
 using System.Linq;
-using com.nortetor.cordage.mapwizard;
+using com.nortetor.cordage.config;
 using com.nortetor.cordage.util;
+using Newtonsoft.Json.Linq;
 
 namespace com.nortetor.cordage.tablestorage
 {
@@ -11,41 +11,64 @@ namespace com.nortetor.cordage.tablestorage
     {
         private static readonly ExportOrderMapManager Instance = new ExportOrderMapManager();
 
-        private readonly List<ExportOrderMap> _maps = new List<ExportOrderMap>();
+        private readonly java.util.ArrayList _memoryMaps = new java.util.ArrayList();
 
         public static ExportOrderMapManager getInstance() => Instance;
 
+        // The maps are kept whole in the program's Preferences, so they are saved and read back with
+        // the settings file; in memory only while no Preferences are set.
+        private java.util.List maps()
+        {
+            var preferences = PreferencesProvider.getPreferences();
+            return preferences == null ? _memoryMaps : preferences.getExportMaps();
+        }
+
+        // Setting the changed list again writes it to the settings file.
+        private void saveMaps(java.util.List maps)
+        {
+            PreferencesProvider.getPreferences()?.setExportMaps(maps);
+        }
+
         public java.util.List getMaps()
         {
-            lock (_maps)
+            var list = maps();
+            lock (list)
             {
-                return new java.util.ArrayList(_maps);
+                return new java.util.ArrayList(list);
             }
         }
 
         /// <summary>Adds the map, replacing a map of the same name.</summary>
         public void addMap(ExportOrderMap map)
         {
-            lock (_maps)
+            var list = maps();
+            lock (list)
             {
-                _maps.RemoveAll(existing => existing.getName() == map.getName());
-                _maps.Add(map);
+                foreach (var existing in list.Cast<ExportOrderMap>().Where(stored => stored.getName() == map.getName()).ToList())
+                {
+                    list.remove(existing);
+                }
+                list.add(map);
             }
+            saveMaps(list);
         }
 
         public void removeMap(ExportOrderMap map)
         {
-            lock (_maps)
+            var list = maps();
+            lock (list)
             {
-                _maps.Remove(map);
+                list.remove(map);
             }
+            saveMaps(list);
         }
 
         public ExportOrderMap mapForName(string name)
         {
-            lock (_maps)
+            var list = maps();
+            lock (list)
             {
-                return _maps.FirstOrDefault(map => map.getName() == name);
+                return list.Cast<ExportOrderMap>().FirstOrDefault(map => map.getName() == name);
             }
         }
 
@@ -64,9 +87,10 @@ namespace com.nortetor.cordage.tablestorage
         public void exportMap(string mapFileName, java.io.File destination)
         {
             ExportOrderMap map;
-            lock (_maps)
+            var list = maps();
+            lock (list)
             {
-                map = _maps.FirstOrDefault(m => CoreUtil.alphaNumeritate(m.getName()) + ".rsmap" == mapFileName);
+                map = list.Cast<ExportOrderMap>().FirstOrDefault(m => CoreUtil.alphaNumeritate(m.getName()) + ".rsmap" == mapFileName);
             }
             if (map == null)
             {
@@ -75,22 +99,14 @@ namespace com.nortetor.cordage.tablestorage
             File.WriteAllText(destination.getPath(), map.getSerialized());
         }
 
-        /// <summary>Adds the map a map file holds; false when the file holds no map. The stand-in keeps only its name and destination type.</summary>
+        /// <summary>Adds the map a map file holds, whole; false when the file holds no map.</summary>
         public bool installMap(java.io.File file)
         {
-            var values = File.ReadAllLines(file.getPath())
-                .Select(line => line.Split(new[] { '=' }, 2))
-                .Where(pair => pair.Length == 2)
-                .ToDictionary(pair => pair[0], pair => pair[1]);
-            if (!values.TryGetValue("name", out var name) || string.IsNullOrWhiteSpace(name))
+            var map = (ExportOrderMap)ExportOrderMap.fromJson(JObject.Parse(File.ReadAllText(file.getPath())));
+            if (string.IsNullOrWhiteSpace(map.getName()))
             {
                 return false;
             }
-            var map = new ExportOrderMap();
-            map.setName(name);
-            values.TryGetValue("type", out var type);
-            map.setDestinationType(new[] { RSMap.MapType.CSV, RSMap.MapType.XML, RSMap.MapType.ODBC, RSMap.MapType.XML_PARTY_PLAN_SOLUTIONS }
-                .FirstOrDefault(t => t.ToString() == type) ?? RSMap.MapType.CSV);
             addMap(map);
             return true;
         }

@@ -1,4 +1,6 @@
 // Stand-in for the shipping engine (com.nortetor.*): a named column of a table source (CSV file, ODBC table).
+using Newtonsoft.Json.Linq;
+
 namespace com.nortetor.cordage.tablestorage
 {
     public class TableColumn
@@ -13,5 +15,9 @@ namespace com.nortetor.cordage.tablestorage
         }
 
         public override string ToString() => name;
+
+        internal JToken toJson() => new JObject { ["name"] = name, ["type"] = type };
+
+        internal static TableColumn fromJson(JToken token) => new TableColumn((string)token["name"], (string)token["type"]);
     }
 }

@@ -1,8 +1,8 @@
 // Stand-in for the shipping engine (com.nortetor.*): the import map manager OrderMapManager.getInstance() returns.
 using System.IO;
 using System.Linq;
-using com.nortetor.cordage.mapwizard;
 using com.nortetor.cordage.util;
+using Newtonsoft.Json.Linq;
 
 namespace com.nortetor.cordage.plugins.ordermaps
 {
@@ -10,9 +10,10 @@ namespace com.nortetor.cordage.plugins.ordermaps
     {
         public virtual java.util.List getMaps()
         {
-            lock (Maps)
+            var list = maps();
+            lock (list)
             {
-                return new java.util.ArrayList(Maps);
+                return new java.util.ArrayList(list);
             }
         }
 
@@ -29,40 +30,38 @@ namespace com.nortetor.cordage.plugins.ordermaps
 
         public virtual void removeMap(OrderMap map)
         {
-            lock (Maps)
+            var list = maps();
+            lock (list)
             {
-                Maps.Remove(map);
+                list.remove(map);
             }
+            saveMaps(list);
         }
 
         /// <summary>Writes the map stored under this map file name (its name's letters and digits, then ".rsmap") to a file.</summary>
         public virtual void exportMap(string mapFileName, java.io.File destination)
         {
             OrderMap map;
-            lock (Maps)
+            var list = maps();
+            lock (list)
             {
-                map = Maps.FirstOrDefault(m => CoreUtil.alphaNumeritate(m.getName()) + ".rsmap" == mapFileName);
+                map = list.Cast<OrderMap>().FirstOrDefault(m => CoreUtil.alphaNumeritate(m.getName()) + ".rsmap" == mapFileName);
             }
             if (map == null)
             {
                 throw new FileNotFoundException("No map is stored as " + mapFileName);
             }
-            File.WriteAllText(destination.getPath(), "name=" + map.getName() + "\ntype=" + map.getSourceType() + "\n");
+            File.WriteAllText(destination.getPath(), map.toJson().ToString());
         }
 
-        /// <summary>Adds the map a map file holds; false when the file holds no map. The stand-in keeps only its name and source type.</summary>
+        /// <summary>Adds the map a map file holds, whole; false when the file holds no map.</summary>
         public virtual bool installMap(java.io.File file)
         {
-            var values = File.ReadAllLines(file.getPath())
-                .Select(line => line.Split(new[] { '=' }, 2))
-                .Where(pair => pair.Length == 2)
-                .ToDictionary(pair => pair[0], pair => pair[1]);
-            if (!values.TryGetValue("name", out var name) || string.IsNullOrWhiteSpace(name))
+            var map = (OrderMap)OrderMap.fromJson(JObject.Parse(File.ReadAllText(file.getPath())));
+            if (string.IsNullOrWhiteSpace(map.getName()))
             {
                 return false;
             }
-            var map = new OrderMap(name);
-            map.setCSV(!values.TryGetValue("type", out var type) || type != RSMap.MapType.ODBC.ToString());
             addMap(map);
             return true;
         }

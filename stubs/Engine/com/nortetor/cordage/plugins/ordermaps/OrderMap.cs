@@ -1,7 +1,9 @@
 // Stand-in for the shipping engine (com.nortetor.*): an import map (source settings and field links), stored as set.
 using System.Collections.Generic;
+using System.Linq;
 using com.nortetor.cordage.mapwizard;
 using com.nortetor.cordage.tablestorage;
+using Newtonsoft.Json.Linq;
 
 namespace com.nortetor.cordage.plugins.ordermaps
 {
@@ -59,6 +61,60 @@ namespace com.nortetor.cordage.plugins.ordermaps
             copy._columns = (TableColumn[])_columns?.Clone();
             copy.originalMap = this;
             return copy;
+        }
+
+        /// <summary>The whole map (source, links, repeat levels, options), as kept in the settings file and written to a map file.</summary>
+        internal JToken toJson() => new JObject
+        {
+            ["name"] = _name,
+            ["type"] = _sourceType.ToString(),
+            ["columns"] = _columns == null ? null : new JArray(_columns.Select(column => column.toJson())),
+            ["links"] = new JObject(_links.Select(link => new JProperty(link.Key.toString(), link.Value))),
+            ["repeatLinks"] = new JObject(_repeatLinks.Select(link => new JProperty(link.Key.toString(), new JArray(link.Value)))),
+            ["csvDelimiter"] = _csvDelimiter,
+            ["encoding"] = _encoding,
+            ["orderTimeFormat"] = _orderTimeFormat,
+            ["weightUnits"] = _weightUnits,
+            ["defaultBillingStatus"] = _defaultBillingStatus,
+            ["useBillIfNoShip"] = _useBillIfNoShip,
+            ["addressLastNameFirst"] = _addressLastNameFirst,
+            ["sqlQuerySourceType"] = _sqlQuerySourceType,
+            ["sourceHost"] = _sourceHost,
+            ["sourceLogin"] = _sourceLogin,
+            ["sourcePassword"] = _sourcePassword,
+            ["sourceTable"] = _sourceTable,
+            ["sourceSqlQueryContent"] = _sourceSqlQueryContent,
+        };
+
+        internal static object fromJson(JToken token)
+        {
+            var map = new OrderMap((string)token["name"])
+            {
+                _sourceType = RSMap.MapType.valueOf((string)token["type"]) ?? RSMap.MapType.CSV,
+                _columns = (token["columns"] as JArray)?.Select(TableColumn.fromJson).ToArray(),
+                _csvDelimiter = (string)token["csvDelimiter"],
+                _encoding = (string)token["encoding"],
+                _orderTimeFormat = (string)token["orderTimeFormat"],
+                _weightUnits = (string)token["weightUnits"],
+                _defaultBillingStatus = (string)token["defaultBillingStatus"],
+                _useBillIfNoShip = (bool)token["useBillIfNoShip"],
+                _addressLastNameFirst = (bool)token["addressLastNameFirst"],
+                _sqlQuerySourceType = (bool)token["sqlQuerySourceType"],
+                _sourceHost = (string)token["sourceHost"],
+                _sourceLogin = (string)token["sourceLogin"],
+                _sourcePassword = (string)token["sourcePassword"],
+                _sourceTable = (string)token["sourceTable"],
+                _sourceSqlQueryContent = (string)token["sourceSqlQueryContent"],
+            };
+            foreach (var link in ((JObject)token["links"]).Properties())
+            {
+                map._links[FieldLists.forName(link.Name)] = (string)link.Value;
+            }
+            foreach (var link in ((JObject)token["repeatLinks"]).Properties())
+            {
+                map._repeatLinks[FieldLists.forName(link.Name)] = link.Value.Select(header => (string)header).ToList();
+            }
+            return map;
         }
 
         public string getName() => _name;

@@ -1,6 +1,6 @@
-// Stand-in for the shipping engine (com.nortetor.*): keeps the import maps in memory (singleton).
-using System.Collections.Generic;
+// Stand-in for the shipping engine (com.nortetor.*): keeps the import maps (singleton).
 using System.Linq;
+using com.nortetor.cordage.config;
 
 namespace com.nortetor.cordage.plugins.ordermaps
 {
@@ -8,25 +8,45 @@ namespace com.nortetor.cordage.plugins.ordermaps
     {
         private static readonly OrderMapManager Instance = new GeneralMapManager();
 
-        protected readonly List<OrderMap> Maps = new List<OrderMap>();
+        private readonly java.util.ArrayList _memoryMaps = new java.util.ArrayList();
 
         public static OrderMapManager getInstance() => Instance;
+
+        // The maps are kept whole in the program's Preferences, so they are saved and read back with
+        // the settings file; in memory only while no Preferences are set.
+        protected java.util.List maps()
+        {
+            var preferences = PreferencesProvider.getPreferences();
+            return preferences == null ? _memoryMaps : preferences.getOrderMaps();
+        }
+
+        // Setting the changed list again writes it to the settings file.
+        protected void saveMaps(java.util.List maps)
+        {
+            PreferencesProvider.getPreferences()?.setOrderMaps(maps);
+        }
 
         /// <summary>Adds the map, replacing a map of the same name.</summary>
         public virtual void addMap(OrderMap map)
         {
-            lock (Maps)
+            var list = maps();
+            lock (list)
             {
-                Maps.RemoveAll(existing => existing.getName() == map.getName());
-                Maps.Add(map);
+                foreach (var existing in list.Cast<OrderMap>().Where(stored => stored.getName() == map.getName()).ToList())
+                {
+                    list.remove(existing);
+                }
+                list.add(map);
             }
+            saveMaps(list);
         }
 
         public virtual OrderMap mapForName(string name)
         {
-            lock (Maps)
+            var list = maps();
+            lock (list)
             {
-                return Maps.FirstOrDefault(map => map.getName() == name);
+                return list.Cast<OrderMap>().FirstOrDefault(map => map.getName() == name);
             }
         }
     }
