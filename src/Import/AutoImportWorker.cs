@@ -227,8 +227,14 @@ namespace ReadyShipper.Import
         public virtual OrderMap ImportMap 
         {
             // SingleOrDefault throws if two maps share the same parser name; it returns null when
-            // none match.
-            get { return OrderMap.GetAllMaps().SingleOrDefault(m => m.ParserName == ImportType); }
+            // none match. The map handed on carries the "Overwrite existing orders" choice.
+            get
+            {
+                var map = OrderMap.GetAllMaps().SingleOrDefault(m => m.ParserName == ImportType);
+                if (map != null)
+                    map.AllowDuplicateOrders = IsOverwriteExistingOrders;
+                return map;
+            }
         }
 
         private double _progressValue;

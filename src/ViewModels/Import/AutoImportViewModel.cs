@@ -12,10 +12,34 @@ namespace ReadyShipper.ViewModels.Import
 {
     public class AutoImportViewModel : PropertyNotifier
     {
+        private IEnumerable<OrderMap> _maps;
+
         /// <summary>
-        /// A new call to OrderMap.GetAllMaps on every read.
+        /// Read by ReloadMaps each time the page is shown.
         /// </summary>
-        public IEnumerable<OrderMap> Maps => OrderMap.GetAllMaps();
+        public IEnumerable<OrderMap> Maps
+        {
+            get { return _maps; }
+            private set
+            {
+                _maps = value;
+                OnPropertyChanged(nameof(Maps));
+            }
+        }
+
+        /// <summary>
+        /// Reads the maps again, so maps added, deleted or installed since are listed; the chosen
+        /// map (the worker's ImportType) stays chosen while it exists.
+        /// </summary>
+        public void ReloadMaps()
+        {
+            var importType = ImportType;
+            Maps = OrderMap.GetAllMaps().ToList();
+            SelectedMap = Maps.FirstOrDefault(m => m.ParserName == importType);
+            // The list's ComboBox may clear its selected value while its items are replaced.
+            ImportType = importType;
+        }
+
         private OrderMap _selectedMap;
 
         public OrderMap SelectedMap

@@ -90,7 +90,9 @@ namespace ReadyShipper.Windows.Export {
         }
 
         private async void btnCancelClick(object sender, RoutedEventArgs e) {
-            await CancelAsync();
+            if (!await CancelAsync()) {
+                return;
+            }
             ExportOrderWindow.Instance.NavigateToMainPage();
         }
     }

@@ -32,6 +32,7 @@ namespace ReadyShipper.Windows.Import
 
         public virtual bool Navigating(Model.MapWizard.IMap map, byte page)
         {
+            ViewModel.ReloadMaps();
             return true;
         }
 
