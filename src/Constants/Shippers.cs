@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using com.nortetor.cordage.easypost;
+using com.nortetor.cordage.shipping;
+using com.nortetor.cordage.util.dbtypes;
 using ReadyShipper.Enumerators;
 
 namespace ReadyShipper.Constants
@@ -49,6 +51,14 @@ namespace ReadyShipper.Constants
             return Names
                 .Where(pair => isUs || !UsOnly.Contains(pair.Key))
                 .ToDictionary(pair => pair.Key, pair => pair.Value);
+        }
+
+        /// <summary>
+        /// Whether the module that ships under the carrier keeps any account.
+        /// </summary>
+        public static bool HasAnyAccounts(string shipVia)
+        {
+            return CoreShipHandler.getPrimaryShippingModuleFor(DBString.of(shipVia))?.getAccounts().Length > 0;
         }
 
         /// <summary>

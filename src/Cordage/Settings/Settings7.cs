@@ -345,6 +345,20 @@ namespace ReadyShipper.Cordage.Settings {
       }
     }
 
+    /// <summary>
+    /// The carriers and services ("carrier/service") switched off on the Genie Shipping page.
+    /// </summary>
+    public List<string> GenieDisabledShippers
+    {
+      get => PreferencesProvider.getPreferences().getGenieDisabledShippers().ToNativeList<string>();
+      set
+      {
+        if(Equals(GenieDisabledShippers, value)) return;
+        PreferencesProvider.getPreferences().setGenieDisabledShippers(value?.ToJavaList() ?? new ArrayList());
+        OnPropertyChanged("GenieDisabledShippers");
+      }
+    }
+
     public bool InboxFolderShowFba
     {
       get => PreferencesProvider.getPreferences().getReadyCloudShowFba().booleanValue();
@@ -461,9 +475,12 @@ namespace ReadyShipper.Cordage.Settings {
 
     public Settings7() {
       // Each collection is given a loader that builds its items from the preferences object.
-      // Stored profiles are wrapped in the model ShippingProfile.
+      // The profile list always starts with DefaultShippingProfile.Instance, followed by the
+      // stored profiles wrapped in the model ShippingProfile.
       ShippingProfiles = new Settings7ObservableCollection<ShippingProfile>(
-        pref => pref.getShippingProfiles().ToNativeList<com.nortetor.cordage.config.ShippingProfile, ShippingProfile>(profile => new ShippingProfile(profile)));
+        pref => Enumerable.Repeat<ShippingProfile>(DefaultShippingProfile.Instance, 1)
+                          .Concat(pref.getShippingProfiles().ToNativeList<com.nortetor.cordage.config.ShippingProfile, ShippingProfile>(profile => new ShippingProfile(profile)))
+                          .ToList());
       // The ship-from list always starts with DefaultShipFrom.Instance, followed by the stored
       // addresses. Union drops duplicates according to ShipFrom's equality.
       ShipFromAddresses = new Settings7ObservableCollection<ShipFrom>(

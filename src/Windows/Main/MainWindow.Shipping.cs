@@ -14,6 +14,7 @@ using Gecko;
 using ReadyShipper.Commands;
 using ReadyShipper.Constants;
 using ReadyShipper.Controllers;
+using ReadyShipper.Cordage.Settings;
 using ReadyShipper.Enumerators;
 using ReadyShipper.Model;
 using ReadyShipper.Printing;
@@ -223,12 +224,17 @@ namespace ReadyShipper.Windows.Main
         }
 
         /// <summary>
-        /// Ships a Genie order with the Genie dialog shown; its Cancel stops the shipping run.
+        /// Ships a Genie order with the Genie dialog shown, listing the carriers with accounts
+        /// that the Genie Shipping settings page leaves switched on; its Cancel stops the
+        /// shipping run.
         /// </summary>
         private async Task ShipWithGenieAsync(Order order)
         {
             var carrier = CoreOrderService.getEffectiveShipVia(order.CordageOrder).safeToString();
-            var carriers = new List<string> { carrier };
+            var switchedOff = Settings7.Instance.GenieDisabledShippers;
+            var carriers = Shippers.GetDefaultCompanies(DefaultShipFrom.Instance.GetCountry()).Values
+                .Where(name => Shippers.HasAnyAccounts(name) && !switchedOff.Contains(name))
+                .ToList();
             var dialog = InUIthread(w => GenieShippingDialog.Instance);
             var tokenSource = await InUIthread(w => dialog.LockAsync(order.ReadyCloudId, carriers));
             try

@@ -216,8 +216,8 @@ namespace ReadyShipper.Windows.Settings
         }
 
         /// <summary>
-        /// Every tab switch saves the settings. A failure is reported, and the selection still
-        /// changes.
+        /// Every tab switch saves the settings, then builds the Genie Shipping page when it is the
+        /// one shown. A failure is reported, and the selection still changes.
         /// </summary>
         private void _settingsTab_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -227,6 +227,9 @@ namespace ReadyShipper.Windows.Settings
                     _profilesControl.Activated();
 
                 ViewModel.Save();
+
+                if (_genieShipping != null && _genieShipping.IsSelected)
+                    ViewModel.LoadGenieShippers();
             }
             catch (System.Exception ex)
             {
@@ -246,8 +249,9 @@ namespace ReadyShipper.Windows.Settings
 
         private void UIElement_OnIsVisibleChanged(object sender, System.Windows.DependencyPropertyChangedEventArgs e)
         {
-            // Issues are cleared only on a change to visible, not when the element is hidden.
-            if (e.OldValue != e.NewValue && (bool) e.NewValue)
+            // Issues are cleared only when the element is hidden, so a field marked by
+            // ShowDialogAndGoTo before the window opens keeps its mark when the page shows.
+            if (e.OldValue != e.NewValue && !(bool) e.NewValue)
             {
                 ViewModel.ShipFromDefinition.SelectedShipFrom.CleanIssues();
             }

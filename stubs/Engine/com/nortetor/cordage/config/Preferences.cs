@@ -114,6 +114,11 @@ namespace com.nortetor.cordage.config
             return java.util.Optional.ofNullable(profile);
         }
 
+        // Genie shipping: the carriers and the services ("carrier/service") switched off
+
+        public java.util.List getGenieDisabledShippers() => getList("genieDisabledShippers", typeof(string));
+        public void setGenieDisabledShippers(java.util.List value) => set("genieDisabledShippers", value);
+
         // Auto-import over FTP
 
         public string getAutoimportFtpUsername() => get("autoimportFtpUsername", "");
