@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using com.nortetor.cordage.config;
 using ReadyShipper.Printing;
 using ReadyShipper.Printing.RawPrinter;
@@ -55,6 +56,18 @@ namespace Shipping.Tests
             var settings = Bare<PrintingSettings>(("_preferences", preferences), ("AllLabelForms", labels));
 
             Assert.Equal(expected, settings.GetEffectivePrintingForm().Name);
+        }
+
+        // Job: the Labels and Forms page lists the forms shipped beside the program, and printing
+        // takes the thermal 4x6 label while no form was picked.
+        [Fact]
+        public void ShippedForms_AreListedByTheirNames_AndThermal4x6IsTheDefault()
+        {
+            var forms = (List<PrintingForm>)typeof(PrintingSettings).GetMethod("GetAvailableForms", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            var settings = Bare<PrintingSettings>(("_preferences", new Preferences()), ("AllLabelForms", forms));
+
+            Assert.Equal(new[] { PrintingSettings.STANDARD_LANDSCAPE_FORM_NAME, PrintingSettings.STANDARD_PORTRAIT_FORM_NAME, PrintingSettings.DEFAULT_4X6_FORM_NAME }, forms.Select(f => f.Name));
+            Assert.Equal(PrintingSettings.DEFAULT_4X6_FORM_NAME, settings.GetEffectivePrintingForm().Name);
         }
     }
 

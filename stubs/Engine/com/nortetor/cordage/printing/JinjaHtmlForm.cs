@@ -1,4 +1,6 @@
 // Stand-in for the shipping engine (com.nortetor.*): an HTML form template (label, form or report) and its rendering.
+using System;
+using System.Collections.Generic;
 using com.nortetor.cordage.config;
 using com.nortetor.cordage.orders;
 using com.nortetor.cordage.plugins.modules.reports.packingslip;
@@ -11,16 +13,35 @@ namespace com.nortetor.cordage.printing
     {
         private const string NoRenderer = "Rendering HTML form templates needs the shipping engine's template renderer, which the stand-in does not have.";
 
-        /// <summary>The form's settings (name, size, orientation, type) come from the template; the stand-in reads none.</summary>
+        // The form's settings, from "key: value" lines of the template's leading {# ... #} comment.
+        private readonly Dictionary<string, string> _settings = new Dictionary<string, string>();
+
+        /// <summary>The form's settings (name, width, height, orientation, type) come from the template's leading comment; a template without one has none.</summary>
         public JinjaHtmlForm(Path path)
         {
+            var text = System.IO.File.ReadAllText(path.ToString()).TrimStart();
+            var end = text.IndexOf("#}", StringComparison.Ordinal);
+            if (!text.StartsWith("{#") || end < 0)
+            {
+                return;
+            }
+            foreach (var line in text.Substring(2, end - 2).Split('\n'))
+            {
+                var colon = line.IndexOf(':');
+                if (colon > 0)
+                {
+                    _settings[line.Substring(0, colon).Trim().ToLowerInvariant()] = line.Substring(colon + 1).Trim();
+                }
+            }
         }
 
-        public DBString getName() => DBString.UNSET;
-        public DBLength getWidth() => DBLength.UNSET;
-        public DBLength getHeight() => DBLength.UNSET;
-        public java.util.Optional getOrientation() => java.util.Optional.empty();
-        public java.util.Optional getType() => java.util.Optional.empty();
+        private string setting(string key) => _settings.TryGetValue(key, out var value) ? value : null;
+
+        public DBString getName() => DBString.of(setting("name"), true);
+        public DBLength getWidth() => DBLength.of(setting("width"));
+        public DBLength getHeight() => DBLength.of(setting("height"));
+        public java.util.Optional getOrientation() => java.util.Optional.ofNullable(typeof(PageOrientation).GetField(setting("orientation") ?? "")?.GetValue(null));
+        public java.util.Optional getType() => java.util.Optional.ofNullable(typeof(PageType).GetField(setting("type") ?? "")?.GetValue(null));
         public DBBoolean getIsIMb() => DBBoolean.UNSET;
 
         /// <summary>Renders the template for the order into the output folder and gives the HTML file's path.</summary>

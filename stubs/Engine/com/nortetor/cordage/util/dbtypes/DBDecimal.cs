@@ -45,8 +45,8 @@ namespace com.nortetor.cordage.util.dbtypes
         /// <summary>Null when unset.</summary>
         public java.math.BigDecimal asBigDecimal() => _value == null ? null : DBNumbers.ToBig(_value.Value);
 
-        /// <summary>Rounded (half up) to the given number of decimals; null when unset.</summary>
-        public java.math.BigDecimal asBigDecimal(int scale) => _value == null ? null : new java.math.BigDecimal(DBNumbers.Format(_value.Value, scale));
+        /// <summary>Rounded (half up) to the given number of decimals, unrounded for a negative scale; null when unset.</summary>
+        public java.math.BigDecimal asBigDecimal(int scale) => _value == null ? null : scale < 0 ? asBigDecimal() : new java.math.BigDecimal(DBNumbers.Format(_value.Value, scale));
 
         /// <summary>Zero when unset.</summary>
         public java.math.BigDecimal asBigDecimalForce() => DBNumbers.ToBig(_value ?? 0m);
