@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using com.nortetor.cordage.legacyupsonline;
 using com.nortetor.cordage.util.dbtypes;
 using ReadyShipper;
 using ReadyShipper.Cordage.NativeDBTypes;
@@ -127,15 +128,19 @@ namespace Shipping.Tests
             Assert.Throws<ArgumentNullException>(() => DBDate.UNSET.ToNativeDateTime());
         }
 
-        // Job: a UPS on-call pickup time typed in the inspector goes into the engine and is read back.
+        // Job: a UPS on-call pickup time typed in the inspector is set on the order and kept by the
+        // engine's order as a time of day; a cleared one is unset.
         [Fact]
-        public void TimeSpan_ThroughDBTimeOfDay_ComesBackAndNullStaysUnset()
+        public void UpsPickupTime_SetOnTheOrder_IsKeptByTheEngineOrder()
         {
-            var ready = new TimeSpan(9, 30, 15);
+            var cordageOrder = new com.nortetor.cordage.orders.Order();
+            var order = Shipping.Tests.DataTestSupport.Bare<ReadyShipper.Model.Order>(("_source", cordageOrder));
 
-            Assert.Equal(ready, ((TimeSpan?)ready).ToCordageTimeOfDay().ToNativeNullableTimeSpan());
-            Assert.False(((TimeSpan?)null).ToCordageTimeOfDay().isSet());
-            Assert.Null(DBTimeOfDay.UNSET.ToNativeNullableTimeSpan());
+            order.UpsOnCallPickupEarliestTimeReady = new TimeSpan(9, 30, 15);
+            Assert.Equal("09:30:15", ((DBTimeOfDay)UPSOrder.getOnCallPickupEarliestTimeReadyFieldDescription().getValue(cordageOrder)).toString());
+
+            order.UpsOnCallPickupEarliestTimeReady = null;
+            Assert.False(((DBTimeOfDay)UPSOrder.getOnCallPickupEarliestTimeReadyFieldDescription().getValue(cordageOrder)).isSet());
         }
 
         // Job: a field value crosses from .NET into the engine and back (FieldDescription, address fields).
