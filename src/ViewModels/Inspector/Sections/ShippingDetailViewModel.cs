@@ -332,6 +332,11 @@ namespace ReadyShipper.ViewModels.Inspector.Sections
         {
             get
             {
+                // Raised again whenever an order's figures it is summed from change.
+                RegisterPropertyToRefresh(nameof(Order.Shipped), nameof(SumOfEstimatedShipCost));
+                RegisterPropertyToRefresh(nameof(Order.ShipCost), nameof(SumOfEstimatedShipCost));
+                RegisterPropertyToRefresh(nameof(Order.EstimatedShipCost), nameof(SumOfEstimatedShipCost));
+
                 // Shipped orders count their actual cost, the others their estimate; with no
                 // orders the sum is UNSET rather than zero.
                 List<Order> orders = GetOrders().ToList();
