@@ -9,14 +9,15 @@ namespace ReadyShipper.Converter
 {
     /// <summary>
     /// The estimated cost and delivery date the rates gave a ship type option (the first value)
-    /// for one order, whose id is the parameter; empty when it has none. The other values only
-    /// make the text be read again, e.g. when rate loading ends.
+    /// for one order, whose id is the parameter or, without one, the second value; empty when it
+    /// has none. The other values only make the text be read again, e.g. when rate loading ends.
     /// </summary>
     public class EstimatedRateConverter : IMultiValueConverter
     {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            if (!(values.FirstOrDefault() is ShipTypeOption option) || !long.TryParse(parameter as string, out var orderId))
+            if (!(values.FirstOrDefault() is ShipTypeOption option)
+                || !long.TryParse((parameter ?? values.ElementAtOrDefault(1))?.ToString(), out var orderId))
             {
                 return string.Empty;
             }
