@@ -254,10 +254,31 @@ namespace ReadyShipper.ViewModels.Main
             }
 
             var uiIndexes = Selection.UIIndexes.ToRestrictedList(indexes => indexes.Take(limit ?? int.MaxValue));
-            await CreateForEachOrderBuilder(folder)
-                .UseUiIndexes(uiIndexes)
-                .SetCancellationTokenSource(cancelToken)
-                .Run();
+            // The inspector's loading strip counts the loaded orders. Its Cancel stops the reload
+            // as a newer selection does, and the inspector then shows the orders loaded so far.
+            var loadingInfo = MainWindow.Instance.InspectorViewModel.OrdersLoadingInfo;
+            var showTokenSource = await loadingInfo.LockAsync();
+            try
+            {
+                loadingInfo.Reset(uiIndexes.Count);
+                loadingInfo.ShowProgressWithDelay(showTokenSource);
+                using (var reloadTokenSource = CancellationTokenSource.CreateLinkedTokenSource(
+                           cancelToken?.Token ?? CancellationToken.None, showTokenSource.Token))
+                {
+                    await CreateForEachOrderBuilder(folder)
+                        .UseUiIndexes(uiIndexes)
+                        .SetAction((index, order, cancelSource) => loadingInfo.Increase())
+                        .SetCancellationTokenSource(reloadTokenSource)
+                        .Run();
+                }
+            }
+            finally
+            {
+                // Cancelled once the reload ends, so the delayed show no longer opens the strip.
+                showTokenSource.Cancel();
+                loadingInfo.Hide();
+                loadingInfo.Unlock();
+            }
         }
 
         #endregion
