@@ -37,6 +37,24 @@ namespace ReadyShipper.Converter
 		}
 	}
 
+	/// <summary>
+	/// Gives a text as the NativeDBString that list items hold, e.g. to select the ship type
+	/// option whose Name is the orders' ship type, and writes a chosen value back as text. A
+	/// cleared selection writes nothing.
+	/// </summary>
+    public class StringToDBStringConverter : IValueConverter
+	{
+		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			return new NativeDBString(value as string);
+		}
+
+		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			return value?.ToString() ?? Binding.DoNothing;
+		}
+	}
+
     public class DBMoneyToStringConverter : IValueConverter
 	{
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
