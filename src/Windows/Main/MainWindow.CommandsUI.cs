@@ -600,6 +600,13 @@ namespace ReadyShipper.Windows.Main
         {
             var master = InspectorViewModel.Orders.ElementAtOrDefault(0);
             var child = InspectorViewModel.Orders.ElementAtOrDefault(1);
+            // Orders follows the order of the clicks, so the original is the order whose id the
+            // other's parent ids hold, whichever of the two was selected first.
+            if (child != null && master?.ParentOrderIds?.Any(id => id.AsLong() == child.ReadyCloudId) == true)
+            {
+                (master, child) = (child, master);
+            }
+
             var reason = string.Empty;
             if (!CoreOrderService.IsCombinationAccepted(master, child, ref reason))
             {
