@@ -750,14 +750,6 @@ namespace ReadyShipper.UserControls.Inspector
             }
         }
 
-        private void _billingStatus_DropDownOpened(object sender, EventArgs e)
-        {
-            ComboBox b = sender as ComboBox;
-            BoxDetailsViewModel box = b.DataContext as BoxDetailsViewModel;
-            // The billing status list is reloaded every time the drop-down opens.
-            b.ItemsSource = BillingStatus.getDisplayNames();
-        }
-
         private void InspectorControl_OnLoaded(object sender, RoutedEventArgs e)
         {
             (this.DataContext as InspectorViewModel).InspectorStackPanels = new List<DescriptionExpander>
