@@ -1172,8 +1172,8 @@ namespace ReadyShipper.UserControls.Inspector
 
             _sLastTime = DateTime.UtcNow;
 
-            // assume this is the vsp
-            var viewPort = container.FindVisualChild<ScrollViewer>();
+            // The container is the scroll viewer itself, or else the first one inside it.
+            var viewPort = container as ScrollViewer ?? container.FindVisualChild<ScrollViewer>();
             if (viewPort == null)
             {
                 return;
