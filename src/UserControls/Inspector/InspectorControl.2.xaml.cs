@@ -750,14 +750,6 @@ namespace ReadyShipper.UserControls.Inspector
             }
         }
 
-        private void _billingStatus_DropDownOpened(object sender, EventArgs e)
-        {
-            ComboBox b = sender as ComboBox;
-            BoxDetailsViewModel box = b.DataContext as BoxDetailsViewModel;
-            // The billing status list is reloaded every time the drop-down opens.
-            b.ItemsSource = BillingStatus.getDisplayNames();
-        }
-
         private void InspectorControl_OnLoaded(object sender, RoutedEventArgs e)
         {
             (this.DataContext as InspectorViewModel).InspectorStackPanels = new List<DescriptionExpander>
@@ -1180,8 +1172,8 @@ namespace ReadyShipper.UserControls.Inspector
 
             _sLastTime = DateTime.UtcNow;
 
-            // assume this is the vsp
-            var viewPort = container.FindVisualChild<ScrollViewer>();
+            // The container is the scroll viewer itself, or else the first one inside it.
+            var viewPort = container as ScrollViewer ?? container.FindVisualChild<ScrollViewer>();
             if (viewPort == null)
             {
                 return;
