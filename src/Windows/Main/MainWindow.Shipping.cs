@@ -250,6 +250,9 @@ namespace ReadyShipper.Windows.Main
             }
             finally
             {
+                // The run is over and CancelShipment is no longer registered: the cancelled token
+                // keeps the delayed show from opening the dialog when other carriers stay pending.
+                tokenSource.Cancel();
                 InUIthread(w =>
                 {
                     dialog.Hide();
