@@ -311,10 +311,17 @@ namespace ReadyShipper.Controllers
                 {
                     if (product.CordageProduct != null && product.CordageProduct.getPk().isSet())
                     {
-                        ProductService.delete(ReadyCloudApiClient.getProductsEndpointV2(), ReadyShipper.ReadyCloud.Session.CurrentSession.OrganizationId,
-                            ReadyShipper.ReadyCloud.Session.CurrentSession.Token, product.CordageProduct.getPk());
+                        try
+                        {
+                            ProductService.delete(ReadyCloudApiClient.getProductsEndpointV2(), ReadyShipper.ReadyCloud.Session.CurrentSession.OrganizationId,
+                                ReadyShipper.ReadyCloud.Session.CurrentSession.Token, product.CordageProduct.getPk());
                         
-                        Windows.Main.MainWindow.Instance.InUIthread(() => products.Remove(product));
+                            Windows.Main.MainWindow.Instance.InUIthread(() => products.Remove(product));
+                        }
+                        catch (Exception ex)
+                        {
+                            ex.Log($"Failed to remove product with pk {product.CordageProduct.getPk()}");
+                        }
                     }
                 }
 
