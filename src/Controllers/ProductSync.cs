@@ -211,11 +211,12 @@ namespace ReadyShipper.Controllers
         {
             while(!Stop)
             {
+                Product product = null;
                 try
                 {
                     // Blocks until a product is queued. The wait happens outside the lock, so sync
                     // can run meanwhile.
-                    var product = _queue.Take();
+                    product = _queue.Take();
                     Thread.Sleep(PersistIntervalInMilliseconds);
 
                     lock (Locker)
@@ -242,6 +243,14 @@ namespace ReadyShipper.Controllers
                 catch(Exception e)
                 {
                     e.Log("Failed to persist Product to RC");
+                    if (product != null)
+                    {
+                        // Like a failed save, a failed attempt frees its SKU.
+                        lock (Locker)
+                        {
+                            _queueSet.Remove(product.PartNumber);
+                        }
+                    }
                 }
             }
         }
@@ -274,7 +283,11 @@ namespace ReadyShipper.Controllers
                         return;
                     }
 
-                    Product product = _queue.Take();
+                    Product product;
+                    if (!_queue.TryTake(out product))
+                    {
+                        break;
+                    }
 
                     try
                     {
@@ -298,6 +311,7 @@ namespace ReadyShipper.Controllers
                     {
                         ex.Log("Failed to save product immediately, SKU: " + product.PartNumber);
                     }
+                    _queueSet.Remove(product.PartNumber);
                     Log.Trace($"Products left to save {_queue.Count}");
 
                     callBack?.Invoke();
