@@ -81,6 +81,7 @@ namespace ReadyShipper.Converter
                     {
                         // The parenthesised group is reduced into _numbers[index + 1] first, so
                         // the operator below can combine it like a plain number.
+                        _mathEquation = _mathEquation.Remove(0, nextToken.Length);
                         EvaluateMathString(index + 1);
                     }
                     // Check to make sure our next token is the expected number, and present in our _numbers list
