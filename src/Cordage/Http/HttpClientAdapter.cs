@@ -109,6 +109,7 @@ namespace ReadyShipper.Cordage.Http
                         // The status is checked before the body is read, so a response rejected
                         // here is never read or logged.
                         HttpHelper.checkStatusCode((int)response.StatusCode, httpRequest.getRequestLine().getUri());
+                        byte[] body = entity.ReadAsByteArrayAsync().Result;
                         string content = entity.ReadAsStringAsync().Result;
 
                         Log.Debug($"Request: {httpRequest.getRequestLine().getUri()}, " +
@@ -119,7 +120,9 @@ namespace ReadyShipper.Cordage.Http
                         // The Java response copies the version the server actually replied with,
                         // which can be lower than the 2.0 asked for.
                         var result = new NativeClosableHttpResponse(new ProtocolVersion("HTTP", response.Version.Major, response.Version.Minor), (int) response.StatusCode, response.ReasonPhrase);
-                        result.setEntity(new StringEntity(content));
+                        var bodyEntity = new ByteArrayEntity(body);
+                        bodyEntity.setContentType(entity.Headers.ContentType?.ToString());
+                        result.setEntity(bodyEntity);
                         return result;
                     }
                 }
