@@ -415,8 +415,12 @@ namespace ReadyShipper.Model.Shipping
 				if (string.IsNullOrEmpty(AccountId))
 				{
 					// Shows only the last four characters of the production key; a key shorter
-					// than four characters makes Substring throw.
-					displayName = $"********{CordageAccount.getProductionApiKey().Substring(CordageAccount.getProductionApiKey().Length - 4)}";
+					// than four characters keeps the base display name.
+					var productionApiKey = CordageAccount.getProductionApiKey();
+					if (productionApiKey != null && productionApiKey.Length >= 4)
+					{
+						displayName = $"********{productionApiKey.Substring(productionApiKey.Length - 4)}";
+					}
 				}
 			}
 
