@@ -32,8 +32,8 @@ namespace ReadyShipper.Model.Shipping
             // nothing is verified and IsValidated stays as it was.
             if (CordageAccount == null) { return; }
 
-            // Set busy status (we are currently busy, because we are doing verification)
-            IsValidated = true;
+            // Not validated until the verification below completes
+            IsValidated = false;
 
             // Create temporal account to validate
             T newAccount = (T)CordageAccount.getModule().createTemporalAccount();
