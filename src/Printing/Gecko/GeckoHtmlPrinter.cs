@@ -223,10 +223,18 @@ namespace ReadyShipper.Printing.Gecko
             // DocumentCompleted handler.
             Task.Run(() =>
             {
-                InUiThread(() =>
+                try
                 {
-                    DoPrint();
-                });
+                    InUiThread(() =>
+                    {
+                        DoPrint();
+                    });
+                }
+                catch (Exception ex)
+                {
+                    ex.Log("Failed to print.");
+                    HandleException(ex);
+                }
             });
         }
 
