@@ -65,8 +65,8 @@ namespace ReadyShipper.Printing
             if (string.IsNullOrWhiteSpace(fileName)) fileName = "order";
 
             // Uniqueness is checked only when the name is generated. Names are built one order at
-            // a time while exports are only queued, so two orders with the same id or number can
-            // be given the same path.
+            // a time while exports are only queued, so callers queuing several exports must keep
+            // the returned paths apart.
             return FileNameGenerator.getUniqueFile(new File(folderPath), fileName, ".pdf").getAbsolutePath();
         }
 
@@ -98,6 +98,7 @@ namespace ReadyShipper.Printing
 
         private void ExportOrders(IEnumerable<Order> orders, string folderPath)
         {
+            var usedFileNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             foreach (var order in orders)
             {
                 var printingForm = _printWorker.GetSelectedForm(order.CordageOrder);
@@ -109,7 +110,17 @@ namespace ReadyShipper.Printing
                     continue;
                 }
 
-                _printWorker.EnqueueExport(order, GenerateUniqueFileName(order, folderPath), printingForm);
+                var pdfFileName = GenerateUniqueFileName(order, folderPath);
+                var baseName = Path.GetFileNameWithoutExtension(pdfFileName);
+                for (var i = 1; !usedFileNames.Add(pdfFileName);)
+                {
+                    do
+                    {
+                        pdfFileName = Path.Combine(folderPath, baseName + "_" + i++ + ".pdf");
+                    } while (System.IO.File.Exists(pdfFileName));
+                }
+
+                _printWorker.EnqueueExport(order, pdfFileName, printingForm);
             }
         }
 
