@@ -28,12 +28,16 @@ namespace ReadyShipper {
         }
 
         /// <summary>
-        /// OK and closing both return the current text. The dialog result is not read here.
+        /// OK returns the current text. Cancel or closing returns null.
         /// </summary>
         public static string Prompt( string question, string title, string defaultValue, out string orderList ) {
             PromptDialog promptDialog = new PromptDialog( question, title, defaultValue );
             promptDialog.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             promptDialog.ShowDialog();
+            if ( promptDialog.DialogResult != true ) {
+                orderList = null;
+                return null;
+            }
             orderList = promptDialog.OrderList;
             return promptDialog.ResponseText;
         }
