@@ -49,7 +49,7 @@ namespace ReadyShipper {
                     if ( Keyboard.FocusedElement is TextBoxBase ) break;
                 } while ( ++i < 5 );
 
-                Keyboard.ClearFocus();
+                if ( !( Keyboard.FocusedElement is TextBoxBase ) ) Keyboard.ClearFocus();
             }
         }
 
