@@ -241,7 +241,7 @@ namespace ReadyShipper.UserControls.Inspector.CustomControls
 
             // Only the Issue target is refreshed, and only when the changed issue matches this
             // expander's field.
-            BindingOperations.GetBindingExpression(this, DescriptionExpander.IssueProperty)?.UpdateTarget();
+            await this.Dispatcher.InvokeAsync(() => BindingOperations.GetBindingExpression(this, DescriptionExpander.IssueProperty)?.UpdateTarget());
         }
 
         public static readonly DependencyProperty IssueProperty;
@@ -303,8 +303,9 @@ namespace ReadyShipper.UserControls.Inspector.CustomControls
         {
             if (this.ExpanderIssuesBlock != null)
             {
-                // Each Loaded event adds one more handler, so a header that is reloaded raises
-                // IssuesBlockClicked several times.
+                // Removing before adding keeps a reloaded header from raising IssuesBlockClicked
+                // several times.
+                this.ExpanderIssuesBlock.MouseDown -= this._textBlock_MouseDown;
                 this.ExpanderIssuesBlock.MouseDown += this._textBlock_MouseDown;
             }
         }
