@@ -87,7 +87,8 @@ namespace ReadyShipper.UserControls.Movement
             // entry, so the Count check keeps the list from growing.
             if (_selectedItems.Count == 1)
             {
-                _selectedItems.First().Item1.SelectedItem = null;
+                if (!ReferenceEquals(_selectedItems.First().Item1, sender))
+                    _selectedItems.First().Item1.SelectedItem = null;
                 _selectedItems.Clear();
             }
 
