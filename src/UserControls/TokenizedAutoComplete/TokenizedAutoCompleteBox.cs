@@ -263,7 +263,9 @@ namespace ReadyShipper.UserControls.TokenizedAutoComplete
             // Called before and after focusing, since focusing can change layout.
             RecalculateInputPosition();
 
-            Editor.Focus();
+            // A token's own text box keeps the focus it was given.
+            if (!(e.OriginalSource is TextBox source) || source == Editor)
+                Editor.Focus();
 
             RecalculateInputPosition();
         }
