@@ -81,12 +81,12 @@ namespace ReadyShipper.UserControls.Windows
 		}
 
 		/// <summary>
-		/// Resets the cursor to Arrow rather than clearing the override, so every edge element must
+		/// Clears the cursor override, so every edge element must
 		/// share this leave handler.
 		/// </summary>
 		private void BorderAll_OnMouseLeave(object sender, MouseEventArgs e)
 		{
-			Mouse.OverrideCursor = Cursors.Arrow;
+			Mouse.OverrideCursor = null;
 		}
 
 		private void BorderSouthEast_OnMouseEnter(object sender, MouseEventArgs e)
