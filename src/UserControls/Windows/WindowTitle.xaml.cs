@@ -15,7 +15,7 @@ namespace ReadyShipper.UserControls.Windows
         /// </summary>
         public static readonly DependencyProperty TitleProperty =
             DependencyProperty.Register(
-                "TitleProperty",
+                "Title",
                 typeof(string),
                 typeof(WindowTitle),
                 new UIPropertyMetadata(null));
