@@ -139,16 +139,25 @@ namespace ReadyShipper.Utils.Collections
             IEnumerable<T> oldItems = null, IEnumerable<T> newItems = null)
         {
             this.BeginUpdate();
-            method?.Invoke(this);
+            try
+            {
+                method?.Invoke(this);
+            }
+            catch
+            {
+                this._updatingLevel--;
+                throw;
+            }
             this.EndUpdate(action, oldItems, newItems);
         }
 
         public void AddRange(IEnumerable<T> collection)
         {
+            var items = collection.ToList();
             this.IsolateUpdating(list =>
             {
-                foreach (var i in collection) list.Add(i);
-            }, NotifyCollectionChangedAction.Add, newItems: collection);
+                foreach (var i in items) list.Add(i);
+            }, NotifyCollectionChangedAction.Add, newItems: items);
         }
 
         public void AddUnique(T value)
@@ -174,6 +183,7 @@ namespace ReadyShipper.Utils.Collections
 
         public void ReplaceRange(IEnumerable<T> oldItems, IEnumerable<T> newItems)
         {
+            newItems = newItems.ToList();
             this.IsolateUpdating(list =>
             {
                 foreach (var i in oldItems) list.Remove(i);
