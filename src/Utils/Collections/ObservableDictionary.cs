@@ -29,9 +29,14 @@ namespace ReadyShipper.Utils.Collections
             }
             set
             {
-                // Reading the key first means setting an absent key throws KeyNotFoundException
-                // instead of adding it. Assigning an equal value raises nothing.
-                if (Equals(_dic[key], value)) return;
+                // Setting an absent key adds it through Add, raising its notifications.
+                // Assigning an equal value raises nothing.
+                if (!_dic.TryGetValue(key, out TValue current))
+                {
+                    Add(key, value);
+                    return;
+                }
+                if (Equals(current, value)) return;
                 _dic[key] = value;
                 this.ValueChanged?.Invoke(key);
             }
