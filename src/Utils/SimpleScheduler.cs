@@ -26,7 +26,9 @@ namespace ReadyShipper.Utils
         private void Timer_Tick(object sender, EventArgs e)
         {
             // The handler unhooks itself on the first tick, so a scheduled action fires once.
-            timer.Tick -= Timer_Tick;
+            var tickedTimer = (DispatcherTimer)sender;
+            tickedTimer.Tick -= Timer_Tick;
+            tickedTimer.Stop();
             Application.Current.Dispatcher.BeginInvoke(actionToInvoke, DispatcherPriority.Background);
         }
 
