@@ -79,8 +79,8 @@ namespace ReadyShipper.Utils.UI.MultiSelectorBehaviors
         }
 
         /// <summary>
-        /// A batch is handed over after 100 ms with no new event. The handler runs on a thread-pool
-        /// task, not on ControlDispatcher.
+        /// A batch is handed over after 100 ms with no new event. The handler is moved onto
+        /// ControlDispatcher when one is set.
         /// </summary>
         private DebounceMultiplySubject<NotifyCollectionChangedEventArgs> GenerateSubjectToRefreshSmartList(ISmartList list, bool reverseDirection)
         {
@@ -94,6 +94,12 @@ namespace ReadyShipper.Utils.UI.MultiSelectorBehaviors
 
         private void SubjectEventHandler(ISmartList list, IList<NotifyCollectionChangedEventArgs> buffer, bool reverseDirection)
         {
+            if (ControlDispatcher != null && !ControlDispatcher.CheckAccess())
+            {
+                ControlDispatcher.Invoke((System.Action) (() => SubjectEventHandler(list, buffer, reverseDirection)));
+                return;
+            }
+
             // Detach first, so the bulk writes into this list are not echoed back to the other
             // list. The finally block re-attaches even if the bulk action throws.
             StopListeningForChangeEvents(list);
@@ -286,23 +292,23 @@ namespace ReadyShipper.Utils.UI.MultiSelectorBehaviors
         /// </summary>
         private void PerformAction(IList list, ChangeListAction action)
         {
-            StopListeningForChangeEvents(list);
-
             var uiContext = ControlDispatcher?.CheckAccess();
 
             if (uiContext == null || (bool)uiContext)
             {
+                StopListeningForChangeEvents(list);
                 action?.Invoke(list);
+                ListenForChangeEvents(list);
             }
             else
             {
                 ControlDispatcher.BeginInvoke((System.Action) (() =>
                 {
+                    StopListeningForChangeEvents(list);
                     action?.Invoke(list);
+                    ListenForChangeEvents(list);
                 }));
             }
-
-            ListenForChangeEvents(list);
         }
         
         /// <summary>
@@ -318,12 +324,17 @@ namespace ReadyShipper.Utils.UI.MultiSelectorBehaviors
             
             foreach (var e in argsSet)
             {
-                // Reset drops everything buffered before it and empties the list. The list is not
-                // re-copied from its source, so only events after the Reset are applied.
+                // Reset drops everything buffered before it and empties the list. The list is then
+                // refilled from the current content of its source.
                 if (e.Action == NotifyCollectionChangedAction.Reset)
                 {
                     newItems.Clear();
                     oldItems.Clear();
+                    foreach (var item in _directions[(IList)list])
+                    {
+                        if (_filter.Filter(item, reverseDirection))
+                            newItems.Add(item);
+                    }
                     resetContent = true;
                     continue;
                 }
