@@ -21,12 +21,26 @@ namespace ReadyShipper.Utils.Updater
         
         public void WaitOne()
         {
-            if (_isDisposed) return;
-            
-            // Reset before waiting, so the processor is held until this thread wakes.
-            _userCallbackEvent.Reset();
-            _processedEvent.WaitOne();
-            _userCallbackEvent.Set();
+            lock (_disposeLocker)
+            {
+                if (_isDisposed) return;
+
+                // Reset before waiting, so the processor is held until this thread wakes.
+                _userCallbackEvent.Reset();
+            }
+            try
+            {
+                _processedEvent.WaitOne();
+            }
+            catch (ObjectDisposedException)
+            {
+                return;
+            }
+            lock (_disposeLocker)
+            {
+                if (_isDisposed) return;
+                _userCallbackEvent.Set();
+            }
         }
 
         public void SetAndWaitForUserHandling()
