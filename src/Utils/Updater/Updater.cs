@@ -160,6 +160,8 @@ namespace ReadyShipper.Utils.Updater
         return;
       }
 
+      // The write lock is taken before the pair lock, in the same order as the notification handler.
+      using (new UpdaterWriteLock(this))
       lock (pair)
       {
         if (pair.IsDied)
