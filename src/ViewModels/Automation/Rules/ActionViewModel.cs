@@ -147,7 +147,7 @@ namespace ReadyShipper.ViewModels.Automation.Rules
                 // Choice actions show the chosen item's display text instead of TextValue.
                 if (IsMultiChoiceAction)
                 {
-                    return ActionComboValue.DisplayValue;
+                    return ActionComboValue?.DisplayValue;
                 }
 
                 if (IsTagsAction)
@@ -356,7 +356,7 @@ namespace ReadyShipper.ViewModels.Automation.Rules
             if (IsMultiChoiceAction)
             {
                 // Choice actions save the chosen item's value rather than its display text.
-                return ((ComboValueItem)ActionComboValue).Value;
+                return ((ComboValueItem)ActionComboValue)?.Value;
             }
 
             return TextValue;
@@ -687,7 +687,7 @@ namespace ReadyShipper.ViewModels.Automation.Rules
                 return null;
             }
 
-            return shipTypeModel.ActionComboValue.Value;
+            return shipTypeModel.ActionComboValue?.Value;
         }
 
         private List<ComboValueItem> LoadDeliveryConfirmationCombo()
@@ -728,7 +728,7 @@ namespace ReadyShipper.ViewModels.Automation.Rules
                 return null;
             }
 
-            return shipViaModel.ActionComboValue.Value;
+            return shipViaModel.ActionComboValue?.Value;
         }
     }
 }
