@@ -13,6 +13,8 @@ namespace ReadyShipper.ViewModels.Inspector
     {
         private readonly SemaphoreSlim _semaphore = new SemaphoreSlim(1);
         private CancellationTokenSource _cancellationTokenSource;
+        private readonly object _showLock = new object();
+        private int _showVersion;
 
         private bool _isActive;
         private bool _isCancelRequested;
@@ -143,19 +145,29 @@ namespace ReadyShipper.ViewModels.Inspector
         {
             // Shows the panel only if loading still runs after about 100 ms and is below 90 %, so
             // short loads never flash it.
+            int version;
+            lock (_showLock)
+                version = _showVersion;
             Task.Factory.StartNew(() => Thread.Sleep(100))
                 .ContinueWith(t =>
                 {
-                    if (tokenSource.IsCancellationRequested || Percent >= 90)
-                        return;
+                    lock (_showLock)
+                    {
+                        if (tokenSource.IsCancellationRequested || Percent >= 90 || version != _showVersion)
+                            return;
 
-                    IsActive = true;
+                        IsActive = true;
+                    }
                 });
         }
 
         public void Hide()
         {
-            IsActive = false;
+            lock (_showLock)
+            {
+                _showVersion++;
+                IsActive = false;
+            }
         }
     }
 }
