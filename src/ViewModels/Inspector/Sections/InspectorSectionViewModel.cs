@@ -97,6 +97,13 @@ namespace ReadyShipper.ViewModels.Inspector.Sections
                 .ToList()
                 .ForEach(RemoveProblemField);
 
+            if (e.OldItems != null)
+                ((IEnumerable<IssueRootViewModel>)sender)
+                    .SelectMany(p => p.Issues)
+                    .Where(IsRelatedToIssue)
+                    .ToList()
+                    .ForEach(p => p.PropertyNames.ForEach(pn => AddProblemField(pn, p)));
+
             (e.NewItems ?? new List<IssueRootViewModel>())
                 .Cast<IssueRootViewModel>()
                 .SelectMany(p => p.Issues)
@@ -113,6 +120,7 @@ namespace ReadyShipper.ViewModels.Inspector.Sections
                 .SelectMany(root => root.Issues)
                 .Where(issue => issue.PropertyNames.Any(pn => !string.IsNullOrWhiteSpace(pn)) && IsRelatedToIssue(issue))
                 .SelectMany(issue => issue.PropertyNames, (issue, pn) => new { Issue = issue, PropertyName = pn })
+                .Where(p => !string.IsNullOrWhiteSpace(p.PropertyName))
                 .GroupBy(issue => issue.PropertyName)
                 .ToDictionary(p => p.Key, p => p.First().Issue);
 
