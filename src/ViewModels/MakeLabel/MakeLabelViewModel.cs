@@ -718,6 +718,7 @@ namespace ReadyShipper.ViewModels.MakeLabel
 			AddDefaultItem();
 			Country = country;
 			ShipFrom = ShipFromList.FirstOrDefault();
+			UpdateFromAddress();
 			FullOrderNumber = _newId.getLeft().ToString();
 
 			// A null property name refreshes every binding. The handler also treats null like a
