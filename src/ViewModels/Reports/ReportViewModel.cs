@@ -479,11 +479,11 @@ namespace ReadyShipper.ViewModels.Reports
 
         public bool ShouldInclude(Order order)
         {
-            // Date filtering applies only when both dates are set; a null filter or date filter
-            // counts as passing.
+            // Date filtering applies only when the date range is used and both dates are set; a
+            // null filter or date filter counts as passing.
             return (Filter?.Invoke(order) ?? true) &&
-                   ((!StartDate.HasValue || !EndDate.HasValue) ||
-                    (DateRangeFilter?.Invoke(order.CordageOrder, StartDate, EndDate) ?? true)) &&
+                   ((!UseDateRange || !StartDate.HasValue || !EndDate.HasValue) ||
+                    (DateRangeFilter?.Invoke(order.CordageOrder, StartDate, EndDate.Value.Date.AddDays(1).AddSeconds(-1)) ?? true)) &&
                    Folder.Filter.Native.IsApplied(order);
         }
 
