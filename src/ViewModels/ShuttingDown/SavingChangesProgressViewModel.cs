@@ -63,9 +63,24 @@ namespace ReadyShipper.ViewModels.ShuttingDown
             Clear();
             Count = GetCount();
             _cancelTaskToken = new CancellationTokenSource();
-            // Completed is raised with null because this dialog has no id list to return.
+            // Completed is raised with null because this dialog has no id list to return. A failed
+            // save is logged and closes the dialog only once the user agrees to lose the changes;
+            // otherwise saving starts again.
             Task.Factory.StartNew(() =>
-                PerformBatchUrgentSaving(_cancelTaskToken)).ContinueWith(t => RaiseCompletedEvent(null));
+                PerformBatchUrgentSaving(_cancelTaskToken)).ContinueWith(t =>
+            {
+                if (t.IsFaulted && !_cancelTaskToken.IsCancellationRequested)
+                {
+                    t.Exception.Log("Failed to save changes while shutting down.");
+                    if (!IsCancellationConfirmed())
+                    {
+                        Start();
+                        return;
+                    }
+                }
+
+                RaiseCompletedEvent(null);
+            }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         public override void Cancel()
