@@ -221,7 +221,19 @@ namespace ReadyShipper.ViewModels.Tables
                 }));
             }
 
-            await Task.WhenAll(allTasks);
+            try
+            {
+                await Task.WhenAll(allTasks);
+            }
+            catch
+            {
+                rowsList.ForEach(row =>
+                {
+                    row.ChangeSource(null);
+                    row.ContentStatus = RowViewModelStatus.NotLoaded;
+                });
+                throw;
+            }
             // On cancellation or no match, every row in the batch is reset to NotLoaded.
             if ((tokenSource?.IsCancellationRequested ?? false) || !isFound)
             {
