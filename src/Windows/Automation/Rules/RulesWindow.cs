@@ -205,8 +205,8 @@ namespace ReadyShipper.Windows.Automation.Rules
 
         private Border GetDropLine(ListBox listBox, object item, bool isUp)
         {
-            // Throws if the item has no generated container, for example when scrolled out of a
-            // virtualized list.
+            // Returns null if the item has no generated container, for example when scrolled out
+            // of a virtualized list.
             return (listBox.ItemContainerGenerator.ContainerFromItem(item) as ListBoxItem).FindVisualChild<Border>(
                 isUp ? "DropLineUp" : "DropLineDown");
         }
