@@ -13,6 +13,8 @@ namespace ReadyShipper.Windows
     /// </summary>
     public class ChildWindow : Window
     {
+        private RoutedEventHandler _mainWindowLoaded;
+
         public MainWindow OwnerWindow => Owner as MainWindow;
 
         public ChildWindow()
@@ -33,16 +35,27 @@ namespace ReadyShipper.Windows
             {
                 // No handler is attached while the main window is closing, so a dialog built
                 // during shutdown stays unowned.
-                MainWindow.Instance.Loaded += (sender, args) =>
+                _mainWindowLoaded = (sender, args) =>
                 {
                     Owner = MainWindow.Instance;
                     Owner.IsVisibleChanged -= Owner_IsVisibleChanged;
                     Owner.IsVisibleChanged += Owner_IsVisibleChanged;
                 };
+                MainWindow.Instance.Loaded += _mainWindowLoaded;
             }
 
             IsVisibleChanged += ChildWindow_IsVisibleChanged;
             DataContextChanged += ChildWindow_DataContextChanged;
+        }
+
+        protected override void OnClosed(EventArgs e)
+        {
+            if (_mainWindowLoaded != null)
+            {
+                MainWindow.Instance.Loaded -= _mainWindowLoaded;
+            }
+            MainWindow.Instance.IsVisibleChanged -= Owner_IsVisibleChanged;
+            base.OnClosed(e);
         }
 
         private void Owner_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
