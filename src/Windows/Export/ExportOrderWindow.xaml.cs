@@ -68,8 +68,9 @@ namespace ReadyShipper.Windows.Export {
         }
 
         public void NavigateTo(ExportMapWizardPages page) {
-            // CurrentPage changes even if the target page later refuses navigation, and the next
-            // and previous pages are worked out from it.
+            // CurrentPage changes before the target page is asked and is restored if the page
+            // refuses navigation; the next and previous pages are worked out from it.
+            var previousPage = ViewModel.CurrentPage;
             ViewModel.CurrentPage = page;
 
             IMapWizardPage target = null;
@@ -100,6 +101,7 @@ namespace ReadyShipper.Windows.Export {
             // A page can veto navigation. When it does, the frame, the title and the back button
             // stay as they were.
             if (!target.Navigating(ViewModel.SelectedMap, (byte)page)) {
+                ViewModel.CurrentPage = previousPage;
                 return;
             }
 
