@@ -684,12 +684,18 @@ namespace ReadyShipper.Windows.LoginWindow
                 if (nameChanged == false)
                 {
                     Log.Debug($"Name Field Was Not Found On Login Page");
+                    _isBlockedForHandling = false;
+                    IsEnabled = true;
+                    loadingIndicator.IsActive = false;
                     return;
                 }
                 bool passwordChanged = await _webView.CoreWebView2.ChangeAttributeValueIfExistsAsync(@"[name='password']", @"value", _passwordTextbox.Password);
                 if (passwordChanged == false)
                 {
                     Log.Debug($"Password Field Was Not Found On Login Page");
+                    _isBlockedForHandling = false;
+                    IsEnabled = true;
+                    loadingIndicator.IsActive = false;
                     return;
                 }
                 // Unblock before submitting, so the page returned after sign-in goes through
