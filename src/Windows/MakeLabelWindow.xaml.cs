@@ -207,6 +207,14 @@ namespace ReadyShipper.Windows
             {
                 // Runs on the UI thread through the captured scheduler. The new order goes to the
                 // top of LastImported, which becomes the current folder.
+                if (p.IsFaulted)
+                {
+                    p.Exception.Log("Failed to create order.");
+                    this.IsEnabled = true;
+                    this._textCreating.Visibility = System.Windows.Visibility.Collapsed;
+                    return;
+                }
+
                 if (p.Result != null)
                 {
                     OwnerWindow.ViewModel.Selection.CurrentFolder = OwnerWindow.ViewModel.FoldersController.LastImported;
