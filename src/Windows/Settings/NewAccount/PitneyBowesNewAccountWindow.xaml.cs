@@ -158,11 +158,17 @@ namespace ReadyShipper.Windows.Settings.NewAccount
             {
                 Log.Error($"{LoginFailedMessage}\r\n{ex.toString()}");
                 SetStatus(Status.InvalidAccount);
-                // Only PitneyBowesException is handled here; other exceptions reach Authenticate,
-                // which reports them and returns false without removing the account.
+                // PitneyBowesException is handled here; other exceptions also remove the account,
+                // then reach Authenticate, which reports them and returns false.
                 module.removeAccount(account);
 
                 return false;
+            }
+            catch (Exception)
+            {
+                SetStatus(Status.InvalidAccount);
+                module.removeAccount(account);
+                throw;
             }
         }
 
