@@ -21,6 +21,7 @@ namespace ReadyShipper.Windows.Settings.NewAccount
         /// focus, so it warns at most once per focus.
         /// </summary>
         private bool _capsLockWarn = false;
+        private bool _isAuthenticating = false;
         public const string LoginSuccessMessage = "Successfully Verified!";
         public const string LoginFailedMessage = "Visible account wasn't verified. See logs for details.";
         public const string AccountTypeName = "Visible";
@@ -165,6 +166,11 @@ namespace ReadyShipper.Windows.Settings.NewAccount
 
         public async Task<bool> Authenticate()
         {
+            if (_isAuthenticating)
+            {
+                return false;
+            }
+            _isAuthenticating = true;
             try
             {
                 // All four values are read on the UI thread before the worker starts; PasswordBox
@@ -214,6 +220,10 @@ namespace ReadyShipper.Windows.Settings.NewAccount
             {
                 UIDiagnostic.Error(ex);
                 return false;
+            }
+            finally
+            {
+                _isAuthenticating = false;
             }
         }
 
