@@ -12,7 +12,7 @@ namespace ReadyShipper.Windows
                 "AllowsColumnReorder",
                 typeof(bool),
                 typeof(TreeListView),
-                new UIPropertyMetadata(null));
+                new UIPropertyMetadata(false));
 
         /// <summary>
         /// Registered with a null default; the constructor supplies the actual collection.
