@@ -75,6 +75,7 @@ namespace ReadyShipper.Windows.Import
 
         public void NavigateTo(ImportMapWizardPages page)
         {
+            var previousPage = ViewModel.CurrentPage;
             ViewModel.CurrentPage = page;
 
             IMapWizardPage target = null;
@@ -103,10 +104,11 @@ namespace ReadyShipper.Windows.Import
                 throw new System.NotImplementedException(System.Enum.GetName(typeof(ImportMapWizardPages), page));
             }
 
-            // A page can veto navigation; the frame, the title and the back button then stay as
-            // they were.
+            // A page can veto navigation; the frame, the title, the back button and CurrentPage
+            // then stay as they were.
             if (!target.Navigating(ViewModel.SelectedMap, (byte)page))
             {
+                ViewModel.CurrentPage = previousPage;
                 return;
             }
 
