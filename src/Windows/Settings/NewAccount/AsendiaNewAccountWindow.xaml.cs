@@ -24,6 +24,7 @@ namespace ReadyShipper.Windows.Settings.NewAccount
         public const string LoginSuccessMessage = "Successfully Verified!";
         public const string LoginFailedMessage = "Asendia account wasn't verified. See logs for details.";
         public const string AccountTypeName = "Asendia";
+        private bool _isAuthenticating = false;
 
 
         /// <summary>
@@ -160,6 +161,11 @@ namespace ReadyShipper.Windows.Settings.NewAccount
         /// </summary>
         public async Task Authenticate()
         {
+            if (_isAuthenticating)
+            {
+                return;
+            }
+            _isAuthenticating = true;
             try
             {
                 string username = _usernameTextbox.Text;
@@ -200,6 +206,10 @@ namespace ReadyShipper.Windows.Settings.NewAccount
             catch (Exception ex)
             {
                 UIDiagnostic.Error(ex);
+            }
+            finally
+            {
+                _isAuthenticating = false;
             }
         }
 

@@ -17,6 +17,7 @@ namespace ReadyShipper.Windows.Settings.NewAccount
     {
         public const string LoginSuccessMessage = "Successfully Verified!";
         public const string LoginFailedMessage = "Account wasn't verified. See logs for details.";
+        private bool _isAuthenticating = false;
 
         /// <summary>
         /// Raised on the worker thread before the window closes. Handlers must marshal any UI work
@@ -142,6 +143,11 @@ namespace ReadyShipper.Windows.Settings.NewAccount
         /// </summary>
         public async Task Authenticate()
         {
+            if (_isAuthenticating)
+            {
+                return;
+            }
+            _isAuthenticating = true;
             try
             {
                 string user = _userTextbox.Text;
@@ -180,6 +186,10 @@ namespace ReadyShipper.Windows.Settings.NewAccount
             catch (Exception ex)
             {
                 UIDiagnostic.Error(ex);
+            }
+            finally
+            {
+                _isAuthenticating = false;
             }
         }
 

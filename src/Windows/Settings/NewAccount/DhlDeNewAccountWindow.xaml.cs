@@ -17,6 +17,7 @@ namespace ReadyShipper.Windows.Settings.NewAccount
     {
         public const string LoginSuccessMessage = "Successfully Verified!";
         public const string LoginFailedMessage = "Account wasn't verified. See logs for details.";
+        private bool _isAuthenticating = false;
 
         /// <summary>
         /// Raised from the worker thread that runs VerifyAccount, just before the window closes.
@@ -132,6 +133,11 @@ namespace ReadyShipper.Windows.Settings.NewAccount
         /// </summary>
         public async Task Authenticate()
         {
+            if (_isAuthenticating)
+            {
+                return;
+            }
+            _isAuthenticating = true;
             try
             {
                 string user = _userTextbox.Text;
@@ -176,6 +182,10 @@ namespace ReadyShipper.Windows.Settings.NewAccount
             catch (Exception ex)
             {
                 UIDiagnostic.Error(ex);
+            }
+            finally
+            {
+                _isAuthenticating = false;
             }
         }
 

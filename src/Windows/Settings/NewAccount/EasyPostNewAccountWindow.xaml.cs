@@ -23,6 +23,8 @@ namespace ReadyShipper.Windows.Settings.NewAccount
 
         public event Action<EasyPostShipperAccount> OnAccountAdded;
 
+        private bool _isAuthenticating = false;
+
         public EasyPostNewAccountViewModel ViewModel
         {
             get
@@ -112,6 +114,11 @@ namespace ReadyShipper.Windows.Settings.NewAccount
 
         public async Task Authenticate(EasyPostShipperAccount account)
         {
+            if (_isAuthenticating)
+            {
+                return;
+            }
+            _isAuthenticating = true;
             try
             {
                 await ThreadFactory.Instance.Start(() => { VerifyAccount(account); });
@@ -119,6 +126,10 @@ namespace ReadyShipper.Windows.Settings.NewAccount
             catch (Exception ex)
             {
                 UIDiagnostic.Error(ex);
+            }
+            finally
+            {
+                _isAuthenticating = false;
             }
         }
 

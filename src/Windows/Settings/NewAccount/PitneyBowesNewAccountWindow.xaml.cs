@@ -28,6 +28,8 @@ namespace ReadyShipper.Windows.Settings.NewAccount
         /// </summary>
         public event Action<PitneyBowesAccount> OnAccountAdded;
 
+        private bool _isAuthenticating = false;
+
         private enum Status
         {
             SigningIn,
@@ -178,6 +180,11 @@ namespace ReadyShipper.Windows.Settings.NewAccount
         /// </summary>
         public async Task<bool> Authenticate()
         {
+            if (_isAuthenticating)
+            {
+                return false;
+            }
+            _isAuthenticating = true;
             try
             {
                 if (string.IsNullOrWhiteSpace(_usernameTextbox.Text))
@@ -212,6 +219,10 @@ namespace ReadyShipper.Windows.Settings.NewAccount
             {
                 UIDiagnostic.Error(e);
                 return false;
+            }
+            finally
+            {
+                _isAuthenticating = false;
             }
         }
 
