@@ -445,8 +445,8 @@ namespace ReadyShipper.Model.Shipping
                 return;
             }
 
-            // Set busy status (we are currently busy, because we are doing verification)
-            IsValidated = true;
+            // Not validated until the lookup below completes
+            IsValidated = false;
             // Placeholder text stays shown until the background lookup finishes and replaces it
             // with the number or "Failed".
             AccountId = AccountNumber = "Loading...";
