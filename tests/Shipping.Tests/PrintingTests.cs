@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using com.nortetor.cordage.config;
 using ReadyShipper.Printing;
+using ReadyShipper.Printing.Operations;
 using ReadyShipper.Printing.RawPrinter;
 using ReadyShipper.Printing.Targets;
 using Xunit;
@@ -68,6 +70,39 @@ namespace Shipping.Tests
 
             Assert.Equal(new[] { PrintingSettings.STANDARD_LANDSCAPE_FORM_NAME, PrintingSettings.STANDARD_PORTRAIT_FORM_NAME, PrintingSettings.DEFAULT_4X6_FORM_NAME }, forms.Select(f => f.Name));
             Assert.Equal(PrintingSettings.DEFAULT_4X6_FORM_NAME, settings.GetEffectivePrintingForm().Name);
+        }
+    }
+
+    public class PdfExportTests
+    {
+        // Job: orders exported to one folder as PDFs each get a file of their own, also where
+        // their ids fall back to the same name.
+        [Fact]
+        public void ExportOrders_WithTheSameId_QueuesOnePathEach()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "pdf-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var queue = new BlockingCollection<GeneralOperation>();
+            var exporter = new PdfExporter(Bare<FormWorker>(("_printingQueue", queue)));
+            var orders = new[] { "1001", "1001", "1001_1", "1001" }.Select(id =>
+            {
+                var order = new com.nortetor.cordage.orders.Order();
+                order.setId(id);
+                return Bare<ReadyShipper.Model.Order>(("_source", order));
+            }).ToList();
+
+            typeof(PdfExporter).GetMethod("ExportOrders", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(exporter, new object[] { orders, folder });
+            Directory.Delete(folder);
+
+            var paths = queue.Cast<ExportOperation>().Select(op => op.FileName).ToList();
+            Assert.Equal(4, paths.Distinct(StringComparer.OrdinalIgnoreCase).Count());
+        }
+
+        private class FormWorker : PrintWorker
+        {
+            public FormWorker() : base(null) { }
+
+            public override PrintingForm GetSelectedForm(com.nortetor.cordage.orders.Order order) => new PrintingForm { Name = "Label" };
         }
     }
 

@@ -1,4 +1,6 @@
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Reflection;
 using com.nortetor.cordage.util.dbtypes;
 using ReadyShipper.Controllers;
 using ReadyShipper.Model;
@@ -25,6 +27,23 @@ namespace Shipping.Tests
 
             Assert.Equal(new[] { existing }, sync.Scheduled);
             Assert.Equal("Blue mug", existing.Description);
+        }
+
+        // Job: on exit the queued products are saved; a save that fails frees the SKU, so later
+        // edits of that product are queued and synced again.
+        [Fact]
+        public void SaveAllImmediately_EmptiesTheQueue_AndFreesEachSku()
+        {
+            var flags = BindingFlags.NonPublic | BindingFlags.Static;
+            var queued = (HashSet<string>)typeof(ProductSync).GetField("_queueSet", flags).GetValue(null);
+            var queue = (BlockingCollection<Product>)typeof(ProductSync).GetField("_queue", flags).GetValue(null);
+            queue.Add(Wrap("MUG-9", null));
+            queued.Add("MUG-9");
+
+            Bare<ProductSync>().SaveAllImmediately(null, null);
+
+            Assert.Empty(queue);
+            Assert.DoesNotContain("MUG-9", queued);
         }
 
         private static Product Wrap(string sku, string description)

@@ -122,6 +122,33 @@ namespace Shipping.Tests
             Assert.Equal(new Dictionary<string, string> { ["status"] = "open" }, folder.Filter.RC.Filters);
         }
 
+        // Job: a report of the selected orders keeps those in its date range, the whole end day
+        // included, and ignores the dates while the range is switched off.
+        [Theory]
+        [InlineData(false, "2024-01-10T09:00", true)]
+        [InlineData(true, "2024-01-10T09:00", false)]
+        [InlineData(true, "2024-03-05T14:00", true)]
+        public void SelectionReport_KeepsTheOrdersOfItsDateRange(bool useDateRange, string ordered, bool included)
+        {
+            var cordageOrder = new com.nortetor.cordage.orders.Order();
+            cordageOrder.setOrderDate(new DateTimeOffset(DateTime.Parse(ordered)).ToUnixTimeMilliseconds());
+            var report = Bare<DatedPackingSlipReport>(("<Folder>k__BackingField", Bare<PackingSlipFolderViewModel>(("<Filter>k__BackingField", NewFilter()))),
+                ("_useDateRange", useDateRange), ("_startDate", (DateTime?)Start), ("_endDate", (DateTime?)End.Date));
+
+            Assert.Equal(included, report.ShouldInclude(Bare<Order>(("_source", cordageOrder))));
+        }
+
+        // The report's own date filter converts through a WPF helper, so the same inclusive
+        // comparison is made here.
+        private class DatedPackingSlipReport : PackingSlipReportViewModel
+        {
+            public DatedPackingSlipReport() : base(null) { }
+
+            protected override DateRangeFilterMethod DateRangeFilter => (order, start, end) =>
+                DateTimeOffset.FromUnixTimeMilliseconds(order.getOrderDate()).LocalDateTime >= start &&
+                DateTimeOffset.FromUnixTimeMilliseconds(order.getOrderDate()).LocalDateTime <= end;
+        }
+
         private static FolderFilter<Order, NativeFilter<Order>, ReadyCloudOrderFilter> NewFilter()
         {
             return new FolderFilter<Order, NativeFilter<Order>, ReadyCloudOrderFilter>();

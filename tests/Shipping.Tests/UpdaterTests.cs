@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using ReadyShipper.Enumerators;
 using ReadyShipper.Utils.Updater;
@@ -145,6 +146,45 @@ namespace Shipping.Tests
                 updater.Flush("x");
 
                 Assert.Empty(updater.RunUntilIdle());
+            }
+        }
+
+        [Fact]
+        public void ClosingABatch_WhileItsSavingIsCancelled_DoesNotHang()
+        {
+            using (var updater = new RecordingUpdater())
+            {
+                updater.Start();
+                var stop = false;
+                var cancelling = Task.Run(() => { while (!Volatile.Read(ref stop)) updater.CancelSaving("x"); });
+                var closing = Task.Run(() =>
+                {
+                    for (var i = 0; i < 2000; i++)
+                    {
+                        updater.Request("x", UpdaterAction.Update);
+                        updater.Flush("x");
+                    }
+                });
+
+                Assert.True(closing.Wait(10000), "Closing a batch and cancelling it deadlocked.");
+                Volatile.Write(ref stop, true);
+                Assert.True(cancelling.Wait(5000));
+            }
+        }
+
+        // The worker signals an entry and disposes it while the saving thread may only begin to wait.
+        [Fact]
+        public void ProcessingEvent_DisposedWhileItsWaiterStarts_DoesNotThrow()
+        {
+            for (var i = 0; i < 5000; i++)
+            {
+                var processed = new ProcessingEvent();
+                var waiter = Task.Run(() => processed.WaitOne());
+                Thread.SpinWait(i % 200);
+                processed.SetAndWaitForUserHandling();
+                processed.Dispose();
+
+                Assert.True(waiter.Wait(5000));
             }
         }
 
