@@ -362,16 +362,15 @@ namespace ReadyShipper
 
             // the big-endian java bytes are right aligned; the .net decimal constructor takes low, mid then high
             System.Array.Copy(nativeRepresentation, signBytes, decBytes, decBytes.Length - nativeRepresentation.Length + signBytes, nativeRepresentation.Length - signBytes);
-            // Bytes 0..3 are the most significant word and bytes 8..11 the least, so decHigh holds
-            // the low 32 bits and is passed first to the decimal constructor.
-            int decLow = (decBytes[0] << 24) | (decBytes[1] << 16) | (decBytes[2] << 8) | decBytes[3];
+            // Bytes 0..3 are the most significant word and bytes 8..11 the least.
+            int decHigh = (decBytes[0] << 24) | (decBytes[1] << 16) | (decBytes[2] << 8) | decBytes[3];
             int decMid = (decBytes[4] << 24) | (decBytes[5] << 16) | (decBytes[6] << 8) | decBytes[7]; 
-            int decHigh = (decBytes[8] << 24) | (decBytes[9] << 16) | (decBytes[10] << 8) | decBytes[11];
+            int decLow = (decBytes[8] << 24) | (decBytes[9] << 16) | (decBytes[10] << 8) | decBytes[11];
 
             // The sign comes from the original value, because the magnitude bytes were taken from
             // abs().
             bool negative = value.signum() < 0;
-            return new decimal(decHigh, decMid, decLow, negative, (byte)scale);
+            return new decimal(decLow, decMid, decHigh, negative, (byte)scale);
         }
 
         /// <summary>

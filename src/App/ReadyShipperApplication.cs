@@ -245,17 +245,17 @@ namespace ReadyShipper.App
 
             // An interim QuoteWindow is shown while the shared MainWindow is reset, initialized
             // and started. It is closed before MainWindow is shown.
-            var mainWindow = new QuoteWindow();
+            var quoteWindow = new QuoteWindow();
             closeWindow(previousWindow);
 
-            mainWindow.Show();
+            quoteWindow.Show();
 
             ReadyShipper.Windows.Main.MainWindow.Instance.Reset();
             ReadyShipper.Windows.Main.MainWindow.Instance.Init();
             ReadyShipper.Windows.Main.MainWindow.Instance.AddInitialLogs();
             ReadyShipper.Windows.Main.MainWindow.Instance.StartBackgroundProcesses();
 
-            mainWindow.Dispatcher.Invoke(() => mainWindow.Close());
+            quoteWindow.Dispatcher.Invoke(() => quoteWindow.Close());
             ReadyShipper.Windows.Main.MainWindow.Instance.Dispatcher.Invoke(() => ReadyShipper.Windows.Main.MainWindow.Instance.Show());
         }
 

@@ -97,7 +97,7 @@ namespace ReadyShipper.Model
             get
             {
                 return _packageTrackingInfo.getTrackingEventTemplates().ToNativeList<com.nortetor.cordage.tracking.TrackingEvent>()
-                    .Select(package => new TrackingEvent(package))
+                    .Select(trackingEvent => new TrackingEvent(trackingEvent))
                     .ToList();
             }
         }

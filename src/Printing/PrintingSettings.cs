@@ -19,7 +19,7 @@ namespace ReadyShipper.Printing
         public const string PICK_REPORT_FORM_NAME = "Pick Report";
         public const string SHIP_MANIFEST_REPORT_FORM_NAME = "Shipped Manifest Report";
         public const string PACKING_SLIP_REPORT_FORM_NAME = "Packing Slip Report";
-        private PrintingForm exf;
+        private PrintingForm _selectedForm;
 
         /// <summary>
         /// Each list runs its own scan of the Forms folder, so every new PrintingSettings walks the
@@ -141,14 +141,14 @@ namespace ReadyShipper.Printing
 
         public PrintingForm SelectedForm
         {
-            get { return exf; }
+            get { return _selectedForm; }
             set
             {
                 // Skips the change notification when the same form is assigned again, which also
                 // avoids a redundant preferences write.
-                if (Equals(exf, value))
+                if (Equals(_selectedForm, value))
                     return;
-                exf = value;
+                _selectedForm = value;
                 OnPropertyChanged();
             }
         }

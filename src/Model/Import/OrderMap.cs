@@ -437,13 +437,13 @@ namespace ReadyShipper.Model.Import
 		{
 			get
 			{
-				var ii = _cordageOrderMap.getColumns();
-				if (ii == null)
+				var columns = _cordageOrderMap.getColumns();
+				if (columns == null)
 				{
 					return null;
 				}
 
-				return ii.ToJavaList();
+				return columns.ToJavaList();
 			}
 		}
 

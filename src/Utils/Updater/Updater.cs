@@ -213,10 +213,10 @@ namespace ReadyShipper.Utils.Updater
       RequestUpdate(pair, action);
     }
 
-    public void DeleteImmediately(T packaging)
+    public void DeleteImmediately(T value)
     {
-      Update(packaging, UpdaterAction.Delete);
-      SaveImmediately(packaging);
+      Update(value, UpdaterAction.Delete);
+      SaveImmediately(value);
     }
 
     protected virtual void RequestUpdate(SubjectPair<T> pair, UpdaterAction action)
