@@ -54,10 +54,10 @@ namespace ReadyShipper.Controllers {
             });
         }
         /// <summary>
-        /// Despite its name, this asks subscribers whether an on-hold order may ship. It runs on
+        /// Asks subscribers whether an on-hold order may ship. It runs on
         /// the calling thread, and with no subscriber the answer stays false.
         /// </summary>
-        protected void RaiseShipmentFailedEvent(Order order, out bool isAllowed) {
+        protected void RaiseShippingOnHoldValidatingEvent(Order order, out bool isAllowed) {
             isAllowed = false;
             ShippingOnHoldValidating?.Invoke(this, order, out isAllowed);
         }
@@ -94,7 +94,7 @@ namespace ReadyShipper.Controllers {
             if (!(bool)order.OnHold) return true;
             // Only on-hold orders reach the subscriber; shipped and cancelled orders are rejected
             // before it is asked.
-            RaiseShipmentFailedEvent(order, out var isAllowed);
+            RaiseShippingOnHoldValidatingEvent(order, out var isAllowed);
             if (isAllowed) {
                 return true;
             }

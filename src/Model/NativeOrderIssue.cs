@@ -20,7 +20,7 @@ namespace ReadyShipper.Model
         /// Kind of subject; Unknown when there is no issue, no subject, or a subject of another
         /// class.
         /// </summary>
-        public enum T
+        public enum SubjectType
         {
             Order,
             Box,
@@ -76,7 +76,7 @@ namespace ReadyShipper.Model
             }
         }
 
-        public T Type { get; }
+        public SubjectType Type { get; }
 
         private List<string> _propertyNames;
         public List<string> PropertyNames
@@ -177,15 +177,15 @@ namespace ReadyShipper.Model
             String fieldName = (cordageIssue?.field?.getCustomFieldKey()) ?? cordageIssue?.field?.getPropertyName();
             // Map the core field name to UI property names through the subject type's KvoKeys;
             // ToList copies, so edits never touch the table.
-            if (this.Type == T.Order && String.IsNullOrEmpty(fieldName) == false && Order.KvoKeys.ContainsKey(fieldName) == true)
+            if (this.Type == SubjectType.Order && String.IsNullOrEmpty(fieldName) == false && Order.KvoKeys.ContainsKey(fieldName) == true)
             {
                 this.PropertyNames = Order.KvoKeys[fieldName].ToList();
             }
-            else if (this.Type == T.Box && String.IsNullOrEmpty(fieldName) == false && Box.KvoKeys.ContainsKey(fieldName) == true)
+            else if (this.Type == SubjectType.Box && String.IsNullOrEmpty(fieldName) == false && Box.KvoKeys.ContainsKey(fieldName) == true)
             {
                 this.PropertyNames = Box.KvoKeys[fieldName].ToList();
             }
-            else if (this.Type == T.OrderItem && String.IsNullOrEmpty(fieldName) == false && OrderItem.KvoKeys.ContainsKey(fieldName) == true)
+            else if (this.Type == SubjectType.OrderItem && String.IsNullOrEmpty(fieldName) == false && OrderItem.KvoKeys.ContainsKey(fieldName) == true)
             {
                 this.PropertyNames = OrderItem.KvoKeys[fieldName].ToList();
             }
@@ -239,13 +239,13 @@ namespace ReadyShipper.Model
         /// <summary>
         /// Order is checked first, then OrderBox, then OrderItem; the first match wins.
         /// </summary>
-        private T GetSubjectType()
+        private SubjectType GetSubjectType()
         {
-            if (CordageOrderIssue == null || CordageOrderIssue.subject == null) return T.Unknown;
-            if (CordageOrderIssue.subject is com.nortetor.cordage.orders.Order) return T.Order;
-            if (CordageOrderIssue.subject is com.nortetor.cordage.orders.OrderBox) return T.Box;
-            if (CordageOrderIssue.subject is com.nortetor.cordage.orders.OrderItem) return T.OrderItem;
-            return T.Unknown;
+            if (CordageOrderIssue == null || CordageOrderIssue.subject == null) return SubjectType.Unknown;
+            if (CordageOrderIssue.subject is com.nortetor.cordage.orders.Order) return SubjectType.Order;
+            if (CordageOrderIssue.subject is com.nortetor.cordage.orders.OrderBox) return SubjectType.Box;
+            if (CordageOrderIssue.subject is com.nortetor.cordage.orders.OrderItem) return SubjectType.OrderItem;
+            return SubjectType.Unknown;
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace ReadyShipper.Utils.Extensions
 		/// <summary>
 		/// Copies all four channels, alpha included, and returns a Color, not a brush.
 		/// </summary>
-		public static Color ToWindowsMediaBrush(this System.Drawing.Color color)
+		public static Color ToWindowsMediaColor(this System.Drawing.Color color)
 		{
 			return Color.FromArgb(color.A, color.R, color.G, color.B);
 		}

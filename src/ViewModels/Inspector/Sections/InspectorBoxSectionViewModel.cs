@@ -59,7 +59,7 @@ namespace ReadyShipper.ViewModels.Inspector.Sections
 
         protected override bool IsRelatedToIssue(NativeOrderIssue issue)
         {
-            return issue.Type == NativeOrderIssue.T.Box &&
+            return issue.Type == NativeOrderIssue.SubjectType.Box &&
                    issue.VisibleBoxNumber == BoxNumber &&
                    base.IsRelatedToIssue(issue);
         }

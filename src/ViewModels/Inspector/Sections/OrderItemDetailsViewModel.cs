@@ -477,7 +477,7 @@ namespace ReadyShipper.ViewModels.Inspector.Sections
         /// </summary>
         protected override bool IsRelatedToIssue(NativeOrderIssue issue)
         {
-            return issue.Type == NativeOrderIssue.T.OrderItem &&
+            return issue.Type == NativeOrderIssue.SubjectType.OrderItem &&
                    issue.VisibleBoxNumber == BoxNumber &&
                    issue.ItemIndex == ItemIndex &&
                    base.IsRelatedToIssue(issue);
