@@ -98,14 +98,14 @@ namespace ReadyShipper.Controllers {
 
 		private void Folder_ItemAdded(CompactFolder<Order, NativeFilter<Order>, ReadyCloudOrderFilter> sender, FolderItemAddedEventArgs args) {
 			// Selected index is saved to load selection
-			if (_cachedIds.Contains((long)args.Id)) {
+			if (_cachedIds.Contains(args.Id)) {
 				UIIndexes.AddUnique(sender.GetUIIndexByContentIndex(args.Index));
 				return;
 			}
 
 			// Id is saved if we can already see added item
 			if (UIIndexes.Contains(sender.GetUIIndexByContentIndex(args.Index))) {
-				_cachedIds.Add((long)args.Id);
+				_cachedIds.Add(args.Id);
 				return;
 			}
 		}
@@ -118,8 +118,8 @@ namespace ReadyShipper.Controllers {
 				return;
 			}
 
-			if (args.State == true && _cachedIds.Contains((long)args.Id)) {
-				UIIndexes.AddUnique(sender.GetUIIndexByContentIndex((int)args.Index));
+			if (args.State == true && _cachedIds.Contains(args.Id)) {
+				UIIndexes.AddUnique(sender.GetUIIndexByContentIndex(args.Index));
 			}
 
 			return;

@@ -165,7 +165,7 @@ namespace ReadyShipper.Import
 
                 // Orders that never got an ID read as -1 and are left out, so the list holds only
                 // orders that were actually created.
-                return cordageOrders.Select(x => (long)x.getReadyCloudId().longValue(-1)).Where(x => x != -1).ToList();
+                return cordageOrders.Select(x => x.getReadyCloudId().longValue(-1)).Where(x => x != -1).ToList();
             }
             catch (Exception ex)
             {

@@ -231,7 +231,7 @@ namespace ReadyShipper.Model.Builders
                     .Skip(1)
                     .Aggregate(orderPairs.First().Subjects
                         .SelectMany(a => a.Issues).AsEnumerable(),
-                        (h, e) => h.Where(p => subject.toString().Equals(((object)p.subject).toString())
+                        (h, e) => h.Where(p => subject.toString().Equals(p.subject.toString())
                             && e.Subjects.SelectMany(a => a.Issues)
                             .Any(t => t.getMessage().Equals(p.getMessage()))))
                     .ToList();

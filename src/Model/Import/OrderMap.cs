@@ -526,7 +526,7 @@ namespace ReadyShipper.Model.Import
 
 		private void InitEncodingsFromCordage()
 		{
-			SupportedEncodings = ((object[])com.nortetor.cordage.plugins.ordermaps.OrderMap.SUPPORTED_ENCODINGS.keySet().toArray())
+			SupportedEncodings = com.nortetor.cordage.plugins.ordermaps.OrderMap.SUPPORTED_ENCODINGS.keySet().toArray()
 				.Select(e => e as string).ToArray();
 		}
 
