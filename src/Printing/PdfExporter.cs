@@ -47,8 +47,7 @@ namespace ReadyShipper.Printing
                 FileName = GenerateUniqueFileName(order, Environment.GetFolderPath(Environment.SpecialFolder.Desktop))
             };
 
-            bool? result = saveFileDialog.ShowDialog();
-            if (result != true) return null;
+            if (saveFileDialog.ShowDialog() != true) return null;
 
             return saveFileDialog.FileName;
         }
@@ -87,8 +86,7 @@ namespace ReadyShipper.Printing
                 if (folderBrowserDialog.ShowDialog() != DialogResult.OK)
                     return null;
 
-                var folderCanBeWritten = CanWrite(folderBrowserDialog.SelectedPath);
-                if (folderCanBeWritten)
+                if (CanWrite(folderBrowserDialog.SelectedPath))
                     return folderBrowserDialog.SelectedPath;
 
                 System.Windows.MessageBox.Show("You don't have permission to save in this location.", "Browse For Folder",

@@ -78,11 +78,8 @@ namespace ReadyShipper.Printing
         {
             // Prefers the 4x6 thermal label by name, then the alphabetically first label form.
             // With no label forms at all the result is null.
-            var defaultForm =
-                FindLabelForm(DEFAULT_4X6_FORM_NAME) ??
+            return FindLabelForm(DEFAULT_4X6_FORM_NAME) ??
                 AllLabelForms.FirstOrDefault();
-
-            return defaultForm;
         }
 
         private PrintingForm FindLabelForm(string formName)
@@ -96,11 +93,10 @@ namespace ReadyShipper.Printing
         {
             // Searches the Forms tree recursively. A missing or unreadable folder is logged inside
             // GetAllFilesWithExtension and gives an empty list.
-            var forms = GetAllFilesWithExtension(Env.GetAppSubDirectory("Forms"), ".j2")
+            return GetAllFilesWithExtension(Env.GetAppSubDirectory("Forms"), ".j2")
                 .Select(path => createPrintingForm(path))
                 .OrderBy(form => form.Name)
                 .ToList();
-            return forms;
         }
 
         private static PrintingForm createPrintingForm(string path) {
