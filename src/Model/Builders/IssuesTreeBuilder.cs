@@ -59,27 +59,23 @@ namespace ReadyShipper.Model.Builders
 
         private NativeOrderIssue MakeChild(GenieIssue issue, NativeOrderIssue parent)
         {
-            var child = new NativeOrderIssue(issue, parent)
+            return new NativeOrderIssue(issue, parent)
             {
                 // if not groupping by order then keep the referece location for the description - CSHP-2613
                 Description = FilterByOrder ? issue.getMessage() : "In " + issue.getReferenceLocation(),
                 DisplayName = issue.field?.getDisplayName(),
                 Image = GetSeverityImage((GenieIssue.Severity)issue.GetType().GetField("severity").GetValue(issue))
             };
-
-            return child;
         }
 
         private static NativeOrderIssue MakeRootNode(object subject, NativeOrderIssue parent)
         {
-            var root = new NativeOrderIssue(null, parent)
+            return new NativeOrderIssue(null, parent)
             {
                 Description = GetSubjectsName(subject),
                 DisplayName = null,
                 Image = ""
             };
-
-            return root;
         }
 
         private static string GetSubjectsName(object subject)

@@ -477,8 +477,7 @@ namespace ReadyShipper.Model.Import
 						continue;
 					}
 
-					var importFieldMapping = new ImportFieldMapping(this, linkDestination, repeat - 1);
-					Mappings.Add(importFieldMapping);
+					Mappings.Add(new ImportFieldMapping(this, linkDestination, repeat - 1));
 				}
 			} while (progress);
 		}

@@ -71,9 +71,7 @@ namespace ReadyShipper.Model.Shipping
             {
                 // Queried from the engine on every read and not cached, so each binding refresh
                 // calls the engine again.
-                var amounts = App.ReadyShipperApplication.CoreShipService.getStampsShipModule().getPostagePurchaseAmounts();
-
-                return amounts.ToList<string>();
+                return App.ReadyShipperApplication.CoreShipService.getStampsShipModule().getPostagePurchaseAmounts().ToList<string>();
             }
         }
 
