@@ -15,8 +15,7 @@ namespace ReadyShipper.App
 
         public static System.Version GetCurrentVersion()
         {
-            System.Version version = typeof(ReadyShipperApplication).Assembly.GetName().Version;
-            return version;
+            return typeof(ReadyShipperApplication).Assembly.GetName().Version;
         }
 
         public static string GetCurrentVersionString()

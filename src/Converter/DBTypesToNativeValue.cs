@@ -21,8 +21,7 @@ namespace ReadyShipper.Converter
 			    
 			// The stored long is passed to the Joda DateTime constructor as milliseconds since the
 			// epoch.
-			var nativeDateTime = new org.joda.time.DateTime(nativeDBLong.AsLong(0)).ToNativeDateTime();
-			return nativeDateTime;
+			return new org.joda.time.DateTime(nativeDBLong.AsLong(0)).ToNativeDateTime();
 		}
 
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -128,9 +128,8 @@ namespace ReadyShipper.Utils
             // Forms picks the screen that holds the largest part of the window.
             var interopHelper = new WindowInteropHelper(window);
             var screen = System.Windows.Forms.Screen.FromHandle(interopHelper.Handle);
-            var wpfScreen = new WpfScreen(screen);
 
-            return wpfScreen;
+            return new WpfScreen(screen);
         }
 
         /// <summary>
@@ -148,9 +147,8 @@ namespace ReadyShipper.Utils
             // are x,y device-independent-pixels ??
             var drawingPoint = new System.Drawing.Point(x, y);
             var screen = System.Windows.Forms.Screen.FromPoint(drawingPoint);
-            var wpfScreen = new WpfScreen(screen);
 
-            return wpfScreen;
+            return new WpfScreen(screen);
         }
 
         /// <summary>

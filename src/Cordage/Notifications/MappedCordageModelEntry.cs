@@ -261,8 +261,7 @@ namespace ReadyShipper.Cordage.Notifications
             }
             catch (KeyNotFoundException e)
             {
-                var message = $"Error finding converter from Property '{propertyName}' to Cordage set-method using dictionary.";
-                e.Log(message);
+                e.Log($"Error finding converter from Property '{propertyName}' to Cordage set-method using dictionary.");
                 throw;
             }
             catch (TargetInvocationException e)
@@ -272,8 +271,7 @@ namespace ReadyShipper.Cordage.Notifications
             }
             catch (InvalidCastException e)
             {
-                var message = $"Error casting parameter of type '{typeof(T).Name}' for property {propertyName}";
-                e.Log(message);
+                e.Log($"Error casting parameter of type '{typeof(T).Name}' for property {propertyName}");
                 throw;
             }
             catch (Exception e)
