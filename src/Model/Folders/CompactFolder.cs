@@ -652,7 +652,7 @@ namespace ReadyShipper.Model.Folders
 
         public void PutLockedItem(int pageIndex, int rowIndex)
         {
-            PutItem(pageIndex, rowIndex, -27);
+            PutItem(pageIndex, rowIndex, CompactFolderItem.LOCKED_ITEM_ID);
             RefreshMatchedItemsCount();
         }
 
@@ -695,7 +695,7 @@ namespace ReadyShipper.Model.Folders
 
         public void PutLockedItem(int contentIndex)
         {
-            PutItem(contentIndex, -27);
+            PutItem(contentIndex, CompactFolderItem.LOCKED_ITEM_ID);
             RefreshMatchedItemsCount();
         }
 
