@@ -61,7 +61,7 @@ namespace ReadyShipper.Model.Builders
         {
             return new NativeOrderIssue(issue, parent)
             {
-                // if not groupping by order then keep the referece location for the description - CSHP-2613
+                // if not groupping by order then keep the referece location for the description
                 Description = FilterByOrder ? issue.getMessage() : "In " + issue.getReferenceLocation(),
                 DisplayName = issue.field?.getDisplayName(),
                 Image = GetSeverityImage((GenieIssue.Severity)issue.GetType().GetField("severity").GetValue(issue))
