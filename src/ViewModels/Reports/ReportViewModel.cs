@@ -402,19 +402,19 @@ namespace ReadyShipper.ViewModels.Reports
 
             var tags = Tags.ToJavaList();
             // One timestamp is shared by all orders in this batch.
-            var xena = DBDate.of(DateTime.Now.ToJodaDateTime());
-            foreach (var ordex in targetOrders)
+            var createDate = DBDate.of(DateTime.Now.ToJodaDateTime());
+            foreach (var order in targetOrders)
             {
                 // Each order is changed under its buffer lock; a null locked order is skipped,
                 // though it stays in the batch update below.
-                using (OrderBuffer.OrderLock orderLock = OrderBuffer.Lock(ordex))
+                using (OrderBuffer.OrderLock orderLock = OrderBuffer.Lock(order))
                 {
                     if (orderLock.Order == null)
                     {
                         continue;
                     }
                     orderLock.Order.addTags(tags);
-                    ChangeCreateDateField?.Invoke(orderLock.Order, xena);
+                    ChangeCreateDateField?.Invoke(orderLock.Order, createDate);
                 }
             }
 

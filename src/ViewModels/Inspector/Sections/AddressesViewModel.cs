@@ -45,7 +45,7 @@ namespace ReadyShipper.ViewModels.Inspector.Sections
 			FillAddressPropertyDictionary();
 		}
 
-		private bool dlt = true;
+		private bool _isVisible = true;
 
 		public AddressType AddressType { get; }
 
@@ -282,13 +282,13 @@ namespace ReadyShipper.ViewModels.Inspector.Sections
 		}
 		public bool IsVisible
 		{
-			get => dlt;
+			get => _isVisible;
 			set
 			{
-				if (dlt == value)
+				if (_isVisible == value)
 					return;
 
-				dlt = value;
+				_isVisible = value;
 				OnPropertyChanged();
 			}
 		}

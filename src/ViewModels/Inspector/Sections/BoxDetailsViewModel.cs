@@ -270,11 +270,11 @@ namespace ReadyShipper.ViewModels.Inspector.Sections
             {
                 // Materialised with ToList so GetBoxes is enumerated once for First and once for
                 // Skip.
-                var insProvider = GetBoxes().Select(p => p.CordageBox).ToList();
+                var cordageBoxes = GetBoxes().Select(p => p.CordageBox).ToList();
 
-                var firstServices = UtilsHelper.ToNativeList<string>(CoreOrderBoxService.getAvailableInsuranceTypes(insProvider.First()));
+                var firstServices = UtilsHelper.ToNativeList<string>(CoreOrderBoxService.getAvailableInsuranceTypes(cordageBoxes.First()));
 
-                foreach (var item in insProvider.Skip(1))
+                foreach (var item in cordageBoxes.Skip(1))
                 {
                     var items = UtilsHelper.ToNativeList<string>(CoreOrderBoxService.getAvailableInsuranceTypes(item));
                     // ToList after each Intersect keeps the running result a concrete list of
