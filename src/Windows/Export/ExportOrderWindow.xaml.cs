@@ -125,11 +125,11 @@ namespace ReadyShipper.Windows.Export {
         }
 
         private async Task CloseWindowsAsync() {
-            var noShowDown = await _exportProcessPage.CancelAsync();
+            var isCancelled = await _exportProcessPage.CancelAsync();
 
             // CancelAsync returns false only when the user declines to cancel a running export.
             // The window stays open in that case only while the process page is showing.
-            if (MainFrame.NavigationService.Content == _exportProcessPage && !noShowDown) {
+            if (MainFrame.NavigationService.Content == _exportProcessPage && !isCancelled) {
                 return;
             }
 

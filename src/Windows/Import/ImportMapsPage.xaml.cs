@@ -164,8 +164,8 @@ namespace ReadyShipper.Windows.Import
             if (ViewModel.SelectedMap == null) return;
             Grid parent = (sender as FrameworkElement)?.GetParentOfType<Grid>();
             if (parent == null) return;
-            Button deleteRef = parent.FindVisualChild<Button>("BtnDeleteMap");
-            deleteRef?.BringIntoView();
+            Button btnDelete = parent.FindVisualChild<Button>("BtnDeleteMap");
+            btnDelete?.BringIntoView();
             await Task.CompletedTask;
         }
     }

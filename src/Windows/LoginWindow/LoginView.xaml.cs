@@ -554,8 +554,8 @@ namespace ReadyShipper.Windows.LoginWindow
         /// </summary>
         private static async Task<string> RetrieveTrialPeriodIsOverMessage(CoreWebView2 core)
         {
-            string messagesCounntr = await core.RetrieveControlContentBySelector($@"[ng-controller=PaymentPlanCtrl] .alert.alert-danger");
-            return messagesCounntr?.Trim().Split('.').FirstOrDefault();
+            string message = await core.RetrieveControlContentBySelector($@"[ng-controller=PaymentPlanCtrl] .alert.alert-danger");
+            return message?.Trim().Split('.').FirstOrDefault();
         }
 
         private static async Task<string> RetrieveAuthorizationErrorMessage(CoreWebView2 core)
@@ -671,12 +671,12 @@ namespace ReadyShipper.Windows.LoginWindow
         /// </summary>
         private async void OnlyForLoginDocumentCompleted(object sender, CoreWebView2NavigationCompletedEventArgs e)
         {
-            var url2 = _webView.Source;
-            if (url2 == null || !url2.AbsoluteUri.Contains("/accounts/login/"))
+            var url = _webView.Source;
+            if (url == null || !url.AbsoluteUri.Contains("/accounts/login/"))
             {
                 return;
             }
-            Log.Debug($"Login OFL doc. completed for : {url2}");
+            Log.Debug($"Login OFL doc. completed for : {url}");
             try
             {
                 _webView.NavigationCompleted -= OnlyForLoginDocumentCompleted;
@@ -886,14 +886,14 @@ namespace ReadyShipper.Windows.LoginWindow
             (_webView.Parent as Panel)?.Children.Remove(_webView);
             // Facebook is tested before Google. A URL containing both words goes to FacebookHost,
             // and one containing neither goes to SignUpHost.
-            bool actionSign = _webView.Source.AbsoluteUri.Contains("facebook");
-            bool isSign = _webView.Source.AbsoluteUri.Contains("google");
+            bool isFacebook = _webView.Source.AbsoluteUri.Contains("facebook");
+            bool isGoogle = _webView.Source.AbsoluteUri.Contains("google");
             Window host;
-            if (actionSign)
+            if (isFacebook)
             {
                 host = new FacebookHost(_webView);
             }
-            else if (isSign)
+            else if (isGoogle)
             {
                 host = new GoogleHost(_webView);
             }

@@ -187,9 +187,9 @@ namespace ReadyShipper.Windows.Main
                 try
                 {
                     var viewModels = new System.Collections.ObjectModel.ObservableCollection<ViewModels.Tracking.PackageTrackingViewModel>();
-                    foreach (var tracReq in TrackingService.RetrieveTrackingInforation(requests, infoProvider))
+                    foreach (var packageTracking in TrackingService.RetrieveTrackingInforation(requests, infoProvider))
                     {
-                        viewModels.Add(new ViewModels.Tracking.PackageTrackingViewModel(tracReq));
+                        viewModels.Add(new ViewModels.Tracking.PackageTrackingViewModel(packageTracking));
                     }
 
                     var trackingWindow = new TrackingWindow();
@@ -469,8 +469,8 @@ namespace ReadyShipper.Windows.Main
 
             foreach (var box in order.BoxItems)
             {
-                var windw = new UploadDocumentWindow(box);
-                windw.ShowDialog();
+                var uploadDocumentWindow = new UploadDocumentWindow(box);
+                uploadDocumentWindow.ShowDialog();
             }
         }
 
@@ -579,9 +579,9 @@ namespace ReadyShipper.Windows.Main
             var firstOrder = orders.First();
             // All orders except the first are merged into firstOrder. For the selection A, B, C,
             // items from B and C move to A.
-            var orderingOnOrders = orders.Skip(1).ToList();
+            var otherOrders = orders.Skip(1).ToList();
 
-            var ordersInString = string.Join(", ", orderingOnOrders.Select(x => x.OrderNumber));
+            var ordersInString = string.Join(", ", otherOrders.Select(x => x.OrderNumber));
 
             var isConfirmed = new ConfirmationDialog($"Are you sure you want to combine items for {ordersInString} orders with {firstOrder.OrderNumber}?", "Combine Items", confirmButtonText: "Combine", cancelButtonText: "Cancel").ShowDialog();
             if (isConfirmed != true)
@@ -591,7 +591,7 @@ namespace ReadyShipper.Windows.Main
 
             // Sent by ReadyCloud ids; only a bool comes back, so the log cannot name which order
             // failed.
-            var isSuccess = CoreOrderService.CombineItems(firstOrder.ReadyCloudId, orderingOnOrders.Select(x => x.ReadyCloudId).ToList());
+            var isSuccess = CoreOrderService.CombineItems(firstOrder.ReadyCloudId, otherOrders.Select(x => x.ReadyCloudId).ToList());
             var color = isSuccess ? System.Windows.Media.Brushes.Green : null;
 
             AddLog($"Combining Items for {ordersInString} orders with {firstOrder.OrderNumber} " + (isSuccess ? "was successful." : "failed."), Constants.SeverityLevel.Warn, null, color);
