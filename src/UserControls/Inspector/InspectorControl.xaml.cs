@@ -1239,13 +1239,13 @@ namespace ReadyShipper.UserControls.Inspector
             // B] with sequence [Q, B, A] moves B to 1, giving [Q, B, A], and A is then already at
             // 2. The positions are positions in Sections.Items, so they match the expander order
             // only while every item there is a DescriptionExpander.
-            var elementsInAdvice = elements.OrderBy(element => sections.IndexOf(element.Name)).ToList();
-            for (int i = 0; i < elementsInAdvice.Count; i++)
+            var sortedElements = elements.OrderBy(element => sections.IndexOf(element.Name)).ToList();
+            for (int i = 0; i < sortedElements.Count; i++)
             {
-                if (i != elements.IndexOf(elementsInAdvice[i]))
+                if (i != elements.IndexOf(sortedElements[i]))
                 {
-                    this.Sections.Items.Remove(elementsInAdvice[i]);
-                    this.Sections.Items.Insert(i, elementsInAdvice[i]);
+                    this.Sections.Items.Remove(sortedElements[i]);
+                    this.Sections.Items.Insert(i, sortedElements[i]);
                 }
             }
         }

@@ -368,16 +368,16 @@ namespace ReadyShipper.UserControls.Settings
         private string prevTerms = "";
         private void RefreshPreviewOnTermsChange()
         {
-            var eachTerms = Terms.Text;
+            var terms = Terms.Text;
 
             // Both LostFocus and the throttled events land here. Identical text returns early, so
             // ViewModel.Refresh runs only when the terms actually changed since the last refresh.
-            if (prevTerms.Equals(eachTerms))
+            if (prevTerms.Equals(terms))
             {
                 return;
             }
-            prevTerms = eachTerms;
-            ViewModel.Terms = eachTerms;
+            prevTerms = terms;
+            ViewModel.Terms = terms;
             ViewModel.Refresh();
         }
 

@@ -91,16 +91,16 @@ namespace ReadyShipper.UserControls.Inspector.EasyPost
             if (!boxes.Any())
                 return Enumerable.Empty<String>();
 
-            var hasHazmatOptions = GetBoxHazmatOptions(boxes.First().CordageBox);
+            var hazmatOptions = GetBoxHazmatOptions(boxes.First().CordageBox);
 
             // Intersect is deferred, so the chain is evaluated each time the options are
             // enumerated, and any box yielding no classes empties the whole result.
             foreach (var box in boxes.Skip(1))
             {
-                hasHazmatOptions = hasHazmatOptions.Intersect(GetBoxHazmatOptions(box.CordageBox));
+                hazmatOptions = hazmatOptions.Intersect(GetBoxHazmatOptions(box.CordageBox));
             }
 
-            return hasHazmatOptions;
+            return hazmatOptions;
         }
 
         public static IEnumerable<String> GetBoxHazmatOptions(OrderBox box)

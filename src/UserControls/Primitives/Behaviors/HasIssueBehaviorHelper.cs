@@ -23,14 +23,14 @@ namespace ReadyShipper.UserControls.Primitives.Behaviors
             if (bindingExpression == null) return null;
 
             string fieldName = bindingExpression.ParentBinding.Path.Path;
-            var property1 = fieldName;
+            var propertyName = fieldName;
             string parentPath = null;
 
             // Only the first dot splits the path: "Order.Address.City" gives parent "Order" and
             // field "Address.City".
             if (fieldName.Contains("."))
             {
-                property1 = fieldName.Substring(fieldName.IndexOf(".", StringComparison.Ordinal) + 1);
+                propertyName = fieldName.Substring(fieldName.IndexOf(".", StringComparison.Ordinal) + 1);
                 parentPath = fieldName.Substring(0, fieldName.IndexOf(".", StringComparison.Ordinal));
             }
 
@@ -41,7 +41,7 @@ namespace ReadyShipper.UserControls.Primitives.Behaviors
                 Converter = new MethodToValueConverter()
             };
             // The parameter has the form "GetIssue|<field>", e.g. "GetIssue|Weight".
-            b.ConverterParameter = $"GetIssue|{property1}";
+            b.ConverterParameter = $"GetIssue|{propertyName}";
 
             if (!string.IsNullOrWhiteSpace(parentPath))
             {
@@ -69,7 +69,7 @@ namespace ReadyShipper.UserControls.Primitives.Behaviors
 
             BindingOperations.SetBinding(control, propertyToModify, b);
 
-            return property1;
+            return propertyName;
         }
 
         /// <summary>
