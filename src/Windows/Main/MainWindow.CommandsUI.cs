@@ -406,7 +406,7 @@ namespace ReadyShipper.Windows.Main
         }
         #endregion key navigation
 
-        #region REA-1121 Create an InsureShield claim
+        #region Create an InsureShield claim
         /// <summary>
         /// Opens one modal claim window per box, one after another. An exception stops the rest of
         /// the boxes.
@@ -440,7 +440,7 @@ namespace ReadyShipper.Windows.Main
         }
         #endregion
 
-        #region REA-1122 Check InsureShield claim status
+        #region Check InsureShield claim status
         private void CheckInsureShieldClaimStatus()
         {
             var order = InspectorViewModel.Orders.First();
@@ -460,7 +460,7 @@ namespace ReadyShipper.Windows.Main
         }
         #endregion
 
-        #region REA-1123 Upload document to InsureShield claim
+        #region Upload document to InsureShield claim
         private void UploadAnInsureShieldClaimDocument()
         {
             var order = InspectorViewModel.Orders.First();
