@@ -42,7 +42,7 @@ namespace ReadyShipper.UserControls
         /// </summary>
         public object SelectedValue
         {
-            get { return (object)GetValue(SelectedValueProperty); }
+            get { return GetValue(SelectedValueProperty); }
             set { SetValue(SelectedValueProperty, value); }
         }
 

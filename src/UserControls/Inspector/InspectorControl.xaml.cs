@@ -186,11 +186,11 @@ namespace ReadyShipper.UserControls.Inspector
         {
             get
             {
-                return (object)this.GetValue(SelectionProperty);
+                return this.GetValue(SelectionProperty);
             }
             set
             {
-                this.SetValue(SelectionProperty, (object)value);
+                this.SetValue(SelectionProperty, value);
             }
         }
 
