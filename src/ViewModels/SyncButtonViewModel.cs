@@ -145,7 +145,7 @@ namespace ReadyShipper.ViewModels {
 			ChangeState(_animationState, true);
 			// Advances one frame and wraps after Error back to Ing; this relies on Error being the
 			// last value of Sync.
-			_animationState = _animationState == Sync.Error ? Sync.Ing : (Sync)_animationState + 1;
+			_animationState = _animationState == Sync.Error ? Sync.Ing : _animationState + 1;
 		}
 
 	}

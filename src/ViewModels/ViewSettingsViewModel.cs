@@ -174,7 +174,7 @@ namespace ReadyShipper.ViewModels {
             var groupsInfo =
                 from pi in propretiesInfos
                 where !Attribute.IsDefined(pi, typeof(BrowsableAttribute)) || Attribute.GetCustomAttributes(pi, typeof(BrowsableAttribute), false).OfType<BrowsableAttribute>().First().Browsable
-                let attr = (DisplayAttribute)Attribute.GetCustomAttributes(pi, typeof(DisplayAttribute), false)
+                let attr = Attribute.GetCustomAttributes(pi, typeof(DisplayAttribute), false)
                     .OfType<DisplayAttribute>()
                     .FirstOrDefault()
                 group attr?.Name ?? pi.Name by (attr?.GroupName ?? "Unknown")

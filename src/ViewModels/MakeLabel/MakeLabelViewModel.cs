@@ -672,7 +672,7 @@ namespace ReadyShipper.ViewModels.MakeLabel
 			// id was typed.
 			_newOrder.setOrderNumber(DBLong.of(((Long)_newId.getRight()).longValue()));
 			// One timestamp is used for both import time and order date, so the two always match.
-			long currentTime = (long)UtilsHelper.ToUnixTimestamp(System.DateTime.Now);
+			long currentTime = UtilsHelper.ToUnixTimestamp(System.DateTime.Now);
 			_newOrder.setImportTime(DBLong.of(currentTime));
 			_newOrder.setOrderDate(currentTime);
 			// A hand-made label is recorded as paid but not yet shipped.

@@ -356,7 +356,7 @@ namespace ReadyShipper.ViewModels.Automation.Rules
             if (IsMultiChoiceAction)
             {
                 // Choice actions save the chosen item's value rather than its display text.
-                return ((ComboValueItem)ActionComboValue)?.Value;
+                return ActionComboValue?.Value;
             }
 
             return TextValue;
