@@ -520,8 +520,7 @@ OnPropertyChanged(nameof(CurrentLabel));
                 var pdfRenderer = new PDFRenderer(document);
                 using (var image = pdfRenderer.renderImage(0).getBitmap())
                 {
-                    var source = image.ToBitmapImage();
-                    return source;
+                    return image.ToBitmapImage();
                 }
             }
             finally
