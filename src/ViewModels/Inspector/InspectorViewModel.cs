@@ -218,7 +218,7 @@ namespace ReadyShipper.ViewModels.Inspector
             if (Selection == null) return;
             // Folders holding 200 or fewer items never need the limited mode, so the flag is
             // cleared before the batch limit is chosen.
-            if (200 >= Selection.CurrentFolder.ItemsCount) IsLimited = false;
+            if (DEFAULT_LIMIT >= Selection.CurrentFolder.ItemsCount) IsLimited = false;
 
             // Both constants are 200, so the requested reload size is 200 whichever branch is
             // taken.

@@ -197,7 +197,7 @@ namespace ReadyShipper.ViewModels.Inspector.Sections
             return Task.Factory.StartNew(() =>
             {
                 // Selections of more than 20 orders get no estimate at all, not a partial one.
-                if (orders.Count > 20)
+                if (orders.Count > InspectorViewModel.DEFAULT_RATES_FETCHING_LIMIT)
                 {
                     return;
                 }
@@ -483,7 +483,7 @@ namespace ReadyShipper.ViewModels.Inspector.Sections
             }
 
             //Skip recalculation if more then 20 rates
-            if (orders.Count > 20)
+            if (orders.Count > InspectorViewModel.DEFAULT_RATES_FETCHING_LIMIT)
             {
                 onCompleted?.Invoke();
                 return;
