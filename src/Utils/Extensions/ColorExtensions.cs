@@ -5,7 +5,7 @@ namespace ReadyShipper.Utils.Extensions
 	public static class ColorExtensions
 	{
 		/// <summary>
-		/// Copies all four channels, alpha included, and returns a Color, not a brush.
+		/// Copies all four channels, alpha included.
 		/// </summary>
 		public static Color ToWindowsMediaColor(this System.Drawing.Color color)
 		{
