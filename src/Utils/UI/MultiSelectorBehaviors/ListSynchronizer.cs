@@ -292,22 +292,21 @@ namespace ReadyShipper.Utils.UI.MultiSelectorBehaviors
         /// </summary>
         private void PerformAction(IList list, ChangeListAction action)
         {
-            var uiContext = ControlDispatcher?.CheckAccess();
-
-            if (uiContext == null || (bool)uiContext)
+            System.Action perform = () =>
             {
                 StopListeningForChangeEvents(list);
                 action?.Invoke(list);
                 ListenForChangeEvents(list);
+            };
+            var uiContext = ControlDispatcher?.CheckAccess();
+
+            if (uiContext == null || (bool)uiContext)
+            {
+                perform();
             }
             else
             {
-                ControlDispatcher.BeginInvoke((System.Action) (() =>
-                {
-                    StopListeningForChangeEvents(list);
-                    action?.Invoke(list);
-                    ListenForChangeEvents(list);
-                }));
+                ControlDispatcher.BeginInvoke(perform);
             }
         }
         
