@@ -13,6 +13,7 @@ using ReadyShipper.Enumerators;
 using ReadyShipper.Import;
 using ReadyShipper.Model.Import;
 using ReadyShipper.ViewModels.Import;
+using ReadyShipper.Windows.Dialogs.FtpLogin;
 using Xunit;
 using CordageOrderMap = com.nortetor.cordage.plugins.ordermaps.OrderMap;
 using static Shipping.Tests.DataTestSupport;
@@ -308,6 +309,19 @@ namespace Shipping.Tests
             worker.ProgressValue = 30;
 
             Assert.Equal(25, worker.AutoImportPercent);
+        }
+
+        // The FTP login dialog starts with the auto import's source folder, a local folder as often
+        // as an ftp:// address.
+        [Theory]
+        [InlineData("/srv/orders")]
+        [InlineData("orders.example.invalid/in")]
+        [InlineData("http://localhost/orders")]
+        public void FtpLogin_ToAnAddressThatIsNoFtpUrl_FailsWithoutThrowing(string url)
+        {
+            var login = Bare<FtpLoginViewModel>(("_username", "shipper"), ("_password", "secret"), ("_url", url));
+
+            Assert.False(login.Login());
         }
 
         [Theory]

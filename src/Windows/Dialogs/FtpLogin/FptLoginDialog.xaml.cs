@@ -134,7 +134,8 @@ namespace ReadyShipper.Windows.Dialogs.FtpLogin
                     return true;
                 }
             }
-            catch (WebException)
+            // An address that is not an ftp:// URL fails like a refused login.
+            catch (Exception e) when (e is WebException || e is UriFormatException || e is NotSupportedException || e is InvalidCastException)
             {
                 return false;
             }
