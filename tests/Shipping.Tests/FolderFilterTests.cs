@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using ReadyShipper.Controllers;
@@ -8,14 +10,15 @@ using ReadyShipper.Model;
 using ReadyShipper.Model.Filters;
 using ReadyShipper.Model.Folders;
 using Xunit;
+using static Shipping.Tests.DataTestSupport;
 
 namespace Shipping.Tests
 {
     /// <summary>
-    /// The folder filters and the order date range (OrderFoldersController.SetDateRange into the
-    /// folder's query). The controller and folders derive from PropertyNotifier, whose
-    /// constructor needs WPF: they are taken without running constructors, the folder given its
-    /// filter.
+    /// The folder filters, the order date range (OrderFoldersController.SetDateRange into the
+    /// folder's query) and the folder's rows. The controller and folders derive from
+    /// PropertyNotifier, whose constructor needs WPF: they are taken without running
+    /// constructors, the folder given its filter.
     /// </summary>
     public class FolderFilterTests
     {
@@ -128,6 +131,33 @@ namespace Shipping.Tests
             Assert.False(filter.IsApplied(4));
         }
 
+        // The rows of an order list: four loaded orders, all shown.
+        [Fact]
+        public void MarkUIContentAsDirty_ToARowPastTheLast_MarksEachSlotFromTheFirstRowOn()
+        {
+            var folder = DatedFolder.Loaded(4);
+
+            folder.MarkUIContentAsDirty(5, 10);
+            Assert.DoesNotContain(folder.GetContent(), item => item.IsDirty);
+
+            folder.MarkUIContentAsDirty(1, 10);
+            Assert.Equal(new[] { false, true, true, true }, folder.GetContent().Select(item => item.IsDirty));
+        }
+
+        [Fact]
+        public void ChangeUIVisibility_MatchedOnceUnset_KeepsEachRowWhereItIs_AndHidingMovesTheLaterRowsUp()
+        {
+            var folder = DatedFolder.Loaded(4);
+            var moves = new List<(int From, int To)>();
+            folder.UIItemMoved += (sender, args) => moves.Add((args.OldUIIndex, args.NewUIIndex));
+
+            folder.ChangeUIVisibility(1, true);
+            Assert.Empty(moves);
+
+            folder.ChangeUIVisibility(1, false);
+            Assert.Equal(new[] { (2, 1), (3, 2) }, moves);
+        }
+
         private static OrderFoldersController Controller()
         {
             return (OrderFoldersController)RuntimeHelpers.GetUninitializedObject(typeof(OrderFoldersController));
@@ -145,6 +175,15 @@ namespace Shipping.Tests
                 var folder = (DatedFolder)RuntimeHelpers.GetUninitializedObject(typeof(DatedFolder));
                 SetField(folder, "<Filter>k__BackingField", new FolderFilter<Order, NativeFilter<Order>, ReadyCloudOrderFilter>());
                 SetField(folder, "customContent", customContent);
+                return folder;
+            }
+
+            public static DatedFolder Loaded(int count)
+            {
+                var folder = Create();
+                SetField(folder, "_data", new ConcurrentDictionary<int, CompactFolderItem>(Enumerable.Range(0, count).ToDictionary(
+                    index => index, index => Bare<CompactFolderItem>(("<Id>k__BackingField", (long)index)))));
+                SetField(folder, "_itemsCount", (int?)count);
                 return folder;
             }
 

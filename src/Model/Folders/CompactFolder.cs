@@ -350,8 +350,10 @@ namespace ReadyShipper.Model.Folders
         public virtual void MarkUIContentAsDirty(int firstUIIndex, int lastUIIndex)
         {
             // UI indexes are converted first. A UI index past the visible rows maps to -1, which
-            // clips the range.
-            MarkContentAsDirty(GetContentIndexByUIIndex(firstUIIndex), GetContentIndexByUIIndex(lastUIIndex));
+            // stands for the end of the slots here.
+            var firstIndex = GetContentIndexByUIIndex(firstUIIndex);
+            var lastIndex = GetContentIndexByUIIndex(lastUIIndex);
+            MarkContentAsDirty(firstIndex < 0 ? int.MaxValue : firstIndex, lastIndex < 0 ? int.MaxValue : lastIndex);
         }
 
         public void MarkContentAsDirty(int fisrtIndex, int lastIndex)
@@ -985,8 +987,15 @@ namespace ReadyShipper.Model.Folders
                             })
                         .ToList();
 
+                    var wasVisible = target.Value.IsVisible;
                     target.Value.IsMatched = state;
                     RaiseUIItemVisibilityChangedEvent(target.Key, targetUIIndex, target.Value.Id, target.Value.IsMatched);
+
+                    // A change between unset and true leaves the row shown, so no row moves.
+                    if (target.Value.IsVisible == wasVisible)
+                    {
+                        return;
+                    }
 
                     var shift = -1;
                     // Showing an item (a null or true state) pushes later rows down by 1, and
