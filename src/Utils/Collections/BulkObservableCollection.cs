@@ -198,8 +198,9 @@ namespace ReadyShipper.Utils.Collections
 
         public void ReplaceUniqueRange(IEnumerable<T> oldItems, IEnumerable<T> newItems)
         {
-            // Only new items are filtered. Old items are removed regardless.
-            this.ReplaceRange(oldItems, newItems.Where(item => !this.Contains(item)).Distinct().ToList());
+            // Only new items are filtered; one that replaces itself is kept. Old items are removed
+            // regardless.
+            this.ReplaceRange(oldItems, newItems.Where(item => !this.Contains(item) || oldItems.Contains(item)).Distinct().ToList());
         }
 
         /// <summary>
