@@ -263,9 +263,8 @@ namespace ReadyShipper.ViewModels.Insurance.InsureShield
 
         public string Quantity
         {
-            // Unlike the other accessors, this one calls getClaimDetails() without ?., so it
-            // expects claim details to exist. Validate reads it too.
-            get => this._data.getClaimDetails().getQuantity().toString("");
+            // Without claim details this is null, which Validate reads as 0.
+            get => this._data.getClaimDetails()?.getQuantity().toString("");
             set
             {
                 if (String.Equals(this.Quantity, value, StringComparison.Ordinal))
@@ -278,7 +277,7 @@ namespace ReadyShipper.ViewModels.Insurance.InsureShield
                 // stored value.
                 if (Int32.TryParse(value, out var quantity))
                 {
-                    this._data.getClaimDetails().setQuantity(com.nortetor.cordage.util.dbtypes.DBString.of(quantity));
+                    this._data.getClaimDetails()?.setQuantity(com.nortetor.cordage.util.dbtypes.DBString.of(quantity));
                 }
 
                 this.OnPropertyChanged();
@@ -309,7 +308,7 @@ namespace ReadyShipper.ViewModels.Insurance.InsureShield
                 // amount untouched, while the change event still fires.
                 if (amount.isSet())
                 {
-                    this._data.getClaimDetails().setMerchandiseAmount(amount);
+                    this._data.getClaimDetails()?.setMerchandiseAmount(amount);
                 }
 
                 this.OnPropertyChanged();
