@@ -290,6 +290,7 @@ namespace ReadyShipper.Printing
 				if (op.PrintingForm == null)
 				{
 					Log.Info("No print forms");
+					op.FailureCallback?.Invoke();
 					return PrintResult.Failed;
 				}
 
